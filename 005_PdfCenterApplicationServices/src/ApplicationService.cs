@@ -146,7 +146,7 @@ namespace PdfCenter.ApplicationServices
 			Logger.Trace("enter Handle_SaveFileToDiskQueue_FileQueuedEvent");
 			Logger.Trace($"...for id {e.Id}");
 			var file = await _diagnosisFileRepository.GetFileById(e.Id);
-			file.SavedState = SaveState.Waiting;
+			file.SavedState = SaveState.Queued;
 			await _diagnosisFileRepository.Update(file);
 
 			file = await _diagnosisFileRepository.GetFileById(e.Id);
@@ -192,7 +192,7 @@ namespace PdfCenter.ApplicationServices
 			Logger.Trace("enter Handle_SaveFileToDiskQueue_UserInputNeededForSaveToDiskFreestyleOption");
 			Logger.Trace($"...for id {e.Id}");
 			var file = await _diagnosisFileRepository.GetFileById(e.Id);
-			file.SavedState = SaveState.ComplementNeed;
+			file.SavedState = SaveState.UserActionRequired;
 			await _diagnosisFileRepository.Update(file);
 
 			file = await _diagnosisFileRepository.GetFileById(e.Id);
@@ -210,7 +210,7 @@ namespace PdfCenter.ApplicationServices
 			Logger.Trace("enter Handle_UploadQueue_FileDequeuedForUploadingEvent");
 			Logger.Trace($"...for id {e.Id}");
 			var file = await _diagnosisFileRepository.GetFileById(e.Id);
-			file.UploadState = UploadState.Working;
+			file.UploadState = UploadState.Uploading;
 			await _diagnosisFileRepository.Update(file);
 
 			file = await _diagnosisFileRepository.GetFileById(e.Id);
@@ -238,7 +238,7 @@ namespace PdfCenter.ApplicationServices
 			Logger.Trace("enter Handle_UploadQueue_FileQueuedEvent");
 			Logger.Trace($"...for id {e.Id}");
 			var file = await _diagnosisFileRepository.GetFileById(e.Id);
-			file.UploadState = UploadState.Waiting;
+			file.UploadState = UploadState.Queued;
 			await _diagnosisFileRepository.Update(file);
 
 			file = await _diagnosisFileRepository.GetFileById(e.Id);
@@ -253,17 +253,17 @@ namespace PdfCenter.ApplicationServices
 			var file = await _diagnosisFileRepository.GetFileById(e.Id);
 			file.UploadDate = DateTime.Now;
 			// With WithNotesException the upload went through but still needs completing. The
-			// state becomes ComplementNeed and its incidents are stored, yet
+			// state becomes UserActionRequired and its incidents are stored, yet
 			// FileUploadedSuccessfully is still raised with the flag.
 			if (e.WithNotesException)
 			{
-				file.UploadState = UploadState.ComplementNeed;
+				file.UploadState = UploadState.UserActionRequired;
 				var uploadEntityIncidents = _fileRepositoryMapper.FromDomain(e.Incidents, e.Id);
 				file.Incidents = uploadEntityIncidents;
 			}
 			else
 			{
-				file.UploadState = UploadState.Done;
+				file.UploadState = UploadState.Uploaded;
 			}
 
 			await _diagnosisFileRepository.Update(file);
@@ -282,20 +282,23 @@ namespace PdfCenter.ApplicationServices
 			Logger.Trace($"...for id {e.Id}");
 			var file = await _diagnosisFileRepository.GetFileById(e.Id);
 			var uploadEntityIncidents = _fileRepositoryMapper.FromDomain(e.Incidents, e.Id);
-			// Connection and authorization errors count as user-side problems, and a file-protocol
-			// failure counts as a refusal. Any other error type, including ones added later, falls
-			// through to ComplementNeed.
+			// A timeout waits for a retry, authorization errors wait for a login, and a rejected
+			// document counts as failed. Any other error type, including ones added later, falls
+			// through to UserActionRequired.
 			switch (e.UploadError)
 			{
-				case UploadErrorType.Connection:
-				case UploadErrorType.Authorization:
-					file.UploadState = UploadState.DroppedCauseOfUserError;
+				case UploadErrorType.RequestTimeout:
+					file.UploadState = UploadState.WaitForRetry;
 					break;
-				case UploadErrorType.FileProtocolFailure:
-					file.UploadState = UploadState.Refused;
+				case UploadErrorType.AuthenticationMissing:
+				case UploadErrorType.InsufficientAccessNeedLogout:
+					file.UploadState = UploadState.Unauthorized;
+					break;
+				case UploadErrorType.ApiExceptionDocumentRejected:
+					file.UploadState = UploadState.Failed;
 					break;
 				default:
-					file.UploadState = UploadState.ComplementNeed;
+					file.UploadState = UploadState.UserActionRequired;
 					break;
 			}
 
@@ -411,11 +414,11 @@ namespace PdfCenter.ApplicationServices
 			file.SavedDate = DateTime.Now;
 			if (e.WithNotesException)
 			{
-				file.SavedState = SaveState.ComplementNeed;
+				file.SavedState = SaveState.UserActionRequired;
 			}
 			else
 			{
-				file.SavedState = SaveState.Done;
+				file.SavedState = SaveState.Saved;
 				// The user-chosen name is kept only while the save still needs completing. Once
 				// the save is done it is cleared so it is not reused.
 				file.LastUsedFilename = null;
@@ -447,7 +450,7 @@ namespace PdfCenter.ApplicationServices
 		public async Task FileSaving(int id)
 		{
 			var file = await _diagnosisFileRepository.GetFileById(id);
-			file.SavedState = SaveState.Working;
+			file.SavedState = SaveState.Saving;
 			await _diagnosisFileRepository.Update(file);
 
 			file = await _diagnosisFileRepository.GetFileById(id);
@@ -481,7 +484,7 @@ namespace PdfCenter.ApplicationServices
 
 		/// <summary>
 		/// async void, so callers cannot await it or observe failures. The rows are updated one at
-		/// a time, and an exception partway leaves the earlier ones already set to ReadyForRetry.
+		/// a time, and an exception partway leaves the earlier ones already set to WaitForRetry.
 		/// </summary>
 		public async void MissingAuthenticationSolved()
 		{
@@ -489,7 +492,7 @@ namespace PdfCenter.ApplicationServices
 			List<DiagnosisFile> diagnosisFiles = await _diagnosisFileRepository.UnauthorizedUploads();
 			foreach (var diagnosisFile in diagnosisFiles)
 			{
-				diagnosisFile.UploadState = UploadState.ReadyForRetry;
+				diagnosisFile.UploadState = UploadState.WaitForRetry;
 				await _diagnosisFileRepository.Update(diagnosisFile);
 
 				// Maps the in-memory entity without reloading it, unlike the other update paths.

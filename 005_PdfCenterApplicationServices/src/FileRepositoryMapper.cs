@@ -103,7 +103,7 @@ namespace PdfCenter.ApplicationServices
                 Id = 0,
                 Brand = incomingDocumentModel.Brand,
                 CollectedDate = default(DateTime),
-                CollectedState = CollectedState.WAITING_FOR_COLLECTION,
+                CollectedState = CollectedState.NotCollected,
                 DealerCode = incomingDocumentModel.DealerCode,
                 DiagnosisFileType = incomingDocumentModel.DiagnosisFileType,
                 EcuDiogenesName = incomingDocumentModel.EcuDiogenesName,
@@ -116,7 +116,7 @@ namespace PdfCenter.ApplicationServices
                 Odometer = incomingDocumentModel.Odometer,
                 OrderNumber = incomingDocumentModel.OrderNumber,
                 PrintedDate = default(DateTime),
-                PrintedState = PrintState.WAITING_FOR_PRINT,
+                PrintedState = PrintState.New,
                 ReceivedDate = incomingDocumentModel.ReceivedDate,
                 SourcePath = incomingDocumentModel.SourcePath,
                 WorkingPath = incomingDocumentModel.WorkingPath,
@@ -124,10 +124,10 @@ namespace PdfCenter.ApplicationServices
                 VehicleId = incomingDocumentModel.VehicleId,
                 UserInput = incomingDocumentModel.UserInput,
                 UploadDate = default(DateTime),
-                UploadState = UploadState.WAITING_FOR_UPLOAD,
-                UploadTrigger = currentSettings.IsAutoUploadReceivedDocument ? UploadTrigger.SYSTEM : UploadTrigger.INITIAL,
+                UploadState = UploadState.New,
+                UploadTrigger = currentSettings.IsAutoUploadReceivedDocument ? UploadTrigger.Automatic : UploadTrigger.Manual,
                 SavedDate = default(DateTime),
-                SavedState = SaveState.WAITING_FOR_SAVE,
+                SavedState = SaveState.New,
                 SaveTrigger = CalculateSaveTrigger(currentSettings.IsAutoSaveReceivedDocument,incomingDocumentModel.OverwriteSaveSetting),
                 DeletedDate = default(DateTime),
                 DeletedState = false
@@ -212,8 +212,8 @@ namespace PdfCenter.ApplicationServices
         }
 
         /// <summary>
-        /// Example: override null with auto-save on gives SYSTEM; an override of false gives
-        /// INITIAL whatever the setting says.
+        /// Example: override null with auto-save on gives Automatic; an override of false gives
+        /// Manual whatever the setting says.
         /// </summary>
         private SaveTrigger CalculateSaveTrigger(bool isAutoSaveReceivedDocument, bool? overwriteSaveSetting)
         {
@@ -221,18 +221,18 @@ namespace PdfCenter.ApplicationServices
             {
                 if (overwriteSaveSetting == false)
                 {
-                    return SaveTrigger.INITIAL;
+                    return SaveTrigger.Manual;
                 }
 
-                return SaveTrigger.SYSTEM;
+                return SaveTrigger.Automatic;
             }
 
             if (isAutoSaveReceivedDocument == false)
             {
-                return SaveTrigger.INITIAL;
+                return SaveTrigger.Manual;
             }
 
-            return SaveTrigger.SYSTEM;
+            return SaveTrigger.Automatic;
         }
     }
 }

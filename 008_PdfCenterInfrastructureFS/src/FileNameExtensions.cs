@@ -83,7 +83,7 @@ namespace PdfCenter.Infrastructure.FS {
             return ProhibitedNames.Contains(fileName.ToLower(CultureInfo.InvariantCulture));
         }
 
-        public static bool IsValidFileName(string fileName) {
+        public static bool IsValidFileName(this string fileName) {
             return
                 !string.IsNullOrWhiteSpace((fileName)) &&
                 fileName.All(o => !IsInvalidFileNameChar(o)) &&

@@ -56,9 +56,9 @@ namespace PdfCenter.Infrastructure.FS {
         /// <summary>
         /// Renames the given document.
         /// </summary>
-        /// <returns>ProcessingSuccessful: renaming was successful. InvalidCharsInDocumentName: renamed after replacing invalid chars. Failure: should contain an error message, e.g. if filename already exists</returns>
+        /// <returns>Success: renaming was successful. SpecialCharsReplaced: renamed after replacing invalid chars. Failure: should contain an error message, e.g. if filename already exists</returns>
         public OperationResultProxy<HelperOperationResults> RenameDocument(ITransferableFile document, string newName) {
-            HelperOperationResults operationResult = HelperOperationResults.ProcessingSuccessful;
+            HelperOperationResults operationResult = HelperOperationResults.Success;
 
             try {
                 var validNewName = newName.GetValidFileName();
@@ -66,7 +66,7 @@ namespace PdfCenter.Infrastructure.FS {
                 // The comparison ignores case, so a name that differs only in case is not reported
                 // as having invalid chars.
                 if (!validNewName.Equals(newName, StringComparison.InvariantCultureIgnoreCase)) {
-                    operationResult = HelperOperationResults.InvalidCharsInDocumentName;
+                    operationResult = HelperOperationResults.SpecialCharsReplaced;
                 }
 
                 // The new path is made by replacing the old base name inside SourcePath, so every

@@ -19,14 +19,14 @@ namespace PdfCenter.Infrastructure.FS
 
         /// <summary>
         /// Example with separator "_", order "123456" and name "Abc20.pdf":
-        /// OrderNumberBeforeFilename gives "123456_Abc20.pdf", and
-        /// OrderNumberAfterFilenameWithoutExtension gives "Abc20_123456.pdf".
+        /// OrderNumberAsPrefix gives "123456_Abc20.pdf", and
+        /// OrderNumberAsPostfix gives "Abc20_123456.pdf".
         /// </summary>
         public string GetTargetFileName(string originalFilename, string freestyleFilename, string orderNumber, string separator, string extension = ".pdf")
         {
-            // The freestyle name is used only with OriginalOrFreestyle and only when it is not
+            // The freestyle name is used only with Freestyle and only when it is not
             // blank.
-            var resultingFilename = _userSettings.CurrentSettings.PdfOutputFileNameStructure == FileNameStructure.OriginalOrFreestyle
+            var resultingFilename = _userSettings.CurrentSettings.PdfOutputFileNameStructure == FileNameStructure.Freestyle
                                 && !string.IsNullOrWhiteSpace(freestyleFilename)
                                 ? freestyleFilename
                                 : originalFilename;
@@ -39,22 +39,22 @@ namespace PdfCenter.Infrastructure.FS
 
             switch (_userSettings.CurrentSettings.PdfOutputFileNameStructure)
             {
-                // OrderNumberBeforeFilename
+                // OrderNumberAsPrefix
                 // Abc20.pdf ==> 123456_Abc20.pdf
-                case FileNameStructure.OrderNumberBeforeFilename:
+                case FileNameStructure.OrderNumberAsPrefix:
                     return orderNumber + separator + resultingFilename;
 
-                // OrderNumberAfterFilenameWithoutExtension
+                // OrderNumberAsPostfix
                 // Abc20.pdf ==> Abc20_123456.pdf
-                case FileNameStructure.OrderNumberAfterFilenameWithoutExtension:
+                case FileNameStructure.OrderNumberAsPostfix:
 #pragma warning disable SG0019 // Path.Combine should be called instead of string concatenation
                     // The original extension is replaced by the extension parameter, ".pdf" unless
                     // given.
                     return Path.GetFileNameWithoutExtension(resultingFilename) + separator + orderNumber + extension;
 #pragma warning restore SG0019 // Path.Combine should be called instead of string concatenation
 
-                case FileNameStructure.Original:
-                case FileNameStructure.OriginalOrFreestyle:
+                case FileNameStructure.OriginalNameOnly:
+                case FileNameStructure.Freestyle:
                 default:
                     return resultingFilename;
             }

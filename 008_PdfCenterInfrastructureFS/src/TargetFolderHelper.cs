@@ -67,12 +67,12 @@ namespace PdfCenter.Infrastructure.FS
                     dateLevelFolder = Path.Combine(baseTargetPath, receivedDateString);
                     break;
 
-                case FolderLevelOptions.VehicleIdentification:
+                case FolderLevelOptions.VehicleId:
                     dateLevelFolder = Path.Combine(baseTargetPath, vehicleIdLevelFolder);
                     break;
 
-                case FolderLevelOptions.VehicleIdentificationTrimmed:
-                    // The Trimmed options reuse an existing folder whose name contains the value,
+                case FolderLevelOptions.VehicleIdAsPart:
+                    // The AsPart options reuse an existing folder whose name contains the value,
                     // rather than always creating an exact-name folder.
                     dateLevelFolder = AssembleTargetPath(baseTargetPath, vehicleIdLevelFolder);
                     break;
@@ -81,7 +81,7 @@ namespace PdfCenter.Infrastructure.FS
                     dateLevelFolder = Path.Combine(baseTargetPath, orderNumberLevelFolder);
                     break;
 
-                case FolderLevelOptions.OrderNumberTrimmed:
+                case FolderLevelOptions.OrderNumberAsPart:
                     dateLevelFolder = AssembleTargetPath(baseTargetPath, orderNumberLevelFolder);
                     break;
             }
@@ -92,11 +92,11 @@ namespace PdfCenter.Infrastructure.FS
                     dateLevelFolder = Path.Combine(dateLevelFolder, receivedDateString);
                     break;
 
-                case FolderLevelOptions.VehicleIdentification:
+                case FolderLevelOptions.VehicleId:
                     dateLevelFolder = Path.Combine(dateLevelFolder, vehicleIdLevelFolder);
                     break;
 
-                case FolderLevelOptions.VehicleIdentificationTrimmed:
+                case FolderLevelOptions.VehicleIdAsPart:
                     dateLevelFolder = AssembleTargetPath(dateLevelFolder, vehicleIdLevelFolder);
                     break;
 
@@ -104,7 +104,7 @@ namespace PdfCenter.Infrastructure.FS
                     dateLevelFolder = Path.Combine(dateLevelFolder, orderNumberLevelFolder);
                     break;
 
-                case FolderLevelOptions.OrderNumberTrimmed:
+                case FolderLevelOptions.OrderNumberAsPart:
                     dateLevelFolder = AssembleTargetPath(dateLevelFolder, orderNumberLevelFolder);
                     break;
             }
@@ -115,11 +115,11 @@ namespace PdfCenter.Infrastructure.FS
                     dateLevelFolder = Path.Combine(dateLevelFolder, receivedDateString);
                     break;
 
-                case FolderLevelOptions.VehicleIdentification:
+                case FolderLevelOptions.VehicleId:
                     dateLevelFolder = Path.Combine(dateLevelFolder, vehicleIdLevelFolder);
                     break;
 
-                case FolderLevelOptions.VehicleIdentificationTrimmed:
+                case FolderLevelOptions.VehicleIdAsPart:
                     dateLevelFolder = AssembleTargetPath(dateLevelFolder, vehicleIdLevelFolder);
                     break;
 
@@ -127,7 +127,7 @@ namespace PdfCenter.Infrastructure.FS
                     dateLevelFolder = Path.Combine(dateLevelFolder, orderNumberLevelFolder);
                     break;
 
-                case FolderLevelOptions.OrderNumberTrimmed:
+                case FolderLevelOptions.OrderNumberAsPart:
                     dateLevelFolder = AssembleTargetPath(dateLevelFolder, orderNumberLevelFolder);
                     break;
             }

@@ -104,8 +104,8 @@ namespace PdfCenter.Infrastructure.PortableDocuments
                 // A null list or a null note also ends up here, because the dereference throws
                 // inside the try. Pages written before the exception stay on disk.
                 return new OperationResultProxy<List<string>>(success: false,
-                                                              message: ex.Message,
-                                                              argument: string.Empty,
+                                                              errorMessage: ex.Message,
+                                                              successMessage: string.Empty,
                                                               errorCode: BifErrorCode);
             }
 
@@ -147,8 +147,8 @@ namespace PdfCenter.Infrastructure.PortableDocuments
                 Logger.Error("Could generate the .pdf file for a given html file. Will return details to caller.", ex);
 
                 return new OperationResultProxy<List<string>>(success: false,
-                                                              message: ex.Message,
-                                                              argument: string.Empty,
+                                                              errorMessage: ex.Message,
+                                                              successMessage: string.Empty,
                                                               errorCode: BifErrorCode);
             }
         }

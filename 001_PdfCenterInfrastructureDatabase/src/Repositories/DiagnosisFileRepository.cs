@@ -14,6 +14,7 @@ using System.Data.Entity;
 using System.Linq;
 using System.Threading.Tasks;
 using PdfCenter.Domain.Database;
+using PdfCenter.Domain.Model.Enum;
 using PdfCenter.Infrastructure.Database.DTO;
 using PdfCenter.Infrastructure.Database.Tools;
 using Common.Logging;
@@ -209,7 +210,7 @@ namespace PdfCenter.Infrastructure.Database.Repositories
         }
 
         /// <summary>
-        /// Files whose upload is queued or due for a retry; the count is logged only when there is
+        /// Files whose upload is queued or in work (picked up again after a crash); the count is logged only when there is
         /// at least one.
         /// </summary>
         public async Task<List<DiagnosisFile>> QueuedUploads()
@@ -219,7 +220,7 @@ namespace PdfCenter.Infrastructure.Database.Repositories
             {
                 using (ApplicationDbContext context = new ApplicationDbContext(_repositorySettings.DatabaseLocation))
                 {
-                    List<DiagnosisFile> diagnosisFileList = await context.DiagnosisFiles.Where(file => file.UploadState == UploadStateEnum.Queue || file.UploadState == UploadStateEnum.Retry).Include(file => file.Incidents).Include(file => file.Notes).ToListAsync();
+                    List<DiagnosisFile> diagnosisFileList = await context.DiagnosisFiles.Where(file => file.UploadState == UploadState.Queued || file.UploadState == UploadState.Uploading).Include(file => file.Incidents).Include(file => file.Notes).ToListAsync();
                     if (diagnosisFileList.Count > 0)
                     {
                         DatabaseLogger.Info($"QueuedUploads: Returning {diagnosisFileList.Count} elements.");
@@ -239,7 +240,7 @@ namespace PdfCenter.Infrastructure.Database.Repositories
             {
                 using (ApplicationDbContext context = new ApplicationDbContext(_repositorySettings.DatabaseLocation))
                 {
-                    List<DiagnosisFile> diagnosisFileList = await context.DiagnosisFiles.Where(file => file.UploadState == UploadStateEnum.Unauthorized).Include(file => file.Incidents).Include(file => file.Notes).ToListAsync();
+                    List<DiagnosisFile> diagnosisFileList = await context.DiagnosisFiles.Where(file => file.UploadState == UploadState.Unauthorized).Include(file => file.Incidents).Include(file => file.Notes).ToListAsync();
                     if (diagnosisFileList.Count > 0)
                     {
                         DatabaseLogger.Info($"UnauthorizedUploads: Returning {diagnosisFileList.Count} elements.");
@@ -257,11 +258,10 @@ namespace PdfCenter.Infrastructure.Database.Repositories
             {
                 using (ApplicationDbContext context = new ApplicationDbContext(_repositorySettings.DatabaseLocation))
                 {
-                    // && binds tighter than ||, so this matches Stop, RequeueOnNetworkChange, or
-                    // QueueAutomatic only when the upload trigger is Automatic; a QueueAutomatic
-                    // file with another trigger is left out.
+                    // && binds tighter than ||, so this matches WaitForRetry, or New only when the
+                    // upload trigger is Automatic; a New file with another trigger is left out.
                     List<DiagnosisFile> diagnosisFileList = await context.DiagnosisFiles
-                        .Where(file => file.UploadState == UploadStateEnum.Stop || file.UploadState == UploadStateEnum.RequeueOnNetworkChange || file.UploadTrigger == UploadTriggerEnum.Automatic && file.UploadState == UploadStateEnum.QueueAutomatic)
+                        .Where(file => file.UploadState == UploadState.WaitForRetry || file.UploadTrigger == UploadTrigger.Automatic && file.UploadState == UploadState.New)
                         .Include(file => file.Incidents)
                         .Include(file => file.Notes)
                         .ToListAsync();
@@ -276,7 +276,7 @@ namespace PdfCenter.Infrastructure.Database.Repositories
         }
 
         /// <summary>
-        /// Same Queue or Retry filter as QueuedUploads, but on SavedState; unlike the other lists
+        /// Same Queued or in-work filter as QueuedUploads, but on SavedState; unlike the other lists
         /// it logs the count even when it is zero.
         /// </summary>
         public async Task<List<DiagnosisFile>> QueuedSaveFiles()
@@ -286,7 +286,7 @@ namespace PdfCenter.Infrastructure.Database.Repositories
             {
                 using (ApplicationDbContext context = new ApplicationDbContext(_repositorySettings.DatabaseLocation))
                 {
-                    List<DiagnosisFile> diagnosisFileList = await context.DiagnosisFiles.Where(file => file.SavedState == UploadStateEnum.Queue || file.SavedState == UploadStateEnum.Retry).Include(file => file.Incidents).Include(file => file.Notes).ToListAsync();
+                    List<DiagnosisFile> diagnosisFileList = await context.DiagnosisFiles.Where(file => file.SavedState == SaveState.Queued || file.SavedState == SaveState.Saving).Include(file => file.Incidents).Include(file => file.Notes).ToListAsync();
                     DatabaseLogger.Info($"QueuedSaveFiles: Returning {diagnosisFileList.Count} elements.");
                     SpecificSaveLogger.Info($"QueuedSaveFiles: Returning {diagnosisFileList.Count} elements.");
                     return diagnosisFileList;
@@ -301,9 +301,9 @@ namespace PdfCenter.Infrastructure.Database.Repositories
             {
                 using (ApplicationDbContext context = new ApplicationDbContext(_repositorySettings.DatabaseLocation))
                 {
-                    // Matches SavedState Stop, or QueueAutomatic with an Automatic save trigger;
-                    // unlike UploadQueueableFiles there is no RequeueOnNetworkChange case.
-                    List<DiagnosisFile> diagnosisFileList = await context.DiagnosisFiles.Where(file => file.SavedState == UploadStateEnum.Stop || file.SaveTrigger == UploadTriggerEnum.Automatic && file.SavedState == UploadStateEnum.QueueAutomatic).Include(file => file.Incidents).Include(file => file.Notes).ToListAsync();
+                    // Matches SavedState New with an Automatic save trigger; unlike
+                    // UploadQueueableFiles there is no retry case.
+                    List<DiagnosisFile> diagnosisFileList = await context.DiagnosisFiles.Where(file => file.SaveTrigger == SaveTrigger.Automatic && file.SavedState == SaveState.New).Include(file => file.Incidents).Include(file => file.Notes).ToListAsync();
                     if (diagnosisFileList.Count > 0)
                     {
                         DatabaseLogger.Info($"SaveToDiskQueueableFiles: Returning {diagnosisFileList.Count} elements.");

@@ -111,13 +111,13 @@ public class UserSettingsEntry
                 true,
                 systemWideDefaultPrinterName,
                 true);
-            migrationType = UserSettingsMigrationType.SetDdcAsDefaultPrinter;
+            migrationType = UserSettingsMigrationType.SaveAndPrint;
         }
         else
         {
             // Set Diagnosis PDF Printer as default printer only.
             updated = UpdateUserSettingValues(true, true, null);
-            migrationType = UserSettingsMigrationType.DoNothing;
+            migrationType = UserSettingsMigrationType.Save;
         }
 
         // The system default is changed only after the stored settings were saved, so a failed
@@ -204,7 +204,7 @@ public class UserSettingsEntry
                     : string.Empty,
                 DefaultFolderSystemOption = userConfig.Any(s => s.name.Equals(nameof(UserSettings.DefaultFolderSystemOption)))
                     ? (FolderSystemOptions)Enum.Parse(typeof(FolderSystemOptions), userConfig.First(s => s.name.Equals(nameof(UserSettings.DefaultFolderSystemOption))).value)
-                    : FolderSystemOptions.CurrentTimestampAndJob,
+                    : FolderSystemOptions.OptionDateFIN,
                 ReducePdfFileList = !userConfig.Any(s => s.name.Equals(nameof(UserSettings.ReducePdfFileList))) ||
                                     bool.Parse(userConfig.First(s => s.name.Equals(nameof(UserSettings.ReducePdfFileList))).value),
                 IsAutoPaperPrintReceivedDocument = userConfig.Any(s => s.name.Equals(nameof(UserSettings.IsAutoPaperPrintReceivedDocument))) &&
@@ -215,7 +215,7 @@ public class UserSettingsEntry
                     : Settings.Default.FallbackPDFOutputPath,
                 DuplexModeForVeryPdf = userConfig.Any(s => s.name.Equals(nameof(UserSettings.DuplexModeForVeryPdf)))
                     ? (DuplexMode)Enum.Parse(typeof(DuplexMode), userConfig.First(s => s.name.Equals(nameof(UserSettings.DuplexModeForVeryPdf))).value)
-                    : DuplexMode.always_OFF,
+                    : DuplexMode.None,
                 IsDuplexModeForVeryPdf = userConfig.Any(s => s.name.Equals(nameof(UserSettings.IsDuplexModeForVeryPdf))) &&
                                          bool.Parse(userConfig.First(s => s.name.Equals(nameof(UserSettings.IsDuplexModeForVeryPdf))).value),
                 ShowTooltipOnAutoSaveReceivedDocument = !userConfig.Any(s => s.name.Equals(nameof(UserSettings.ShowTooltipOnAutoSaveReceivedDocument))) ||
@@ -239,31 +239,30 @@ public class UserSettingsEntry
                     bool.Parse(userConfig.First(s => s.name.Equals("SetGarritecPdfPrinterAsDefaultPrinter")).value);
 
             // The folder levels are not read from the backup. They are derived from the folder
-            // option. For example, CurrentTimestampAndJob gives PrintDateWithWeekday, then Job,
-            // then ProductModeClassificationCodeAndCustomerName, the same as in the default
-            // values.
+            // option. For example, OptionDateFIN gives Date, then VehicleId, then Nothing, the
+            // same as in the default values.
             switch (migratedSettings.DefaultFolderSystemOption)
             {
-                case FolderSystemOptions.JobAndPrintDate:
-                    migratedSettings.PdfOutputPathSubLevelOne = FolderLevelOptions.Job;
-                    migratedSettings.PdfOutputPathSubLevelTwo = FolderLevelOptions.PrintDateWithWeekday;
-                    migratedSettings.PdfOutputPathSubLevelThree = FolderLevelOptions.ProductModeClassificationCodeAndCustomerName;
+                case FolderSystemOptions.OptionFINDate:
+                    migratedSettings.PdfOutputPathSubLevelOne = FolderLevelOptions.VehicleId;
+                    migratedSettings.PdfOutputPathSubLevelTwo = FolderLevelOptions.Date;
+                    migratedSettings.PdfOutputPathSubLevelThree = FolderLevelOptions.Nothing;
                     break;
-                case FolderSystemOptions.PrintDate:
-                    migratedSettings.PdfOutputPathSubLevelOne = FolderLevelOptions.Job;
-                    migratedSettings.PdfOutputPathSubLevelTwo = FolderLevelOptions.ProductModeClassificationCodeAndCustomerName;
-                    migratedSettings.PdfOutputPathSubLevelThree = FolderLevelOptions.ProductModeClassificationCodeAndCustomerName;
+                case FolderSystemOptions.OptionFIN:
+                    migratedSettings.PdfOutputPathSubLevelOne = FolderLevelOptions.VehicleId;
+                    migratedSettings.PdfOutputPathSubLevelTwo = FolderLevelOptions.Nothing;
+                    migratedSettings.PdfOutputPathSubLevelThree = FolderLevelOptions.Nothing;
                     break;
-                case FolderSystemOptions.CurrentTimestampAndJob:
-                    migratedSettings.PdfOutputPathSubLevelOne = FolderLevelOptions.PrintDateWithWeekday;
-                    migratedSettings.PdfOutputPathSubLevelTwo = FolderLevelOptions.Job;
-                    migratedSettings.PdfOutputPathSubLevelThree = FolderLevelOptions.ProductModeClassificationCodeAndCustomerName;
+                case FolderSystemOptions.OptionDateFIN:
+                    migratedSettings.PdfOutputPathSubLevelOne = FolderLevelOptions.Date;
+                    migratedSettings.PdfOutputPathSubLevelTwo = FolderLevelOptions.VehicleId;
+                    migratedSettings.PdfOutputPathSubLevelThree = FolderLevelOptions.Nothing;
                     break;
-                case FolderSystemOptions.None:
+                case FolderSystemOptions.OptionNoStructure:
                 default:
-                    migratedSettings.PdfOutputPathSubLevelOne = FolderLevelOptions.ProductModeClassificationCodeAndCustomerName;
-                    migratedSettings.PdfOutputPathSubLevelTwo = FolderLevelOptions.ProductModeClassificationCodeAndCustomerName;
-                    migratedSettings.PdfOutputPathSubLevelThree = FolderLevelOptions.ProductModeClassificationCodeAndCustomerName;
+                    migratedSettings.PdfOutputPathSubLevelOne = FolderLevelOptions.Nothing;
+                    migratedSettings.PdfOutputPathSubLevelTwo = FolderLevelOptions.Nothing;
+                    migratedSettings.PdfOutputPathSubLevelThree = FolderLevelOptions.Nothing;
                     break;
             }
 
@@ -289,16 +288,16 @@ public class UserSettingsEntry
         var defaultUserSettings = new UserSettings
         {
             DefaultPaperPrinter = string.Empty,
-            DefaultFolderSystemOption = FolderSystemOptions.CurrentTimestampAndJob,
-            PdfOutputPathSubLevelOne = FolderLevelOptions.PrintDateWithWeekday,
-            PdfOutputPathSubLevelTwo = FolderLevelOptions.Job,
-            PdfOutputPathSubLevelThree = FolderLevelOptions.ProductModeClassificationCodeAndCustomerName,
+            DefaultFolderSystemOption = FolderSystemOptions.OptionDateFIN,
+            PdfOutputPathSubLevelOne = FolderLevelOptions.Date,
+            PdfOutputPathSubLevelTwo = FolderLevelOptions.VehicleId,
+            PdfOutputPathSubLevelThree = FolderLevelOptions.Nothing,
             ReducePdfFileList = true,
             SetDiagnosisPdfPrinterAsDefaultPrinter = deviceIsAPad,
             IsAutoPaperPrintReceivedDocument = false,
             IsAutoSaveReceivedDocument = true,
             PdfOutputPath = Settings.Default.FallbackPDFOutputPath,
-            DuplexModeForVeryPdf = DuplexMode.always_OFF,
+            DuplexModeForVeryPdf = DuplexMode.None,
             IsDuplexModeForVeryPdf = false,
             ShowTooltipOnAutoSaveReceivedDocument = true,
             TooltipOnAutoSaveReceivedDocumentDuration = 3,

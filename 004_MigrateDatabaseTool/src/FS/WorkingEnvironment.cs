@@ -39,7 +39,7 @@ namespace MigrateDatabaseTool.FS
             if (!string.IsNullOrEmpty(Settings.Default.DatabaseLocation))
             {
                 var response = _folderOperations.CreateNonExistingDirectory(nameof(Settings.Default.DatabaseLocation),
-                    _pathInstance.GetDirectoryName(Settings.Default.DatabaseLocation), 10);
+                    _pathInstance.GetDirectoryName(Settings.Default.DatabaseLocation), Settings.Default.TimeoutDirectoryExistsCheck);
                 // A failed folder creation is only logged. A later template copy into the missing
                 // folder would throw there instead.
                 if (!response.Success)

@@ -4,7 +4,7 @@ using PdfCenter.Domain.Model.Enum;
 
 public static class DuplexModeEnumHelper
 {
-    public static string ConvertDuplexModeEnumToVeryPdf(DuplexMode enumValue)
+    public static string ConvertDuplexModeEnumToVeryPdf(this DuplexMode enumValue)
     {
         switch (enumValue)
         {

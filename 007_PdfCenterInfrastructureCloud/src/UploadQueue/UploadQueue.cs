@@ -220,11 +220,11 @@ namespace PdfCenter.Infrastructure.Cloud.UploadQueue
                 var currentElementIncidentsX = AddNewIncident(failureMessage, currentElement);
 
                 // Status 0 means no HTTP response was received, for example a connection failure,
-                // and is reported as NotFound.
+                // and is reported as RequestTimeout.
                 if (currentUploadResult.ResponseStatusCode == 0)
                 {
                     SpecificUploadLogger.Info("Invoke event 'FileUploadFailure' to inform application about this incident.");
-                    RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, currentElementIncidentsX, UploadErrorType.NotFound);
+                    RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, currentElementIncidentsX, UploadErrorType.RequestTimeout);
                     return;
                 }
 
@@ -238,7 +238,7 @@ namespace PdfCenter.Infrastructure.Cloud.UploadQueue
                     // authenticate again.
                     await _logoutService.SoftLogout();
                     SpecificUploadLogger.Info("Invoke event 'FileUploadFailure' to inform application about this incident.");
-                    RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, currentElementIncidentsX, UploadErrorType.Unauthorized);
+                    RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, currentElementIncidentsX, UploadErrorType.InsufficientAccessNeedLogout);
                     return;
                     
                 }
@@ -247,7 +247,7 @@ namespace PdfCenter.Infrastructure.Cloud.UploadQueue
                 SpecificUploadLogger.Info("Invoke event 'FileUploadFailure' to inform application about this incident.");
                 // Only this path passes the status code on, so listeners can react to the specific
                 // HTTP error.
-                RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, currentElementIncidentsX, UploadErrorType.ResponseResult, currentUploadResult.ResponseStatusCode);
+                RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, currentElementIncidentsX, UploadErrorType.ApiExceptionDocumentRejected, currentUploadResult.ResponseStatusCode);
             }
             catch (TokenRefreshException)
             {
@@ -257,7 +257,7 @@ namespace PdfCenter.Infrastructure.Cloud.UploadQueue
                 var currentElementIncidents = AddNewIncident(failureMessage, currentElement);
                 
                 SpecificUploadLogger.Info("Invoke event 'FileUploadFailure' to inform application about this incident.");
-                RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, currentElementIncidents, UploadErrorType.Unauthorized); 
+                RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, currentElementIncidents, UploadErrorType.AuthenticationMissing); 
             }
             catch (LogoutFailedException)
             {
@@ -267,7 +267,7 @@ namespace PdfCenter.Infrastructure.Cloud.UploadQueue
                 var currentElementIncidents = AddNewIncident(failureMessage, currentElement);
                 
                 SpecificUploadLogger.Info("Invoke event 'FileUploadFailure' to inform application about this incident.");
-                RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, currentElementIncidents, UploadErrorType.LogoutFailed);
+                RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, currentElementIncidents, UploadErrorType.InsufficientAccessNeedLogout);
             }
             catch(GarritecDocInputException ex)
             {
@@ -277,7 +277,7 @@ namespace PdfCenter.Infrastructure.Cloud.UploadQueue
                 SpecificUploadLogger.Info("Invoke event 'FileUploadFailure' to inform application about this incident.");
 
                 List<IncidentModel> currentElementIncidents = AddNewIncident(failureMessage, currentElement);
-                RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, currentElementIncidents, UploadErrorType.GarritecDocInputClassException);
+                RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, currentElementIncidents, UploadErrorType.RequiredDataMissingError);
             }
             catch (Exception ex)
             {
@@ -286,7 +286,7 @@ namespace PdfCenter.Infrastructure.Cloud.UploadQueue
                 var failureMessage = "Message: " + ex.Message;
                 SpecificUploadLogger.Info("Invoke event 'FileUploadFailure' to inform application about this incident.");
                 var currentElementIncidents = AddNewIncident(failureMessage, currentElement);
-                RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, currentElementIncidents, UploadErrorType.UnhandledHttp);
+                RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, currentElementIncidents, UploadErrorType.Unknown);
             }
         }
 

@@ -40,6 +40,6 @@ namespace PdfCenter.Infrastructure.Cloud.UploadQueue
         /// <summary>
         /// Indicates whether garritec document service is used for upload.
         /// </summary>
-        public bool UseGarritecDocumentService => _userSettingsSingleton.CurrentSettings.CloudService.Equals(CloudService.GarritecDocumentService);
+        public bool UseGarritecDocumentService => _userSettingsSingleton.CurrentSettings.CloudService.Equals(CloudService.DocumentArchiveService);
     }
 }

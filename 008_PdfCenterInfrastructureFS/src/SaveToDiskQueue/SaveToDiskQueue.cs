@@ -112,9 +112,9 @@ namespace PdfCenter.Infrastructure.FS.SaveToDiskQueue
             {
                 try
                 {
-                    // A file that was already saved reuses its earlier name, so resaving
+                    // A file whose save still needs completing reuses its earlier name, so resaving
                     // overwrites the same target instead of asking for a name again.
-                    var lastUsedFilename = currentElement.SavedState == SaveState.Saved
+                    var lastUsedFilename = currentElement.SavedState == SaveState.UserActionRequired
                         ? currentElement.LastUsedFilename
                         : string.Empty;
                     if (string.IsNullOrWhiteSpace(lastUsedFilename))
@@ -122,7 +122,7 @@ namespace PdfCenter.Infrastructure.FS.SaveToDiskQueue
                         // In freestyle mode the callback blocks this loop until it returns, and
                         // its returned model replaces the dequeued one for the rest of the save.
                         if (_userSettings.CurrentSettings.PdfOutputFileNameStructure ==
-                            FileNameStructure.FreestyleFileNamePart)
+                            FileNameStructure.Freestyle)
                         {
                             
                             RaiseUserInputNeededForSaveToDiskFreestyleOptionEvent(currentElement.Id);
@@ -164,21 +164,13 @@ namespace PdfCenter.Infrastructure.FS.SaveToDiskQueue
                         SpecificSaveLogger.Error("Save failed: " + currentElement.Filename);
                             
                         var incident = new IncidentModel(DateTime.Now, copyOperationResult.ErrorMessage,
-                            FailedOperationType.DiagnosisFile, 0);
+                            FailedOperationType.Saving, 0);
                         var currentElementIncidents = currentElement.Incidents;
                         currentElementIncidents.Add(incident);
                         Logger.Error("Details: " + incident.FailureMessage);
                         SpecificSaveLogger.Error("Details: " + incident.FailureMessage);
                         RaiseDiagnosisFileSaveToDiskFailureEvent(currentElement.Id, currentElementIncidents);
                     }
-                }
-                catch (IOException)
-                {
-                    Logger.Warn("Could not copy document " + currentElement.Filename +
-                                "! It already exists and overwrite is set to false.");
-                    SpecificSaveLogger.Info("Save skipped (as it already exists): " + currentElement.Filename);
-                    // The reported path uses the original file name, not lastUsedFilename.
-                    RaiseDiagnosisFileSavedToDiskEvent(currentElement.Id, Path.Combine(targetPath, currentElement.Filename), true, false);
                 }
                 catch (Exception ex)
                 {
@@ -188,7 +180,7 @@ namespace PdfCenter.Infrastructure.FS.SaveToDiskQueue
                     SpecificSaveLogger.Error("Save failed: " + currentElement.Filename);
                         
                     var incident = new IncidentModel(DateTime.Now, ex.Message,
-                        FailedOperationType.DiagnosisFile, 0);
+                        FailedOperationType.Saving, 0);
                     var currentElementIncidents = currentElement.Incidents;
                     currentElementIncidents.Add(incident);
                     Logger.Error("Details: " + incident.FailureMessage);
@@ -203,7 +195,7 @@ namespace PdfCenter.Infrastructure.FS.SaveToDiskQueue
                 SpecificSaveLogger.Error("Save failed: " + currentElement.Filename);
                     
                 var incident = new IncidentModel(DateTime.Now, operationResultProxyCreateDirectory.ErrorMessage,
-                    FailedOperationType.DiagnosisFile, 0);
+                    FailedOperationType.Saving, 0);
                 var currentElementIncidents = currentElement.Incidents;
                 currentElementIncidents.Add(incident);
                 Logger.Error("Details: " + incident.FailureMessage);

@@ -9,15 +9,15 @@ namespace PdfCenter.UI.Converter
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // A value that is not a CloudService is shown as NONE.
-            var cloudService = value is CloudService ? (CloudService)value : CloudService.NONE;
+            var cloudService = value is CloudService ? (CloudService)value : CloudService.None;
 
             switch (cloudService)
             {
-                case CloudService.NONE:
+                case CloudService.None:
                     return Resources.Label_NoCloudServiceSelected;
-                case CloudService.XeSAM:
+                case CloudService.DocumentArchiveService:
                     return Resources.Label_DocumentArchiveService;
-                case CloudService.Davinci:
+                case CloudService.PaperlessStarDiagnosisUsa:
                     return Resources.Label_PaperlessStarDiagnosisUsa;
                 default:
                     // Enum members without their own label fall back to the member name.

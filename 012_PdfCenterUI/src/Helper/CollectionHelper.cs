@@ -68,7 +68,7 @@ namespace PdfCenter.UI.Helper
         {
             // Existing display names are passed to the dialog for its duplicate check.
             var existingCollectionNames = _mainViewModelProxy.Collections.Select(c => c.DisplayName).ToImmutableList();
-            HelperOperationResults warning = HelperOperationResults.OK;
+            HelperOperationResults warning = HelperOperationResults.Success;
             // The vehicle id and the order number are prefilled from the selected document, or
             // left empty if no document is selected.
             var collectionInputModel = new CollectionAttributesViewModel(null, GetFinFromCurrentSelectedDocument(), GetOrderNumberFromCurrentSelectedDocument(), existingCollectionNames);
@@ -76,7 +76,7 @@ namespace PdfCenter.UI.Helper
             var userAccepted = view.ShowDialog();
             if (userAccepted != true)
             {
-                return new OperationResultProxy<CollectionViewModel?>(null, HelperOperationResults.CancelledByUser);
+                return new OperationResultProxy<CollectionViewModel?>(null, HelperOperationResults.Cancel);
             }
 
             // The name is sanitised for the file system. Any change is reported as a warning, but
@@ -84,7 +84,7 @@ namespace PdfCenter.UI.Helper
             var fileNameConform = collectionInputModel.CollectionName.GetValidFileName();
             if (!fileNameConform.Equals(collectionInputModel.CollectionName))
             {
-                warning = HelperOperationResults.Warning;
+                warning = HelperOperationResults.SpecialCharsReplaced;
             }
 
             var myCollection = new CollectionViewModel(_collectionService)
@@ -124,19 +124,19 @@ namespace PdfCenter.UI.Helper
             // The selected collection's own name is excluded, so keeping the same name does not
             // count as a duplicate. This requires a selected collection.
             var existingCollectionNames = _mainViewModelProxy.Collections.Where(col => !col.DisplayName.Equals(_mainViewModelProxy.SelectedCollection!.DisplayName)).Select(c => c.DisplayName).ToImmutableList();
-            HelperOperationResults warning = HelperOperationResults.OK;
+            HelperOperationResults warning = HelperOperationResults.Success;
             var collectionInputModel = new CollectionAttributesViewModel(_mainViewModelProxy.SelectedCollection!.DisplayName, collection.FIN, collection.OrderNumber, existingCollectionNames);
             var view = new CollectionAttributesView(collectionInputModel);
             var userAccepted = view.ShowDialog();
             if (userAccepted != true)
             {
-                return new OperationResultProxy<CollectionViewModel?>(null, HelperOperationResults.CancelledByUser);
+                return new OperationResultProxy<CollectionViewModel?>(null, HelperOperationResults.Cancel);
             }
 
             var fileNameConform = collectionInputModel.CollectionName.GetValidFileName();
             if (!fileNameConform.Equals(collectionInputModel.CollectionName))
             {
-                warning = HelperOperationResults.Warning;
+                warning = HelperOperationResults.SpecialCharsReplaced;
             }
 
             try
@@ -257,9 +257,9 @@ namespace PdfCenter.UI.Helper
                     return new OperationResultProxy<string>(false);
                 }
 
-                // Option1 is labelled "no override" and switches to the alternative name; Option2
+                // OptionOne is labelled "no override" and switches to the alternative name; OptionTwo
                 // keeps the path and overwrites the existing file.
-                if (overwriteView.Result == CustomOptionPromptResult.Option1)
+                if (overwriteView.Result == CustomOptionPromptResult.OptionOne)
                 {
                     // override with timestamp file name
                     combinedOutputDocumentPath = overrideFileName;

@@ -74,10 +74,10 @@ namespace PdfCenter.UI.Helper
         /// </summary>
         public IEnumerable<DocumentMetaData> GetListOfRequiredDataForSelectedUploadOption()
         {
-            // Only the ApiNovaOfpc cloud service adds requirements; every other service yields an
+            // Only the DocumentArchiveService cloud service adds requirements; every other service yields an
             // empty list. Dealer code is listed before vehicle id here.
             var list = new List<DocumentMetaData>();
-            if (_userSettings.CurrentSettings.CloudService == CloudService.ApiNovaOfpc)
+            if (_userSettings.CurrentSettings.CloudService == CloudService.DocumentArchiveService)
             {
                 list.Add(DocumentMetaData.DealerCode);
                 list.Add(DocumentMetaData.VehicleId);
@@ -132,12 +132,12 @@ namespace PdfCenter.UI.Helper
         {
             var list = new List<DocumentMetaData>();
             // Unlike the required list, the missing list puts vehicle id before dealer code.
-            if (_userSettings.CurrentSettings.CloudService == CloudService.ApiNovaOfpc && string.IsNullOrWhiteSpace(documentMetaData.VehicleId))
+            if (_userSettings.CurrentSettings.CloudService == CloudService.DocumentArchiveService && string.IsNullOrWhiteSpace(documentMetaData.VehicleId))
             {
                 list.Add(DocumentMetaData.VehicleId);
             }
 
-            if (_userSettings.CurrentSettings.CloudService == CloudService.ApiNovaOfpc && string.IsNullOrWhiteSpace(documentMetaData.DealerCode))
+            if (_userSettings.CurrentSettings.CloudService == CloudService.DocumentArchiveService && string.IsNullOrWhiteSpace(documentMetaData.DealerCode))
             {
                 list.Add(DocumentMetaData.DealerCode);
             }

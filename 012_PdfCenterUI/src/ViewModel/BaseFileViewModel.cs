@@ -72,7 +72,7 @@ public class BaseFileViewModel : Notifier
         get
         {
             // Once the upload succeeds, the upload time replaces the last incident text.
-            if (UploadState == UploadState.Successful)
+            if (UploadState == UploadState.Uploaded)
             {
                 return UploadDate.ToString(CultureInfo.CurrentCulture);
             }
@@ -143,9 +143,9 @@ public class BaseFileViewModel : Notifier
         }
         else
         {
-            _baseFileModel.UpdatePrintedState(PrintState.PrintFailed);
+            _baseFileModel.UpdatePrintedState(PrintState.Failed);
             // The failure reason is stored as a print incident on the document's incident list.
-            var newIncident = new IncidentModel(DateTime.Now, "Message: " + operationResult.ErrorMessage, FailedOperationType.PrintState, 0);
+            var newIncident = new IncidentModel(DateTime.Now, "Message: " + operationResult.ErrorMessage, FailedOperationType.Printing, 0);
             var incidents = _baseFileModel.Incidents;
             // Incidents can be null, and then this call throws.
             incidents.Add(newIncident);

@@ -168,7 +168,7 @@ namespace PdfCenter.UI.ViewModel
             prompt.ShowDialog();
             // Only an explicit OptionOne (Delete) goes on; OptionTwo, Cancel or closing the prompt
             // leaves the collection untouched.
-            if (prompt.Result != CustomMessageBoxViewModel.DialogOptions.OptionOne)
+            if (prompt.Result != CustomOptionPromptResult.OptionOne)
                 return;
 
             // Removes the collection through the proxy first, then deletes its stored repository,
@@ -187,25 +187,25 @@ namespace PdfCenter.UI.ViewModel
                 {
                     // A successful edit that needed name replacements shows a notice; a plain
                     // success shows nothing.
-                    if (editCollectionAttributesResult.HelperOperationResult.Equals(HelperOperationResults.ReplacementsApplied))
+                    if (editCollectionAttributesResult.HelperOperationResult.Equals(HelperOperationResults.SpecialCharsReplaced))
                     {
                         var showResultHelper = new ShowResultHelper();
                         Logger.Info("ShowSuccessMessageBox with message (MessageBox_CollectionCreatedSuccessfulWithReplacements) " + Resources.MessageBox_CollectionCreatedSuccessfulWithReplacements);
-                        showResultHelper.ShowSuccessMessageBox(Resources.MessageBox_CollectionCreatedSuccessfulWithReplacements, time: 4);
+                        showResultHelper.ShowSuccessMessageBox(Resources.MessageBox_CollectionCreatedSuccessfulWithReplacements, interval: 4);
                     }
                 }
                 else
                 {
                     var showResultHelper = new ShowResultHelper();
                     Logger.Info("ShowErrorMessageBox with message (MessageBox_CollectionUpdateError) and details from failed method.");
-                    showResultHelper.ShowErrorMessageBox(editCollectionAttributesResult.ErrorMessage, time: 4);
+                    showResultHelper.ShowErrorMessageBox(editCollectionAttributesResult.ErrorMessage, interval: 4);
                 }
             }
             else
             {
                 var showResultHelper = new ShowResultHelper();
                 Logger.Info("ShowErrorMessageBox with message (MessageBox_NoCollectionSelected) " + Resources.MessageBox_NoCollectionSelected);
-                showResultHelper.ShowErrorMessageBox(Resources.MessageBox_NoCollectionSelected, time: 4);
+                showResultHelper.ShowErrorMessageBox(Resources.MessageBox_NoCollectionSelected, interval: 4);
             }
         }
 
@@ -252,7 +252,7 @@ namespace PdfCenter.UI.ViewModel
             if (CurrentSelectedCollection == null)
             {
                 Logger.Info("ShowErrorMessageBox with message (MessageBox_NoCollectionSelected) " + Resources.MessageBox_NoCollectionSelected);
-                showResultHelper.ShowErrorMessageBox(Resources.MessageBox_NoCollectionSelected, time: 4);
+                showResultHelper.ShowErrorMessageBox(Resources.MessageBox_NoCollectionSelected, interval: 4);
                 return;
             }
 
@@ -261,7 +261,7 @@ namespace PdfCenter.UI.ViewModel
             if (!CurrentSelectedCollection.BaseFileViewModels.Any())
             {
                 Logger.Info("ShowErrorMessageBox with message (MessageBox_CollectionEmpty) " + Resources.MessageBox_CollectionEmpty);
-                showResultHelper.ShowErrorMessageBox(Resources.MessageBox_CollectionEmpty, time: 4);
+                showResultHelper.ShowErrorMessageBox(Resources.MessageBox_CollectionEmpty, interval: 4);
                 return;
             }
 
@@ -270,7 +270,7 @@ namespace PdfCenter.UI.ViewModel
             if (_installedPrintersService.DefaultPaperPrinterIsMissing)
             {
                 Logger.Info("ShowErrorMessageBox with message (MessageBox_SelectedPrinterNotAvailable) " + Resources.MessageBox_SelectedPrinterNotAvailable);
-                showResultHelper.ShowErrorMessageBox(Resources.MessageBox_SelectedPrinterNotAvailable, time: 4);
+                showResultHelper.ShowErrorMessageBox(Resources.MessageBox_SelectedPrinterNotAvailable, interval: 4);
                 return;
             }
 
@@ -290,7 +290,7 @@ namespace PdfCenter.UI.ViewModel
                     if (printResult.Success)
                     {
                         Logger.Info("ShowSuccessMessageBox with message (Resources.MessageBox_DocumentPrintedSuccessfully) " + Resources.MessageBox_DocumentPrintedSuccessfully);
-                        showResultHelper.ShowSuccessMessageBox(Resources.MessageBox_DocumentPrintedSuccessfully, time: 4);
+                        showResultHelper.ShowSuccessMessageBox(Resources.MessageBox_DocumentPrintedSuccessfully, interval: 4);
                     }
                     else
                     {
@@ -364,13 +364,13 @@ namespace PdfCenter.UI.ViewModel
                 else
                 {
                     Logger.Info("ShowErrorMessageBox with message (MessageBox_CollectionEmpty) " + Resources.MessageBox_CollectionEmpty);
-                    showResultHelper.ShowErrorMessageBox(Resources.MessageBox_CollectionEmpty, time: 10);
+                    showResultHelper.ShowErrorMessageBox(Resources.MessageBox_CollectionEmpty, interval: 10);
                 }
             }
             else
             {
                 Logger.Info("ShowErrorMessageBox with message (MessageBox_NoCollectionSelected) " + Resources.MessageBox_NoCollectionSelected);
-                showResultHelper.ShowErrorMessageBox(Resources.MessageBox_NoCollectionSelected, time: 4);
+                showResultHelper.ShowErrorMessageBox(Resources.MessageBox_NoCollectionSelected, interval: 4);
             }
         }
 

@@ -85,24 +85,22 @@ namespace PdfCenter.UI.ViewModel
 
         private void OnCancel()
         {
-            RaiseCloseEvent();
+            RaiseCloseEvent(false);
         }
 
         private void OnConfirm()
         {
             if (SelectedCollection != null)
             {
-                // Set before OnManageCollections, which reads the proxy's selection to decide
-                // whether to open the edit dialog directly.
+                // The caller opens the edit dialog for the proxy's selection once this closes with OK.
                 ViewModelProxy.SelectedCollection = SelectedCollection;
-                OnManageCollections();
-                RaiseCloseEvent();
+                RaiseCloseEvent(true);
             }
             else
             {
                 var showResultHelper = new ShowResultHelper();
                 Logger.Info("ShowErrorMessageBox with message (MessageBox_NoCollectionSelected) " + Resources.MessageBox_NoCollectionSelected);
-                showResultHelper.ShowErrorMessageBox(Resources.MessageBox_NoCollectionSelected, time: 4);
+                showResultHelper.ShowErrorMessageBox(Resources.MessageBox_NoCollectionSelected, interval: 4);
             }
         }
 
@@ -174,9 +172,9 @@ namespace PdfCenter.UI.ViewModel
 
         #endregion OnEvents
 
-        private void RaiseCloseEvent()
+        private void RaiseCloseEvent(bool ok)
         {
-            CloseEvent?.Invoke(this, new EventArgs());
+            CloseEvent?.Invoke(this, new DialogResultEventArgs(ok));
         }
 
         private static readonly ILog Logger =

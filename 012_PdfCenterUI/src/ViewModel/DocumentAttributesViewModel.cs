@@ -8,7 +8,6 @@ namespace PdfCenter.UI.ViewModel
     using Domain.FileSystem;
     using Infrastructure.FS;
     using Base;
-    using Domain.Helper;
     using Infrastructure.Platform;
     
     /// <summary>

@@ -107,9 +107,9 @@ namespace PdfCenter.UI.ViewModel
             {
                 // Each active flag hides items whose state is Succeeded; with all flags off every
                 // document is shown.
-                e.Accepted = (!FilterForNotSaved || (FilterForNotSaved && baseFileViewModel.SavedState != SaveState.Succeeded))
-                             && (!FilterForNotPrinted || (FilterForNotPrinted && baseFileViewModel.PrintedState != PrintState.Succeeded))
-                             && (!FilterForNotUploaded || (FilterForNotUploaded && baseFileViewModel.UploadState != UploadState.Succeeded));
+                e.Accepted = (!FilterForNotSaved || (FilterForNotSaved && baseFileViewModel.SavedState != SaveState.Saved))
+                             && (!FilterForNotPrinted || (FilterForNotPrinted && baseFileViewModel.PrintedState != PrintState.Printed))
+                             && (!FilterForNotUploaded || (FilterForNotUploaded && baseFileViewModel.UploadState != UploadState.Uploaded));
             }
             else
             {

@@ -73,14 +73,14 @@ namespace PdfCenter.UI.ViewModel
         {
             get
             {
-                // Display puts the order number label first and Stamp puts it last, each joined to
+                // OrderNumberAsPrefix puts the order number label first and OrderNumberAsPostfix puts it last, each joined to
                 // the fixed original name by the separator. Any other layout shows only the
                 // original name plus ".pdf".
                 return this.SelectedFileNameStructure switch
                 {
-                    FileNameStructure.Display =>
+                    FileNameStructure.OrderNumberAsPrefix =>
                             $"{Resources.Label_ExampleForOrderNumber}{_separator}XD_PROT_20210621_1112_car246203_WDD2462031N183947_BR246{BifFileExtension}",
-                    FileNameStructure.Stamp =>
+                    FileNameStructure.OrderNumberAsPostfix =>
                             $"{BifFixedExampleForOriginalFileName}{_separator}{Resources.Label_ExampleForOrderNumber}{BifFileExtension}",
                     FileNameStructure.Freestyle => $"{Resources.Label_FileNameStructureFreestyleExample}",
                     _ =>

@@ -148,16 +148,16 @@ namespace PdfCenter.UI.ViewModel
                     case FolderLevelOptions.Date:
                         examplePath = $"{examplePath}\\{GetExampleDate()}";
                         break;
-                    case FolderLevelOptions.OrderNumberExclusive:
+                    case FolderLevelOptions.OrderNumber:
                         examplePath = $"{examplePath}\\{Resources.Label_ExampleForOrderNumber}";
                         break;
-                    case FolderLevelOptions.OrderNumberInclusive:
+                    case FolderLevelOptions.OrderNumberAsPart:
                         examplePath += $"\\{BifFixedExampleForOrderNumberAsPart}";
                         break;
-                    case FolderLevelOptions.VehicleIdExclusive:
+                    case FolderLevelOptions.VehicleId:
                         examplePath += $"\\{BifFixedExampleForVehicleId}";
                         break;
-                    case FolderLevelOptions.VehicleIdInclusive:
+                    case FolderLevelOptions.VehicleIdAsPart:
                         examplePath += $"\\{BifFixedExampleForVehicleIdAsPart}";
                         break;
                 }
@@ -167,16 +167,16 @@ namespace PdfCenter.UI.ViewModel
                     case FolderLevelOptions.Date:
                         examplePath = $"{examplePath}\\{GetExampleDate()}";
                         break;
-                    case FolderLevelOptions.OrderNumberExclusive:
+                    case FolderLevelOptions.OrderNumber:
                         examplePath = $"{examplePath}\\{Resources.Label_ExampleForOrderNumber}";
                         break;
-                    case FolderLevelOptions.OrderNumberInclusive:
+                    case FolderLevelOptions.OrderNumberAsPart:
                         examplePath += $"\\{BifFixedExampleForOrderNumberAsPart}";
                         break;
-                    case FolderLevelOptions.VehicleIdExclusive:
+                    case FolderLevelOptions.VehicleId:
                         examplePath += $"\\{BifFixedExampleForVehicleId}";
                         break;
-                    case FolderLevelOptions.VehicleIdInclusive:
+                    case FolderLevelOptions.VehicleIdAsPart:
                         examplePath += $"\\{BifFixedExampleForVehicleIdAsPart}";
                         break;
                 }
@@ -186,16 +186,16 @@ namespace PdfCenter.UI.ViewModel
                     case FolderLevelOptions.Date:
                         examplePath = $"{examplePath}\\{GetExampleDate()}";
                         break;
-                    case FolderLevelOptions.OrderNumberExclusive:
+                    case FolderLevelOptions.OrderNumber:
                         examplePath = $"{examplePath}\\{Resources.Label_ExampleForOrderNumber}";
                         break;
-                    case FolderLevelOptions.OrderNumberInclusive:
+                    case FolderLevelOptions.OrderNumberAsPart:
                         examplePath += $"\\{BifFixedExampleForOrderNumberAsPart}";
                         break;
-                    case FolderLevelOptions.VehicleIdExclusive:
+                    case FolderLevelOptions.VehicleId:
                         examplePath += $"\\{BifFixedExampleForVehicleId}";
                         break;
-                    case FolderLevelOptions.VehicleIdInclusive:
+                    case FolderLevelOptions.VehicleIdAsPart:
                         examplePath += $"\\{BifFixedExampleForVehicleIdAsPart}";
                         break;
                 }
@@ -211,11 +211,11 @@ namespace PdfCenter.UI.ViewModel
             return new Dictionary<FolderLevelOptions, string>
                    {
                        { FolderLevelOptions.Date, Resources.Label_Date },
-                       { FolderLevelOptions.VehicleIdExclusive, Resources.Label_VehicleIdExclusive },
-                       { FolderLevelOptions.VehicleIdInclusive, Resources.Label_VehicleIdInclusive },
-                       { FolderLevelOptions.OrderNumberExclusive, Resources.Label_OrderNumberExclusive },
-                       { FolderLevelOptions.OrderNumberInclusive, Resources.Label_OrderNumberInclusive },
-                       { FolderLevelOptions.None, Resources.Label_Hyphen },
+                       { FolderLevelOptions.VehicleId, Resources.Label_VehicleIdExclusive },
+                       { FolderLevelOptions.VehicleIdAsPart, Resources.Label_VehicleIdInclusive },
+                       { FolderLevelOptions.OrderNumber, Resources.Label_OrderNumberExclusive },
+                       { FolderLevelOptions.OrderNumberAsPart, Resources.Label_OrderNumberInclusive },
+                       { FolderLevelOptions.Nothing, Resources.Label_Hyphen },
                    };
         }
 

@@ -329,7 +329,7 @@ namespace PdfCenter.UI.ViewModel
         {
             switch (type)
             {
-                case UploadErrorType.DocumentRejectedByApi:
+                case UploadErrorType.ApiExceptionDocumentRejected:
                     return httpStatusCode.HasValue ? $"PC4623E ({httpStatusCode})" : "PC4623E (DocumentRejectedByApi)";
                 default:
                     return "PC4141E";
@@ -504,17 +504,17 @@ namespace PdfCenter.UI.ViewModel
 
             switch (e.UploadError)
             {
-                case UploadErrorType.UserInputRequired:
+                case UploadErrorType.RequiredDataMissingError:
                     this.HandleUserInputRequired(e);
                     break;
-                case UploadErrorType.DocumentRejectedByApi:
-                case UploadErrorType.InternalApiError:
+                case UploadErrorType.ApiExceptionDocumentRejected:
+                case UploadErrorType.Unknown:
                     this.HandleApiExceptions(e);
                     break;
                 case UploadErrorType.AuthenticationMissing:
                     this.HandleAuthenticationMissingForUpload();
                     break;
-                case UploadErrorType.InsufficientAccess:
+                case UploadErrorType.InsufficientAccessNeedLogout:
                     this.HandleInsufficientAccess();
                     break;
             }
@@ -613,7 +613,7 @@ namespace PdfCenter.UI.ViewModel
             Messenger.Default.Send(new ShowWindowMessage());
 
             var migrationInformation =
-                this._applicationFlags.MigrationInfo.Type == UserSettingsMigrationType.PaperPrintFlagUpdate
+                this._applicationFlags.MigrationInfo.Type == UserSettingsMigrationType.SaveAndPrint
                     ? Properties.Resources.MessageBox_PaperPrinterSettingsChangedDueToMigration
                     : Properties.Resources.MessageBox_PrinterSettingsChangedDueToMigration;
 
@@ -787,7 +787,7 @@ namespace PdfCenter.UI.ViewModel
         /// </summary>
         private void OnSelectedTabChanged()
         {
-            if (this._selectedTabIndex == (int)Enums.WindowTab.Settings)
+            if (this._selectedTabIndex == (int)Enums.WindowTab.SettingsTab)
             {
                 this.SettingsNoticed = true;
 

@@ -15,7 +15,6 @@ using PdfCenter.Domain;
 using PdfCenter.Domain.FileSystem;
 using PdfCenter.Domain.Model.Enum;
 using PdfCenter.Domain.Network;
-using PdfCenter.Domain.StaticHelper;
 using PdfCenter.Infrastructure.FS;
 using PdfCenter.Infrastructure.Platform;
 using PdfCenter.Infrastructure.PortableDocuments;
@@ -624,7 +623,7 @@ namespace PdfCenter.UI.ViewModel
 
                     optionsView.ShowDialog();
                     if (optionsView.Result == CustomOptionPromptResult.Cancel ||
-                        optionsView.Result == CustomOptionPromptResult.No)
+                        optionsView.Result == CustomOptionPromptResult.OptionOne)
                     {
                         return;
                     }
@@ -743,16 +742,16 @@ namespace PdfCenter.UI.ViewModel
             var collectionHelper = new CollectionHelper(MainViewModelProxy, _folderOperations,
                 _userSettings, _collectionService);
             var operationResultProxy = collectionHelper.CreateNewCollection();
-            // Canceled ends the command without touching the collection list or raising a
+            // Cancel ends the command without touching the collection list or raising a
             // notification.
-            if (operationResultProxy.HelperOperationResult.Equals(HelperOperationResults.Canceled))
+            if (operationResultProxy.HelperOperationResult.Equals(HelperOperationResults.Cancel))
             {
                 return;
             }
 
-            // WithReplacements adds a notice and continues, so a collection created with
+            // SpecialCharsReplaced adds a notice and continues, so a collection created with
             // replacements still goes through the success branch below.
-            if (operationResultProxy.HelperOperationResult.Equals(HelperOperationResults.WithReplacements))
+            if (operationResultProxy.HelperOperationResult.Equals(HelperOperationResults.SpecialCharsReplaced))
             {
                 var resultHelper = new ShowResultHelper();
                 Logger.Info("ShowSuccessMessageBox with message (MessageBox_CollectionCreatedSuccessfulWithReplacements) " +
@@ -767,7 +766,7 @@ namespace PdfCenter.UI.ViewModel
                 MainViewModelProxy.SelectedCollection = operationResultProxy.Result;
             }
 
-            // Runs for every result except Canceled, including failures, so the collection
+            // Runs for every result except Cancel, including failures, so the collection
             // bindings refresh.
             MainViewModelProxy.RaisePropertyChangedOnCollection();
         }

@@ -104,9 +104,8 @@ namespace PdfCenter.UI.ViewModel
 
         private void OnEmptyProtocol()
         {
-            // ProtocolContent does not raise a change notification, so a bound view does not see
-            // this reset until it re-reads the property.
             ProtocolContent = string.Empty;
+            RaisePropertyChanged(nameof(ProtocolContent));
         }
 
         #endregion Methods

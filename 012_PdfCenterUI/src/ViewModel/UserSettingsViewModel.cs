@@ -222,8 +222,8 @@ namespace PdfCenter.UI.ViewModel
 
     /// <summary>
     /// Joins the display labels of the three folder levels in order. A level whose option has no
-    /// case here adds no part, so for example Date, none, OrderNumberInclusive gives "&lt;Date
-    /// label&gt;\&lt;OrderNumberInclusive label&gt;".
+    /// case here adds no part, so for example Date, none, OrderNumberAsPart gives "&lt;Date
+    /// label&gt;\&lt;OrderNumberAsPart label&gt;".
     /// </summary>
     private string ConvertFolderSystemOptionToDisplayValue()
     {
@@ -235,19 +235,19 @@ namespace PdfCenter.UI.ViewModel
           pathParts.Add(Resources.Label_Date);
           break;
 
-        case FolderLevelOptions.VehicleIdExclusive:
+        case FolderLevelOptions.VehicleId:
           pathParts.Add(Resources.Label_VehicleIdExclusive);
           break;
 
-        case FolderLevelOptions.VehicleIdInclusive:
+        case FolderLevelOptions.VehicleIdAsPart:
           pathParts.Add(Resources.Label_VehicleIdInclusive);
           break;
 
-        case FolderLevelOptions.OrderNumberExclusive:
+        case FolderLevelOptions.OrderNumber:
           pathParts.Add(Resources.Label_OrderNumberExclusive);
           break;
 
-        case FolderLevelOptions.OrderNumberInclusive:
+        case FolderLevelOptions.OrderNumberAsPart:
           pathParts.Add(Resources.Label_OrderNumberInclusive);
           break;
       }
@@ -258,19 +258,19 @@ namespace PdfCenter.UI.ViewModel
           pathParts.Add(Resources.Label_Date);
           break;
 
-        case FolderLevelOptions.VehicleIdExclusive:
+        case FolderLevelOptions.VehicleId:
           pathParts.Add(Resources.Label_VehicleIdExclusive);
           break;
 
-        case FolderLevelOptions.VehicleIdInclusive:
+        case FolderLevelOptions.VehicleIdAsPart:
           pathParts.Add(Resources.Label_VehicleIdInclusive);
           break;
 
-        case FolderLevelOptions.OrderNumberExclusive:
+        case FolderLevelOptions.OrderNumber:
           pathParts.Add(Resources.Label_OrderNumberExclusive);
           break;
 
-        case FolderLevelOptions.OrderNumberInclusive:
+        case FolderLevelOptions.OrderNumberAsPart:
           pathParts.Add(Resources.Label_OrderNumberInclusive);
           break;
       }
@@ -281,19 +281,19 @@ namespace PdfCenter.UI.ViewModel
           pathParts.Add(Resources.Label_Date);
           break;
 
-        case FolderLevelOptions.VehicleIdExclusive:
+        case FolderLevelOptions.VehicleId:
           pathParts.Add(Resources.Label_VehicleIdExclusive);
           break;
 
-        case FolderLevelOptions.VehicleIdInclusive:
+        case FolderLevelOptions.VehicleIdAsPart:
           pathParts.Add(Resources.Label_VehicleIdInclusive);
           break;
 
-        case FolderLevelOptions.OrderNumberExclusive:
+        case FolderLevelOptions.OrderNumber:
           pathParts.Add(Resources.Label_OrderNumberExclusive);
           break;
 
-        case FolderLevelOptions.OrderNumberInclusive:
+        case FolderLevelOptions.OrderNumberAsPart:
           pathParts.Add(Resources.Label_OrderNumberInclusive);
           break;
       }
@@ -302,25 +302,25 @@ namespace PdfCenter.UI.ViewModel
     }
 
     /// <summary>
-    /// Builds an example file name for display only, e.g. with separator "_" OrderNumbersOnly gives
+    /// Builds an example file name for display only, e.g. with separator "_" OrderNumberAsPrefix gives
     /// "&lt;order number label&gt;_&lt;original file name label&gt;.pdf".
     /// </summary>
     private string ConvertPdfOutputFileNameStructureToDisplayValue()
     {
       switch (PdfOutputFileNameStructure)
       {
-        case FileNameStructure.OrderNumbersOnly:
+        case FileNameStructure.OrderNumberAsPrefix:
           return Resources.Label_OrderNumber + _separator + Resources.Label_OriginalFileName + BifFileExtension;
 
-        case FileNameStructure.OrderNumbersFirst:
+        case FileNameStructure.OrderNumberAsPostfix:
           return Resources.Label_OriginalFileName + _separator + Resources.Label_OrderNumber + BifFileExtension;
 
-        case FileNameStructure.Free:
+        case FileNameStructure.Freestyle:
           // The free style label is returned without extension, and an empty string when the
           // resource is missing.
           return Resources.Label_Freestyle ?? string.Empty;
 
-        case FileNameStructure.NoOrderNumberNeeded:
+        case FileNameStructure.OriginalNameOnly:
         default:
           return Resources.Label_OriginalFileName + BifFileExtension;
       }
@@ -638,7 +638,7 @@ namespace PdfCenter.UI.ViewModel
         result = false;
       }
 
-      if (IsAutoUploadReceivedDocument && CloudService == CloudService.NotSet)
+      if (IsAutoUploadReceivedDocument && CloudService == CloudService.None)
       {
         if (!string.IsNullOrEmpty(configErrorMessage))
         {
@@ -681,7 +681,7 @@ namespace PdfCenter.UI.ViewModel
       }
 
       // Duplex turned on requires a concrete duplex mode to be chosen.
-      if (IsDuplexModeForVeryPdf && DuplexModeForVeryPdf == DuplexMode.NotSet)
+      if (IsDuplexModeForVeryPdf && DuplexModeForVeryPdf == DuplexMode.None)
       {
         if (!string.IsNullOrEmpty(configErrorMessage))
         {

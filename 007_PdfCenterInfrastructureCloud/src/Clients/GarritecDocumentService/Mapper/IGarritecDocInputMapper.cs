@@ -1,6 +1,4 @@
 using PdfCenter.Domain.Model;
-using PdfCenter.Domain.Model.FileInfoModels;
-using PdfCenter.Domain.Model.Models;
 using PdfCenter.Infrastructure.Cloud.Clients.Shared;
 using PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.DataTransferObjects;
 using PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Enums;

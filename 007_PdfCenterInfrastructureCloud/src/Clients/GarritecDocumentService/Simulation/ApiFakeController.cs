@@ -107,6 +107,7 @@ namespace PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Simulat
                 {
                     StatusCode = HttpStatusCode.OK,
                     ResponseStatus = ResponseStatus.Completed,
+                    IsSuccessStatusCode = true,
                     Data = rb,
                 };
 

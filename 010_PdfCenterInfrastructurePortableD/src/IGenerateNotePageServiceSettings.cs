@@ -1,0 +1,9 @@
+namespace PdfCenter.Infrastructure.PortableDocuments
+{
+    public interface IGenerateNotePageServiceSettings
+    {
+        string DocumentTargetFolder { get; }
+
+        string ToolsPath { get; }
+    }
+}
