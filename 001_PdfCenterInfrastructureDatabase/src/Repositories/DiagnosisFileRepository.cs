@@ -210,8 +210,8 @@ namespace PdfCenter.Infrastructure.Database.Repositories
         }
 
         /// <summary>
-        /// Files whose upload is queued or in work (picked up again after a crash); the count is logged only when there is
-        /// at least one.
+        /// Files whose upload is queued or in work (picked up again after a crash); the count is
+        /// logged only when there is at least one.
         /// </summary>
         public async Task<List<DiagnosisFile>> QueuedUploads()
         {

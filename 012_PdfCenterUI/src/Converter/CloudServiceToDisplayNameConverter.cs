@@ -8,7 +8,7 @@ namespace PdfCenter.UI.Converter
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // A value that is not a CloudService is shown as NONE.
+            // A value that is not a CloudService is shown as None.
             var cloudService = value is CloudService ? (CloudService)value : CloudService.None;
 
             switch (cloudService)

@@ -19,8 +19,8 @@ using PdfCenter.UI.View.Main;
 namespace PdfCenter.UI.ViewModel
 {
     /// <summary>
-    /// Lets the user pick a collection, sets it as the main view's current selection, and opens the
-    /// edit dialog for it.
+    /// Lets the user pick a collection, sets it as the main view's current selection, and closes with OK
+    /// so that the caller opens the edit dialog for it.
     /// </summary>
     public class CollectionSelectionViewModel : Notifier
     {

@@ -105,7 +105,7 @@ namespace PdfCenter.UI.ViewModel
         {
             if (e.Item is BaseFileViewModel baseFileViewModel)
             {
-                // Each active flag hides items whose state is Succeeded; with all flags off every
+                // Each active flag hides items whose state is Saved/Printed/Uploaded; with all flags off every
                 // document is shown.
                 e.Accepted = (!FilterForNotSaved || (FilterForNotSaved && baseFileViewModel.SavedState != SaveState.Saved))
                              && (!FilterForNotPrinted || (FilterForNotPrinted && baseFileViewModel.PrintedState != PrintState.Printed))

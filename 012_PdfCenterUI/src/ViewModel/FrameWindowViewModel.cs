@@ -322,8 +322,8 @@ namespace PdfCenter.UI.ViewModel
         }
 
         /// <summary>
-        /// DocumentRejectedByApi shows the HTTP status when known, e.g. 400 gives "PC4623E
-        /// (BadRequest)"; every other type, including InternalApiError, maps to the fixed code.
+        /// ApiExceptionDocumentRejected shows the HTTP status when known, e.g. 400 gives "PC4623E
+        /// (BadRequest)"; every other type, including Unknown, maps to the fixed code.
         /// </summary>
         private string AssembleErrorCodeOutput(UploadErrorType type, System.Net.HttpStatusCode? httpStatusCode)
         {

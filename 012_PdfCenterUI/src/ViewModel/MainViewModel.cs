@@ -765,6 +765,10 @@ namespace PdfCenter.UI.ViewModel
                 MainViewModelProxy.Collections.Insert(0, operationResultProxy.Result);
                 MainViewModelProxy.SelectedCollection = operationResultProxy.Result;
             }
+            else
+            {
+                new ShowResultHelper().ShowErrorMessageBox(operationResultProxy.ErrorMessage);
+            }
 
             // Runs for every result except Cancel, including failures, so the collection
             // bindings refresh.

@@ -126,6 +126,7 @@ namespace PdfCenter.Tests.Documents
         }
     }
 
+    [Collection(nameof(DocumentsStart))]
     public class ReceivedEmptyDocumentTests
     {
         // Without a ".ready" marker an empty file is given 120 s to grow before it is denied.

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace PdfCenter.Tests.Saving
 {
-    [Collection("DiagnosisPlatformEnvironment")]
+    [Collection(nameof(Documents.DocumentsStart))]
     public class PdfOutputPathStatusServiceTests
     {
         internal static UserSettingsModel Settings(string outputPath, FolderLevelOptions one = FolderLevelOptions.Nothing,
@@ -31,8 +31,12 @@ namespace PdfCenter.Tests.Saving
             Assert.True(invalid.Wait(5000));
             Assert.False(valid.IsSet);
 
-            UserSettingsSingleton.Instance().UserSettingsUpdatedInPersistenceLayer(Settings(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))));
+            var reachable = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            UserSettingsSingleton.Instance().UserSettingsUpdatedInPersistenceLayer(Settings(reachable));
             Assert.True(valid.Wait(5000));
+            service.Dispose();
+            File.Delete(blockingFile);
+            Directory.Delete(reachable);
         }
     }
 }

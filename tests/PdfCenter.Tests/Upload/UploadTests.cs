@@ -27,12 +27,14 @@ using PdfCenter.Infrastructure.OperatingSystem;
 using PdfCenter.Infrastructure.PortableDocuments;
 using PdfCenter.Infrastructure.SingleSignOn;
 using SystemWrapper.IO;
+using PdfCenter.Tests.Documents;
 using Xunit;
 
 namespace PdfCenter.Tests.Upload
 {
     // The upload chain as the program joins it: received-document event -> ApplicationService row -> UploadQueueServiceProvider
     // -> GarritecDocumentUploadService -> document service stand-in on 127.0.0.1, signed in through the sign-in stand-in.
+    [Collection(nameof(DocumentsStart))]
     public class UploadTests : IDisposable
     {
         private const string Vin = "WDB2030461A123456";
@@ -73,26 +75,22 @@ namespace PdfCenter.Tests.Upload
             try { Directory.Delete(_dir, true); } catch (IOException) { }
         }
 
-        internal static string CreateDatabase(string dir)
+        private static string CreateDatabase(string dir)
         {
             var template = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../004_MigrateDatabaseTool/Assets/DiagnosisFiles-LastEFCore-Empty.sqlite"));
             var db = Path.Combine(Directory.CreateDirectory(dir).FullName, "DiagnosisFiles.sqlite");
             File.Copy(template, db);
-            //TMP new PdfCenter.Infrastructure.Database.Migrations.MigrationHelper(db).UpdateDatabase();
+            new PdfCenter.Infrastructure.Database.Migrations.MigrationHelper(db).UpdateDatabase();
             return db;
         }
 
+        // The settings singleton is one per process (as in DocumentsStart): each start replaces its model.
         internal static UserSettingsSingleton SelectDocumentServiceForUpload(string dir)
         {
             var singleton = UserSettingsSingleton.Instance();
-            if (singleton.CurrentSettings == null)
-            {
-                singleton.UserSettingsUpdatedInPersistenceLayer(new UserSettingsModel(1, DateTime.Now, FolderLevelOptions.Nothing, FolderLevelOptions.Nothing,
-                    FolderLevelOptions.Nothing, "", DuplexMode.None, false, false, true, false, dir, CloudService.DocumentArchiveService,
-                    false, false, false, false, 0, 0, FileNameStructure.OriginalNameOnly));
-            }
-            singleton.CurrentSettings.UpdateCloudService(CloudService.DocumentArchiveService);
-            singleton.CurrentSettings.UpdateIsAutoUploadReceivedDocument(true);
+            singleton.UserSettingsUpdatedInPersistenceLayer(new UserSettingsModel(1, DateTime.Now, FolderLevelOptions.Nothing, FolderLevelOptions.Nothing,
+                FolderLevelOptions.Nothing, "", DuplexMode.None, false, false, true, false, dir, CloudService.DocumentArchiveService,
+                false, false, false, false, 0, 0, FileNameStructure.OriginalNameOnly));
             return singleton;
         }
 
@@ -127,7 +125,7 @@ namespace PdfCenter.Tests.Upload
 
         private string Stored(string dealerCode) => Assert.Single(Directory.GetFiles(Path.Combine(_dir, "service", dealerCode, Vin)));
 
-        [Fact]
+        [SqliteFact]
         public async Task AutomaticDocumentIsUploaded()
         {
             Start();
@@ -138,7 +136,7 @@ namespace PdfCenter.Tests.Upload
             Assert.Equal(bytes, File.ReadAllBytes(Stored("D-1000")));
         }
 
-        [Fact]
+        [SqliteFact]
         public async Task MissingDealerCodeIsAskedForAndSent()
         {
             Start();
@@ -151,7 +149,7 @@ namespace PdfCenter.Tests.Upload
             Assert.Equal("D-2000", (await Row(file => file.UploadState == UploadState.Uploaded)).DealerCode);
         }
 
-        [Fact]
+        [SqliteFact]
         public async Task LoggedOutUploadWaitsForLoginThenIsUploaded()
         {
             Start();
@@ -170,7 +168,7 @@ namespace PdfCenter.Tests.Upload
             Stored("D-3000");
         }
 
-        [Fact]
+        [SqliteFact]
         public async Task RejectedDocumentFailsWithTheStatusInItsIncident()
         {
             Start();
@@ -181,7 +179,7 @@ namespace PdfCenter.Tests.Upload
             Assert.Contains("BadRequest", Assert.Single(file.Incidents).FailureMessage);
         }
 
-        [Fact]
+        [SqliteFact]
         public async Task SimulatedSuccessReplyEndsUploaded()
         {
             Start(new GarritecDocumentServiceClientFactorySimulation(new ApiFakeController { ApiFakeResult = ApiFakeResults.Success }));

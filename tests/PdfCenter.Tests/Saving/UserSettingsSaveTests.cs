@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using PdfCenter.ApplicationServices;
+using PdfCenter.Domain.Model.Enum;
+using PdfCenter.Tests.Documents;
+using Xunit;
+
+namespace PdfCenter.Tests.Saving
+{
+    [Collection(nameof(DocumentsStart))]
+    public class UserSettingsSaveTests
+    {
+        [SqliteFact]
+        public async Task SavingSettings_ChangesRowSingletonDefaultPrinterAndPublishedFiles()
+        {
+            using var start = new SavingStart();
+            var printerFile = Path.Combine(start.Dir, "default-printer");
+            File.WriteAllText(printerFile, "Office Laser");
+            Environment.SetEnvironmentVariable("PRINT_SPOOLER_DEFAULT_PRINTER_FILE", printerFile);
+            try
+            {
+                var model = new UserSettingsRepositoryMapper().FromDto(await start.SettingsRepository.CurrentSettings());
+                var newOutput = Path.Combine(start.Dir, "archive");
+                model.UpdatePdfOutputPath(newOutput);
+                model.UpdatePdfOutputPathSubLevelOne(FolderLevelOptions.OrderNumber);
+                model.UpdateSetDiagnosisPdfPrinterAsDefaultPrinter(true);
+
+                await start.App.UpdateUserSettings(model);
+
+                var row = await start.SettingsRepository.CurrentSettings();
+                Assert.Equal(newOutput, row.PdfOutputPath);
+                Assert.True(row.SetDiagnosisPdfPrinterAsDefaultPrinter);
+                Assert.Equal(newOutput, start.Settings.CurrentSettings.PdfOutputPath);
+                Assert.Equal(SavingStart.PdfPrinter, File.ReadAllText(printerFile).Trim());
+                Assert.Equal("Enabled", File.ReadAllText(start.Marker));
+                Assert.Contains(newOutput, File.ReadAllText(start.SupportFile));
+
+                model.UpdateSetDiagnosisPdfPrinterAsDefaultPrinter(false);
+                await start.App.UpdateUserSettings(model);
+                Assert.NotEqual(SavingStart.PdfPrinter, File.ReadAllText(printerFile).Trim());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PRINT_SPOOLER_DEFAULT_PRINTER_FILE", null);
+            }
+        }
+    }
+}
