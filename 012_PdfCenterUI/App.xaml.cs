@@ -14,6 +14,7 @@ using PdfCenter.Domain.DiagnosisApplication;
 using PdfCenter.Domain.DiagnosisFile;
 using PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService;
 using PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Mapper;
+using PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Simulation;
 using PdfCenter.Infrastructure.Cloud.Clients.Shared;
 using PdfCenter.Infrastructure.Cloud.UploadQueue;
 using PdfCenter.Infrastructure.Database.Repositories;
@@ -124,8 +125,13 @@ public partial class App
 
         var networkApiWrapper = new NetworkApiWrapper();
         var uploadQueueSettings = new UploadQueueSettings(s.GarritecDocumentServiceHost, userSettings);
+#if DEBUG
+        IGarritecDocumentServiceClientFactory clientFactory = new GarritecDocumentServiceClientFactorySimulation(new ApiFakeController());
+#else
+        IGarritecDocumentServiceClientFactory clientFactory = new GarritecDocumentServiceClientFactory();
+#endif
         var garritecDocumentUploadService = new GarritecDocumentUploadService(openIdConnectServiceFactory, networkApiWrapper,
-            new GarritecDocumentServiceClientFactory(), new GarritecDocInputMapper(new PdfConverter(new FileWrap())), new ResponseMapper(),
+            clientFactory, new GarritecDocInputMapper(new PdfConverter(new FileWrap())), new ResponseMapper(),
             new GarritecDocumentUploadServiceSettings(s.GarritecDocumentServiceHost, s.GarritecDocumentServiceResource), documentCombineService);
         var upload = new UploadQueueServiceProvider(uploadQueueSettings, diagnosisFileRepository, fileRepositoryMapper,
             garritecDocumentUploadService, logoutService, documentCombineService);
