@@ -1,14 +1,16 @@
 using System;
 using System.Collections.Specialized;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using EvlelixOpenIdConnect;
 using PdfCenter.ApplicationServices;
 using PdfCenter.ApplicationServices.Queues;
 using PdfCenter.Domain;
 using PdfCenter.Domain.DiagnosisFile;
+using PdfCenter.Domain.FileSystem;
+using PdfCenter.Domain.Model;
 using PdfCenter.Domain.Model.Enum;
 using PdfCenter.Domain.Queue;
 using PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService;
@@ -34,70 +36,76 @@ namespace PdfCenter.Tests.Documents
     [CollectionDefinition(nameof(DocumentsStart), DisableParallelization = true)]
     public class DocumentsCollection { }
 
-    public sealed class SqliteFactAttribute : FactAttribute
-    {
-        public SqliteFactAttribute()
-        {
-            if (RuntimeInformation.ProcessArchitecture != Architecture.X64) Skip = "SQLite interop exists for linux-x64 only";
-        }
-    }
-
-    // What the program's start (012 App) does for the received-document jobs: the DB as 004 leaves it, the settings
-    // singleton from UserSettingsRepository.CurrentSettingsSync() through the mapper, and the libraries joined into ApplicationService.
+    // What the program's start (012 App) does: the DB as 004 leaves it, the settings singleton from
+    // UserSettingsRepository.CurrentSettingsSync() through the mapper, and the libraries joined into ApplicationService.
     internal sealed class DocumentsStart : IDisposable
     {
+        internal const string PdfPrinter = "Diagnosis PDF Printer";
         internal readonly string Dir = Path.Combine(Path.GetTempPath(), "documents_" + Guid.NewGuid().ToString("N"));
-        internal readonly string Watched, Meta, Marker;
-        internal readonly DiagnosisFileRepository Files;
-        internal readonly FileRepository Incoming;
-        internal readonly ApplicationService App;
+        internal readonly string Watched, Meta, Output, Marker, SupportFile;
         internal readonly UserSettingsSingleton Settings;
+        internal readonly UserSettingsRepository SettingsRepository;
+        internal readonly DiagnosisFileRepository Files;
+        internal readonly FileRepositoryMapper Mapper = new FileRepositoryMapper();
+        internal readonly DocumentCombineService Combine;
+        internal readonly SaveToDiskQueueServiceProvider SaveToDisk;
+        internal readonly UploadQueueServiceProvider Upload;
+        internal readonly ApplicationService App;
 
-        internal DocumentsStart(Action<UserSettings> settings = null, Action<DocumentsStart> beforeStart = null)
+        // The saving tests' row: automatic saving to a paper printer, no cloud service.
+        internal static DocumentsStart Saving(Action<UserSettings> settings = null) => new DocumentsStart(s =>
+        {
+            s.CloudService = CloudService.None; s.IsAutoSaveReceivedDocument = true; s.DefaultPaperPrinter = "Paper Printer"; settings?.Invoke(s);
+        });
+
+        internal DocumentsStart(Action<UserSettings> settings = null, Action<DocumentsStart> beforeStart = null, IFileRepository incoming = null,
+            string host = "http://127.0.0.1:9", OpenIdConnectServiceFactory signIn = null, IGarritecDocumentServiceClientFactory clients = null)
         {
             Watched = Directory.CreateDirectory(Path.Combine(Dir, "in")).FullName;
             Meta = Directory.CreateDirectory(Path.Combine(Dir, "meta")).FullName;
             var storage = Directory.CreateDirectory(Path.Combine(Dir, "copied")).FullName;
+            Output = Path.Combine(Dir, "out");
             Marker = Path.Combine(Dir, "published", "upload.enabled");
+            SupportFile = Path.Combine(Dir, "published", "settings.txt");
+            Process.Start("ln", $"-s /usr/bin/wkhtmltopdf \"{Path.Combine(Dir, "wkhtmltopdf.exe")}\"")!.WaitForExit();
+            Environment.SetEnvironmentVariable("QT_QPA_PLATFORM", "offscreen");
             beforeStart?.Invoke(this);
             var db = Path.Combine(Dir, "DiagnosisFiles.sqlite");
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../004_MigrateDatabaseTool/Assets/DiagnosisFiles-LastEFCore-Empty.sqlite"), db);
             new PdfCenter.Infrastructure.Database.Migrations.MigrationHelper(db).UpdateDatabase();
             using (var context = new ApplicationDbContext(db))
             {
-                var row = new UserSettings { LastModified = DateTime.Now, PdfOutputPath = Path.Combine(Dir, "out"), CloudService = CloudService.DocumentArchiveService };
+                var row = new UserSettings { LastModified = DateTime.Now, PdfOutputPath = Output, CloudService = CloudService.DocumentArchiveService };
                 settings?.Invoke(row);
                 context.UserSettings.Add(row);
                 context.SaveChanges();
             }
 
-            var settingsRepository = new UserSettingsRepository(new UserSettingsRepositorySettings(db));
+            SettingsRepository = new UserSettingsRepository(new UserSettingsRepositorySettings(db));
             var settingsMapper = new UserSettingsRepositoryMapper();
-            var current = settingsMapper.FromDto(settingsRepository.CurrentSettingsSync());
+            var current = settingsMapper.FromDto(SettingsRepository.CurrentSettingsSync());
             UserSettingsSingleton.Initialize(current);
             Settings = UserSettingsSingleton.Instance();
             Settings.UserSettingsUpdatedInPersistenceLayer(current); // one singleton per process, so a later start replaces it
 
             var folders = new FolderOperations();
             var notes = new GenerateNotePageServiceSettings(Dir, Dir);
-            var combine = new DocumentCombineService(new GenerateNotePageService(notes), notes);
+            Combine = new DocumentCombineService(new GenerateNotePageService(notes), notes);
             Files = new DiagnosisFileRepository(new DiagnosisFileRepositorySettings(db));
-            var mapper = new FileRepositoryMapper();
-            var saveToDisk = new SaveToDiskQueueServiceProvider(Settings, new SaveToDiskQueueSettings("_"), Files, mapper, folders, null, combine);
-            var signIn = new OpenIdConnectServiceFactory();
-            var host = "http://127.0.0.1:9";
-            var uploadService = new GarritecDocumentUploadService(signIn, new NetworkApiWrapper(), new GarritecDocumentServiceClientFactory(),
-                new GarritecDocInputMapper(new PdfConverter(new FileWrap())), new ResponseMapper(), new GarritecDocumentUploadServiceSettings(host, "documents"), combine);
-            var upload = new UploadQueueServiceProvider(new UploadQueueSettings(host, Settings), Files, mapper, uploadService, new LogoutService(signIn), combine);
-            Incoming = new FileRepository(new FileWatcherSettings(new StringCollection { Watched }, "*.pdf", storage),
+            SaveToDisk = new SaveToDiskQueueServiceProvider(Settings, new SaveToDiskQueueSettings("_"), Files, Mapper, folders, null, Combine);
+            signIn ??= new OpenIdConnectServiceFactory();
+            var uploadService = new GarritecDocumentUploadService(signIn, new NetworkApiWrapper(), clients ?? new GarritecDocumentServiceClientFactory(),
+                new GarritecDocInputMapper(new PdfConverter(new FileWrap())), new ResponseMapper(), new GarritecDocumentUploadServiceSettings(host, "documents"), Combine);
+            Upload = new UploadQueueServiceProvider(new UploadQueueSettings(host, Settings), Files, Mapper, uploadService, new LogoutService(signIn), Combine);
+            incoming ??= new FileRepository(new FileWatcherSettings(new StringCollection { Watched }, "*.pdf", storage),
                 new UserDataService(), new VehicleDataService(),
                 new OutputInstructionOverwritesService(new OutputInstructionOverwritesExtractor(new OutputInstructionOverwritesExtractorSettings(Meta), new FileScanner(), new FileWrap()),
                     new PathWrap(), new OutputInstructionOverwritesMapper()),
                 new FileScanner(), new DiagnosisFilePropertyExtractor(), folders);
-            App = new ApplicationService(Incoming, Files, new NetworkChecker(new NetworkApiWrapper(), new NetworkCheckerSettings(host)), mapper,
-                settingsRepository, settingsMapper, Settings, saveToDisk.SaveFileToDiskQueueEvents, new DefaultPrinter("PDF Center", new StringCollection()),
-                new ConfigurationPublisher(Settings, new ConfigurationPublisherSettings(Marker, Path.Combine(Dir, "published", "settings.txt")), folders, new FileWrap(), new PathWrap()),
-                upload.UploadQueueEvents);
+            App = new ApplicationService(incoming, Files, new NetworkChecker(new NetworkApiWrapper(), new NetworkCheckerSettings(host)), Mapper,
+                SettingsRepository, settingsMapper, Settings, SaveToDisk.SaveFileToDiskQueueEvents, new DefaultPrinter(PdfPrinter, new StringCollection()),
+                new ConfigurationPublisher(Settings, new ConfigurationPublisherSettings(Marker, SupportFile), folders, new FileWrap(), new PathWrap()),
+                Upload.UploadQueueEvents);
         }
 
         // The program calls StartIncomingDequeue every 5 s; here until the awaited event came.
@@ -127,6 +135,36 @@ namespace PdfCenter.Tests.Documents
         }
 
         internal async Task<DiagnosisFile> Row() => Assert.Single(await Files.AllFiles());
+
+        // A received document registered as ApplicationService does it (FileRepositoryMapper, AddNewFile).
+        internal async Task<int> Receive(string content = "%PDF-1.4\n%received\n", string orderNumber = "4711", string vin = "WDB2030461A123456")
+        {
+            var working = Path.Combine(Dir, "copied", "report.pdf");
+            File.WriteAllText(working, content);
+            return await Files.AddNewFile(Mapper.FromDomain(new IncomingDocumentModel { Filename = "report.pdf", FileExtension = ".pdf", SourcePath = working,
+                WorkingPath = working, ReceivedDate = new DateTime(2026, 3, 4, 10, 0, 0), OrderNumber = orderNumber, VehicleId = vin,
+                SourceApplication = DiagnosisFileSourceApplication.DAS }, Settings.CurrentSettings));
+        }
+
+        // One tick of the program's timer for saving (FrameWindowViewModel.EnqueueDequeue), then the row once it reached the state.
+        internal async Task<DiagnosisFile> Save(Func<DiagnosisFile, bool> reached, Func<BaseFileModel, BaseFileModel> askUser = null)
+        {
+            await SaveToDisk.SaveToDiskEnqueueService.Enqueue();
+            await SaveToDisk.SaveToDiskQueueRunner.Run(askUser ?? (model => throw new InvalidOperationException("no question expected")));
+            return await Row(reached);
+        }
+
+        internal async Task<DiagnosisFile> Row(Func<DiagnosisFile, bool> reached)
+        {
+            DiagnosisFile file = null;
+            for (var i = 0; i < 100 && !(file != null && reached(file)); i++)
+            {
+                await Task.Delay(100);
+                file = (await Files.AllFiles()).SingleOrDefault();
+            }
+            Assert.True(file != null && reached(file), $"row state not reached: {file?.SavedState} {file?.PrintedState} {file?.UploadState}");
+            return file;
+        }
 
         public void Dispose()
         {

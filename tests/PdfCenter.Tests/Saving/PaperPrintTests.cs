@@ -16,7 +16,7 @@ namespace PdfCenter.Tests.Saving
     [Collection(nameof(DocumentsStart))]
     public class PaperPrintTests
     {
-        private static async Task<(bool Success, BaseFileModel Row)> Print(SavingStart start, string content)
+        private static async Task<(bool Success, BaseFileModel Row)> Print(DocumentsStart start, string content)
         {
             var jobs = Path.Combine(start.Dir, "jobs");
             var info = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PdfPrinterBridge.exe")) { UseShellExecute = false, RedirectStandardOutput = true };
@@ -46,7 +46,7 @@ namespace PdfCenter.Tests.Saving
         [SqliteFact]
         public async Task PrintThroughBridge_EndsPrinted()
         {
-            using var start = new SavingStart();
+            using var start = DocumentsStart.Saving();
 
             var (success, row) = await Print(start, "%PDF-1.4\n%paper\n");
 
@@ -58,7 +58,7 @@ namespace PdfCenter.Tests.Saving
         [SqliteFact]
         public async Task UnknownPrinter_EndsFailedWithIncident()
         {
-            using var start = new SavingStart(s => s.DefaultPaperPrinter = "Unknown Printer");
+            using var start = DocumentsStart.Saving(s => s.DefaultPaperPrinter = "Unknown Printer");
 
             var (success, row) = await Print(start, "%PDF-1.4\n%paper\n");
 

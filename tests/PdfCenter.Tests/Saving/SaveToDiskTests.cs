@@ -22,7 +22,7 @@ namespace PdfCenter.Tests.Saving
 
         private static async Task SavedAs(FolderLevelOptions one, FolderLevelOptions two, FileNameStructure name, string expected)
         {
-            using var start = new SavingStart(s => { s.PdfOutputPathSubLevelOne = one; s.PdfOutputPathSubLevelTwo = two; s.PdfOutputFileNameStructure = name; });
+            using var start = DocumentsStart.Saving(s => { s.PdfOutputPathSubLevelOne = one; s.PdfOutputPathSubLevelTwo = two; s.PdfOutputFileNameStructure = name; });
             await start.Receive("%PDF-1.4\n%automatic\n");
 
             var row = await start.Save(file => file.SavedState == SaveState.Saved);
@@ -34,7 +34,7 @@ namespace PdfCenter.Tests.Saving
         [SqliteFact]
         public async Task DocumentWithNote_IsSavedWithNotePages()
         {
-            using var start = new SavingStart();
+            using var start = DocumentsStart.Saving();
             var id = await start.Receive();
             using (var document = new PdfDocument())
             {
@@ -51,7 +51,7 @@ namespace PdfCenter.Tests.Saving
         [SqliteFact]
         public async Task ExistingTarget_IsOverwritten()
         {
-            using var start = new SavingStart();
+            using var start = DocumentsStart.Saving();
             Directory.CreateDirectory(start.Output);
             File.WriteAllText(Path.Combine(start.Output, "report.pdf"), "older document");
             await start.Receive("%PDF-1.4\n%newer\n");
@@ -64,7 +64,7 @@ namespace PdfCenter.Tests.Saving
         [SqliteFact]
         public async Task CopyFailingWithIOException_EndsFailedWithIncident()
         {
-            using var start = new SavingStart();
+            using var start = DocumentsStart.Saving();
             File.Delete((await start.Files.GetFileById(await start.Receive())).WorkingPath);
 
             var row = await start.Save(file => file.SavedState == SaveState.Failed);
@@ -75,7 +75,7 @@ namespace PdfCenter.Tests.Saving
         [SqliteFact]
         public async Task Freestyle_AsksThroughCallback_AndUsesTheName()
         {
-            using var start = new SavingStart(s => s.PdfOutputFileNameStructure = FileNameStructure.Freestyle);
+            using var start = DocumentsStart.Saving(s => s.PdfOutputFileNameStructure = FileNameStructure.Freestyle);
             await start.Receive("%PDF-1.4\n%freestyle\n");
             var asked = 0;
 

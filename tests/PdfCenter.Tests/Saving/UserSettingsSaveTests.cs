@@ -14,7 +14,7 @@ namespace PdfCenter.Tests.Saving
         [SqliteFact]
         public async Task SavingSettings_ChangesRowSingletonDefaultPrinterAndPublishedFiles()
         {
-            using var start = new SavingStart();
+            using var start = DocumentsStart.Saving();
             var printerFile = Path.Combine(start.Dir, "default-printer");
             File.WriteAllText(printerFile, "Office Laser");
             Environment.SetEnvironmentVariable("PRINT_SPOOLER_DEFAULT_PRINTER_FILE", printerFile);
@@ -32,13 +32,13 @@ namespace PdfCenter.Tests.Saving
                 Assert.Equal(newOutput, row.PdfOutputPath);
                 Assert.True(row.SetDiagnosisPdfPrinterAsDefaultPrinter);
                 Assert.Equal(newOutput, start.Settings.CurrentSettings.PdfOutputPath);
-                Assert.Equal(SavingStart.PdfPrinter, File.ReadAllText(printerFile).Trim());
+                Assert.Equal(DocumentsStart.PdfPrinter, File.ReadAllText(printerFile).Trim());
                 Assert.Equal("Enabled", File.ReadAllText(start.Marker));
                 Assert.Contains(newOutput, File.ReadAllText(start.SupportFile));
 
                 model.UpdateSetDiagnosisPdfPrinterAsDefaultPrinter(false);
                 await start.App.UpdateUserSettings(model);
-                Assert.NotEqual(SavingStart.PdfPrinter, File.ReadAllText(printerFile).Trim());
+                Assert.NotEqual(DocumentsStart.PdfPrinter, File.ReadAllText(printerFile).Trim());
             }
             finally
             {

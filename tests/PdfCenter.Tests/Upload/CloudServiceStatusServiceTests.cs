@@ -2,6 +2,8 @@ using System;
 using System.Collections.Concurrent;
 using System.IO;
 using PdfCenter.Domain;
+using PdfCenter.Domain.Model;
+using PdfCenter.Domain.Model.Enum;
 using PdfCenter.Infrastructure.Cloud.UploadQueue;
 using PdfCenter.Infrastructure.Network;
 using Xunit;
@@ -17,7 +19,10 @@ namespace PdfCenter.Tests.Upload
         public void RaisesInvalidWhenOfflineAndValidAgainWhenOnline()
         {
             const string host = "http://127.0.0.1:8765";
-            var settings = UploadTests.SelectDocumentServiceForUpload(Path.GetTempPath());
+            var settings = UserSettingsSingleton.Instance();
+            settings.UserSettingsUpdatedInPersistenceLayer(new UserSettingsModel(1, DateTime.Now, FolderLevelOptions.Nothing, FolderLevelOptions.Nothing,
+                FolderLevelOptions.Nothing, "", DuplexMode.None, false, false, true, false, Path.GetTempPath(), CloudService.DocumentArchiveService,
+                false, false, false, false, 0, 0, FileNameStructure.OriginalNameOnly));
             var states = new BlockingCollection<bool>();
             Environment.SetEnvironmentVariable("EVLELIX_ONLINE", "false");
             using var service = new CloudServiceStatusService(new NetworkChecker(new NetworkApiWrapper(), new NetworkCheckerSettings(host)),
