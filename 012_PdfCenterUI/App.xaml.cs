@@ -14,7 +14,6 @@ using PdfCenter.Domain.DiagnosisApplication;
 using PdfCenter.Domain.DiagnosisFile;
 using PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService;
 using PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Mapper;
-using PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Simulation;
 using PdfCenter.Infrastructure.Cloud.Clients.Shared;
 using PdfCenter.Infrastructure.Cloud.UploadQueue;
 using PdfCenter.Infrastructure.Database.Repositories;
@@ -54,7 +53,7 @@ public partial class App
     /// Hold the status services, whose timers stop once nothing references them.
     /// </summary>
     private CloudServiceStatusService _cloudServiceStatusService;
-    private PdfOutputPathStatusService _pdfOutputPathStatusService;
+    private PDFOutputPathStatusService _pdfOutputPathStatusService;
 
     protected override void OnStartup(StartupEventArgs e)
     {
@@ -125,24 +124,15 @@ public partial class App
 
         var networkApiWrapper = new NetworkApiWrapper();
         var uploadQueueSettings = new UploadQueueSettings(s.GarritecDocumentServiceHost, userSettings);
-#if DEBUG
-        IGarritecDocumentServiceClientFactory clientFactory = new GarritecDocumentServiceClientFactorySimulation(new ApiFakeController());
-#else
-        IGarritecDocumentServiceClientFactory clientFactory = new GarritecDocumentServiceClientFactory();
-#endif
+        var clientFactory = new GarritecDocumentServiceClientFactory();
         var garritecDocumentUploadService = new GarritecDocumentUploadService(openIdConnectServiceFactory, networkApiWrapper,
             clientFactory, new GarritecDocInputMapper(new PdfConverter(new FileWrap())), new ResponseMapper(),
             new GarritecDocumentUploadServiceSettings(s.GarritecDocumentServiceHost, s.GarritecDocumentServiceResource), documentCombineService);
         var upload = new UploadQueueServiceProvider(uploadQueueSettings, diagnosisFileRepository, fileRepositoryMapper,
             garritecDocumentUploadService, logoutService, documentCombineService);
 
-#if DEBUG
-        IUserDataService userDataService = new UserDataServiceDEBUG();
-        IVehicleDataService vehicleDataService = new VehicleDataServiceDEBUG();
-#else
-        IUserDataService userDataService = new UserDataService();
-        IVehicleDataService vehicleDataService = new VehicleDataService();
-#endif
+        var userDataService = new UserDataService();
+        var vehicleDataService = new VehicleDataService();
         var fileRepository = new FileRepository(new FileWatcherSettings(s.FolderListToScan, s.FileNameFilter, s.InternalStorageForCopiedFiles),
             userDataService, vehicleDataService,
             new OutputInstructionOverwritesService(new OutputInstructionOverwritesExtractor(
@@ -164,7 +154,7 @@ public partial class App
             new NovaPrinterReinstallationMessageHandlerSettings(s.NovaPrinterReinstallationServiceMessagePath,
                 s.NovaPrinterReinstallationServiceMessageFileNameFilter, s.ToolTipToolDocumentPath), toolTipService, fileOperations);
         _cloudServiceStatusService = new CloudServiceStatusService(networkChecker, uploadQueueSettings);
-        _pdfOutputPathStatusService = new PdfOutputPathStatusService(folderOperations, userSettings);
+        _pdfOutputPathStatusService = new PDFOutputPathStatusService(folderOperations, userSettings);
 
         // The window comes first: every dialog takes Application.Current.MainWindow as its owner.
         var window = new FrameWindowView();

@@ -17,8 +17,7 @@ namespace EvlelixOpenIdConnect.Exceptions
 {
     public class TokenRefreshException : Exception
     {
-        public TokenRefreshException(RefreshTokenResult result) : base($"Token refresh failed: {result}") => Result = result;
-        public RefreshTokenResult Result { get; }
+        public TokenRefreshException(RefreshTokenResult result) : base($"Token refresh failed: {result}") { }
     }
 
     public class LogoutFailedException : Exception
@@ -36,7 +35,6 @@ namespace EvlelixOpenIdConnect.Interfaces
 
     public interface IOpenIdConnectService
     {
-        bool IsAuthenticated { get; }
         Task<RefreshTokenResult> RefreshTokens();
         Task<RestClient> GetAuthenticatedRestClient();
         Task Login();
@@ -71,7 +69,7 @@ namespace EvlelixOpenIdConnect
             _accessToken = signedIn ? token : null;
         }
 
-        public bool IsAuthenticated => _accessToken != null;
+        private bool IsAuthenticated => _accessToken != null;
 
         public Task<RefreshTokenResult> RefreshTokens() =>
             Task.FromResult(IsAuthenticated ? RefreshTokenResult.Success : RefreshTokenResult.NotAuthenticated);

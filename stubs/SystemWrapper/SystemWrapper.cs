@@ -2,7 +2,6 @@
 // the interfaces and wrappers with only the members this project calls, doing the real System.IO work.
 using System;
 using System.IO;
-using SystemInterface;
 using SystemInterface.IO;
 
 namespace SystemInterface
@@ -37,14 +36,6 @@ namespace SystemInterface.IO
     {
         string GetCurrentDirectory();
         void SetCurrentDirectory(string path);
-    }
-}
-
-namespace SystemWrapper
-{
-    public class DateTimeWrap : IDateTime
-    {
-        public DateTime Now => DateTime.Now;
     }
 }
 

@@ -104,6 +104,72 @@ namespace PdfCenter.UI.ViewModel
             }
         }
 
+        private void OnManageCollections()
+        {
+            // With a selection, the edit dialog opens straight away. Otherwise, if collections
+            // exist, a selection dialog is nested first.
+            if (ViewModelProxy.SelectedCollection != null)
+            {
+                var view = new CollectionPdfDocumentEditView(_mainViewModelProxy, _userSettings, _installedPrintersService, _folderOperations, _fileOperations ,_collectionService);
+                try
+                {
+                    // SingleOrDefault throws when several windows report IsActive, and the catch
+                    // uses the main window instead.
+                    view.Owner = Application.Current.Windows.Cast<Window>().SingleOrDefault(x => x.IsActive);
+                }
+                catch (Exception)
+                {
+                    view.Owner = Application.Current.MainWindow;
+                }
+                view.ShowDialog();
+            }
+            else
+            {
+                if (ViewModelProxy.Collections != null && ViewModelProxy.Collections.Any())
+                {
+                    var collectionSelectionView = new CollectionSelectionView(_toolTipService, _mainViewModelProxy, _userSettings, _installedPrintersService, _folderOperations, _fileOperations ,_collectionService);
+
+                    try
+                    {
+                        collectionSelectionView.Owner = Application.Current.Windows.Cast<Window>().SingleOrDefault(x => x.IsActive);
+                    }
+                    catch (Exception)
+                    {
+                        collectionSelectionView.Owner = Application.Current.MainWindow;
+                    }
+
+                    var result = collectionSelectionView.ShowDialog();
+                    // The edit dialog opens only when the nested selection dialog returns true;
+                    // false or null skips it.
+                    if (result.HasValue)
+                    {
+                        if (result.Value)
+                        {
+                            var view = new CollectionPdfDocumentEditView(_mainViewModelProxy, _userSettings, _installedPrintersService, _folderOperations, _fileOperations,
+                                _collectionService);
+
+                            try
+                            {
+                                view.Owner = Application.Current.Windows.Cast<Window>().SingleOrDefault(x => x.IsActive);
+                            }
+                            catch (Exception)
+                            {
+                                view.Owner = Application.Current.MainWindow;
+                            }
+
+                            view.ShowDialog();
+                        }
+                    }
+                }
+                else
+                {
+                    var showResultHelper = new ShowResultHelper();
+                    Logger.Info("ShowErrorMessageBox with message (MessageBox_CollectionListEmpty) " + Resources.MessageBox_CollectionListEmpty);
+                    showResultHelper.ShowErrorMessageBox(Resources.MessageBox_CollectionListEmpty, null, false, 4);
+                }
+            }
+        }
+
         #endregion OnEvents
 
         private void RaiseCloseEvent(bool ok)

@@ -31,6 +31,23 @@ namespace PdfCenter.Tests.Deployment
             assembly.EntryPoint.Invoke(null, null);
         }
 
+        // Runs the tool as a pad (platform id 53) with the print spooler stand-in's default printer set; returns that printer file.
+        private string RunToolOnAPad(string defaultPrinter)
+        {
+            var printerFile = Path.Combine(_dir, "default-printer");
+            Directory.CreateDirectory(_dir);
+            File.WriteAllText(printerFile, defaultPrinter);
+            Environment.SetEnvironmentVariable("EVLELIX_PLATFORM_ID", "53");
+            Environment.SetEnvironmentVariable("PRINT_SPOOLER_DEFAULT_PRINTER_FILE", printerFile);
+            try { RunTool(); }
+            finally
+            {
+                Environment.SetEnvironmentVariable("EVLELIX_PLATFORM_ID", null);
+                Environment.SetEnvironmentVariable("PRINT_SPOOLER_DEFAULT_PRINTER_FILE", null);
+            }
+            return printerFile;
+        }
+
         private long Count(ApplicationDbContext context, string table) =>
             context.Database.SqlQuery<long>($"SELECT COUNT(*) FROM {table}").Single();
 
@@ -75,23 +92,24 @@ namespace PdfCenter.Tests.Deployment
         [SqliteFact]
         public void OnAPadSwitchesToThePdfPrinterAndKeepsThePaperPrinter()
         {
-            var printerFile = Path.Combine(_dir, "default-printer");
-            Directory.CreateDirectory(_dir);
-            File.WriteAllText(printerFile, "Office Laser");
-            Environment.SetEnvironmentVariable("EVLELIX_PLATFORM_ID", "53");
-            Environment.SetEnvironmentVariable("PRINT_SPOOLER_DEFAULT_PRINTER_FILE", printerFile);
-            try { RunTool(); }
-            finally
-            {
-                Environment.SetEnvironmentVariable("EVLELIX_PLATFORM_ID", null);
-                Environment.SetEnvironmentVariable("PRINT_SPOOLER_DEFAULT_PRINTER_FILE", null);
-            }
+            var printerFile = RunToolOnAPad("Office Laser");
             Assert.Equal("Diagnosis PDF Printer", File.ReadAllText(printerFile).Trim());
             Assert.Contains("type=\"SaveAndPrint\"", File.ReadAllText(Path.Combine(_dir, "app.flags")));
             using var context = new ApplicationDbContext(Db);
             var settings = context.UserSettings.Single();
             Assert.Equal("Office Laser", settings.DefaultPaperPrinter);
             Assert.True(settings.IsAutoPaperPrintReceivedDocument && settings.SetDiagnosisPdfPrinterAsDefaultPrinter);
+        }
+
+        [SqliteFact]
+        public void PadWithPdfPrinterAlreadyDefaultChangesNothing()
+        {
+            RunToolOnAPad("Diagnosis PDF Printer");
+            using var context = new ApplicationDbContext(Db);
+            var settings = context.UserSettings.Single();
+            Assert.True(settings.SetDiagnosisPdfPrinterAsDefaultPrinter);
+            Assert.False(settings.IsAutoPaperPrintReceivedDocument);
+            Assert.False(File.Exists(Path.Combine(_dir, "app.flags")));
         }
 
         [SqliteFact]

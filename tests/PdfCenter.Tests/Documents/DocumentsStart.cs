@@ -59,7 +59,7 @@ namespace PdfCenter.Tests.Documents
         });
 
         internal DocumentsStart(Action<UserSettings> settings = null, Action<DocumentsStart> beforeStart = null, IFileRepository incoming = null,
-            string host = "http://127.0.0.1:9", OpenIdConnectServiceFactory signIn = null, IGarritecDocumentServiceClientFactory clients = null)
+            string host = "http://127.0.0.1:9", OpenIdConnectServiceFactory signIn = null)
         {
             Watched = Directory.CreateDirectory(Path.Combine(Dir, "in")).FullName;
             Meta = Directory.CreateDirectory(Path.Combine(Dir, "meta")).FullName;
@@ -94,7 +94,7 @@ namespace PdfCenter.Tests.Documents
             Files = new DiagnosisFileRepository(new DiagnosisFileRepositorySettings(db));
             SaveToDisk = new SaveToDiskQueueServiceProvider(Settings, new SaveToDiskQueueSettings("_"), Files, Mapper, folders, null, Combine);
             signIn ??= new OpenIdConnectServiceFactory();
-            var uploadService = new GarritecDocumentUploadService(signIn, new NetworkApiWrapper(), clients ?? new GarritecDocumentServiceClientFactory(),
+            var uploadService = new GarritecDocumentUploadService(signIn, new NetworkApiWrapper(), new GarritecDocumentServiceClientFactory(),
                 new GarritecDocInputMapper(new PdfConverter(new FileWrap())), new ResponseMapper(), new GarritecDocumentUploadServiceSettings(host, "documents"), Combine);
             Upload = new UploadQueueServiceProvider(new UploadQueueSettings(host, Settings), Files, Mapper, uploadService, new LogoutService(signIn), Combine);
             incoming ??= new FileRepository(new FileWatcherSettings(new StringCollection { Watched }, "*.pdf", storage),

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Specialized;
 using System.IO;
 using System.Threading.Tasks;
+using PdfCenter.ApplicationServices;
 using PdfCenter.Infrastructure.OperatingSystem;
 using Xunit;
 
@@ -12,11 +13,16 @@ namespace PdfCenter.Tests.Platform
     {
         private readonly string _printerFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".printer");
 
-        public DefaultPrinterTests() => Environment.SetEnvironmentVariable("PRINT_SPOOLER_DEFAULT_PRINTER_FILE", _printerFile);
+        public DefaultPrinterTests()
+        {
+            Environment.SetEnvironmentVariable("PRINT_SPOOLER_DEFAULT_PRINTER_FILE", _printerFile);
+            Environment.SetEnvironmentVariable("PRINT_SPOOLER_PRINTERS", "Diagnosis PDF Printer;Office Laser");
+        }
 
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("PRINT_SPOOLER_DEFAULT_PRINTER_FILE", null);
+            Environment.SetEnvironmentVariable("PRINT_SPOOLER_PRINTERS", null);
             File.Delete(_printerFile);
         }
 
@@ -31,7 +37,18 @@ namespace PdfCenter.Tests.Platform
             await printer.SetOwnPrinterAsSystemDefault();
             Assert.True(printer.IsVirtualPrinterAlreadySetAsSystemWideDefault());
             await printer.RevokeOwnPrinterAsSystemDefault();
-            Assert.Null(printer.SystemWide);
+            Assert.Equal("Office Laser", printer.SystemWide);
+        }
+
+        [Fact]
+        public async Task PrinterCheckFindsDefaultChangedBehindItsBack()
+        {
+            var printer = new DefaultPrinter("Diagnosis PDF Printer", new StringCollection());
+            await printer.SetOwnPrinterAsSystemDefault();
+            Assert.False(PaperPrinterHelper.CheckIfPrinterSituationNeedsHandling(printer.SystemWide, printer.OwnPrinter, true));
+
+            File.WriteAllText(_printerFile, "Office Laser");
+            Assert.True(PaperPrinterHelper.CheckIfPrinterSituationNeedsHandling(printer.SystemWide, printer.OwnPrinter, true));
         }
     }
 }

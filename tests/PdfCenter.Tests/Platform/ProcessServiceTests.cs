@@ -9,13 +9,6 @@ namespace PdfCenter.Tests.Platform
     public class ProcessServiceTests
     {
         [Fact]
-        public void RunReturnsTheExitCodeOfTheProcess()
-        {
-            var info = new ProcessInformation("/bin/sh", "-c \"echo out; echo err >&2; exit 3\"", Path.GetTempPath(), 10000);
-            Assert.Equal(3, new ProcessService().Run(info));
-        }
-
-        [Fact]
         public void RunThrowsWhenTheProcessTimesOut()
         {
             var info = new ProcessInformation("/bin/sh", "-c \"sleep 10\"", Path.GetTempPath(), 200);

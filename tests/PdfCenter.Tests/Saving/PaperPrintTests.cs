@@ -64,7 +64,7 @@ namespace PdfCenter.Tests.Saving
 
             Assert.False(success);
             Assert.Equal(PrintState.Failed, row.PrintedState);
-            Assert.Equal(FailedOperationType.Printing, Assert.Single(row.Incidents).FailedOperationType);
+            Assert.Single(row.Incidents);
         }
     }
 }

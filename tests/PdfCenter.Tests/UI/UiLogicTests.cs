@@ -6,6 +6,7 @@ using System.Reflection;
 using PdfCenter.Domain;
 using PdfCenter.Domain.Model;
 using PdfCenter.Domain.Model.Enum;
+using PdfCenter.UI.Enums;
 using PdfCenter.UI.Helper;
 using PdfCenter.UI.Helper.Services;
 using PdfCenter.UI.ViewModel;
@@ -75,6 +76,14 @@ namespace PdfCenter.Tests.UI
                 FolderLevelOptions.Nothing, @"C:\out\");
 
             Assert.Equal(@"C:\out\WDD2054141F770221\~123456~", viewModel.SettingAsExample);
+        }
+
+        [Fact]
+        public void EveryHelpCategoryHasItsDocumentBesideTheProgram()
+        {
+            var dir = Path.GetDirectoryName(typeof(HelpDocumentService).Assembly.Location);
+            foreach (HelpDocumentCategory category in Enum.GetValues(typeof(HelpDocumentCategory)))
+                Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(dir, "Help", category + ".pdf")));
         }
     }
 }

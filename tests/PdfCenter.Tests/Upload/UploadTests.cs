@@ -10,8 +10,6 @@ using PdfCenter.Domain;
 using PdfCenter.Domain.FileSystem;
 using PdfCenter.Domain.Model;
 using PdfCenter.Domain.Model.Enum;
-using PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService;
-using PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Simulation;
 using PdfCenter.Infrastructure.SingleSignOn;
 using PdfCenter.Tests.Documents;
 using Xunit;
@@ -29,7 +27,7 @@ namespace PdfCenter.Tests.Upload
         private DocumentsStart _start;
         private readonly ReceivedDocuments _received = new();
 
-        private void Start(IGarritecDocumentServiceClientFactory clientFactory = null)
+        private void Start()
         {
             var port = new TcpListener(IPAddress.Loopback, 0);
             port.Start();
@@ -37,7 +35,7 @@ namespace PdfCenter.Tests.Upload
             port.Stop();
             _start = new DocumentsStart(settings => settings.IsAutoUploadReceivedDocument = true,
                 start => _service = new DocumentServiceHost(host, "documents", "upload-token", Path.Combine(start.Dir, "service")),
-                _received, host, _signIn, clientFactory);
+                _received, host, _signIn);
         }
 
         public void Dispose()
@@ -116,16 +114,6 @@ namespace PdfCenter.Tests.Upload
 
             var file = await _start.Row(row => row.UploadState == UploadState.Failed);
             Assert.Contains("BadRequest", Assert.Single(file.Incidents).FailureMessage);
-        }
-
-        [SqliteFact]
-        public async Task SimulatedSuccessReplyEndsUploaded()
-        {
-            Start(new GarritecDocumentServiceClientFactorySimulation(new ApiFakeController { ApiFakeResult = ApiFakeResults.Success }));
-            Receive("D-5000");
-            await Upload();
-
-            await _start.Row(file => file.UploadState == UploadState.Uploaded);
         }
 
         private class ReceivedDocuments : IFileRepository

@@ -10,7 +10,7 @@ using Xunit;
 namespace PdfCenter.Tests.Saving
 {
     [Collection(nameof(Documents.DocumentsStart))]
-    public class PdfOutputPathStatusServiceTests
+    public class PDFOutputPathStatusServiceTests
     {
         internal static UserSettingsModel Settings(string outputPath, FolderLevelOptions one = FolderLevelOptions.Nothing,
             FolderLevelOptions two = FolderLevelOptions.Nothing, FileNameStructure name = FileNameStructure.OriginalNameOnly) =>
@@ -24,7 +24,7 @@ namespace PdfCenter.Tests.Saving
             UserSettingsSingleton.Instance().UserSettingsUpdatedInPersistenceLayer(Settings(Path.Combine(blockingFile, "out")));
             using var invalid = new ManualResetEventSlim();
             using var valid = new ManualResetEventSlim();
-            using var service = new PdfOutputPathStatusService(new FolderOperations(), UserSettingsSingleton.Instance(), 100);
+            using var service = new PDFOutputPathStatusService(new FolderOperations(), UserSettingsSingleton.Instance(), 100);
             service.PdfOutputPathSettingInvalidEvent += invalid.Set;
             service.PdfOutputPathSettingValidEvent += valid.Set;
 

@@ -11,7 +11,7 @@ namespace PdfCenter.Infrastructure.FS
     /// Checks every interval whether the configured PdfOutputPath exists or can be created (as the save queue
     /// does) and raises the valid or invalid event.
     /// </summary>
-    public class PdfOutputPathStatusService : IPDFOutputPathStatusService, IDisposable
+    public class PDFOutputPathStatusService : IPDFOutputPathStatusService, IDisposable
     {
         private static readonly ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
         private readonly IFolderOperations _folderOperations;
@@ -20,7 +20,7 @@ namespace PdfCenter.Infrastructure.FS
         private readonly Timer _timer;
         private int _checking;
 
-        public PdfOutputPathStatusService(IFolderOperations folderOperations, UserSettingsSingleton userSettings,
+        public PDFOutputPathStatusService(IFolderOperations folderOperations, UserSettingsSingleton userSettings,
             int checkIntervalMilliseconds = 30000, int timeoutMilliseconds = 5000)
         {
             _folderOperations = folderOperations;

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace PdfCenter.Infrastructure.SingleSignOn
+{
+    public interface IAuthenticatedUserInfoClient
+    {
+        Task<AuthenticatedUser> GetAuthenticatedUser();
+    }
+}

@@ -1,0 +1,7 @@
+namespace PdfCenter.Infrastructure.SingleSignOn
+{
+    public interface ILoginFromZeroService
+    {
+        void LoginFromZero();
+    }
+}

@@ -1,0 +1,6 @@
+namespace PdfCenter.Infrastructure.SingleSignOn.Messages
+{
+    public class AuthenticationInProgressMessage
+    {
+    }
+}
