@@ -18,6 +18,7 @@ namespace PdfCenter.Tests.Saving
             var printerFile = Path.Combine(start.Dir, "default-printer");
             File.WriteAllText(printerFile, "Office Laser");
             Environment.SetEnvironmentVariable("PRINT_SPOOLER_DEFAULT_PRINTER_FILE", printerFile);
+            Environment.SetEnvironmentVariable("PRINT_SPOOLER_PRINTERS", "Diagnosis PDF Printer;Office Laser");
             try
             {
                 var model = new UserSettingsRepositoryMapper().FromDto(await start.SettingsRepository.CurrentSettings());
@@ -38,11 +39,12 @@ namespace PdfCenter.Tests.Saving
 
                 model.UpdateSetDiagnosisPdfPrinterAsDefaultPrinter(false);
                 await start.App.UpdateUserSettings(model);
-                Assert.NotEqual(DocumentsStart.PdfPrinter, File.ReadAllText(printerFile).Trim());
+                Assert.Equal("Office Laser", File.ReadAllText(printerFile).Trim());
             }
             finally
             {
                 Environment.SetEnvironmentVariable("PRINT_SPOOLER_DEFAULT_PRINTER_FILE", null);
+                Environment.SetEnvironmentVariable("PRINT_SPOOLER_PRINTERS", null);
             }
         }
     }
