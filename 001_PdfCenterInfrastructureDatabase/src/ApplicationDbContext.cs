@@ -24,7 +24,7 @@ namespace PdfCenter.Infrastructure.Database
             DbConfiguration.SetConfiguration(new SqLiteConfiguration());
         }
 
-        public ApplicationDbContext() : base(GetConnection("C:\\ProgramData\\Bradeto-Dorberio\\userdata\\data\\GarritecPdfPrinter\\DiagnosisFiles.sqlite"), false)
+        public ApplicationDbContext() : base(GetConnection("C:\\ProgramData\\Bradeto-Dorberio\\userdata\\data\\GarritecPdfPrinter\\DiagnosisFiles.sqlite"), true)
         {
         }
 

@@ -97,17 +97,17 @@ namespace PdfCenter.ApplicationServices
             {
                 if (value.ToLower().EndsWith("d"))
                 {
-                    // Multiplication is unchecked, so a large day count wraps around instead of
-                    // throwing. Example: "30000d" gives a negative number.
-                    return (int.Parse(value.Substring(0, value.Length - 1)) *60 * 60 * 24);
+                    // Multiplication is checked, so a large day count such as "30000d" throws and
+                    // gives defaultValue.
+                    return checked(int.Parse(value.Substring(0, value.Length - 1)) *60 * 60 * 24);
                 }
                 if (value.ToLower().EndsWith("h"))
                 {
-                    return (int.Parse(value.Substring(0, value.Length - 1)) * 60 * 60);
+                    return checked(int.Parse(value.Substring(0, value.Length - 1)) * 60 * 60);
                 }
                 if (value.ToLower().EndsWith("m"))
                 {
-                    return (int.Parse(value.Substring(0, value.Length - 1)) * 60);
+                    return checked(int.Parse(value.Substring(0, value.Length - 1)) * 60);
                 }
                 if (value.ToLower().EndsWith("s"))
                 {

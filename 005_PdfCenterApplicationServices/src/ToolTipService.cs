@@ -166,8 +166,7 @@ namespace PdfCenter.ApplicationServices
         }
 
         /// <summary>
-        /// The file name uses hour, minute and millisecond but no seconds, so two messages can get
-        /// the same name and the later one overwrites the earlier. An empty return means the write
+        /// The file name uses hour, minute, second and millisecond. An empty return means the write
         /// failed, and callers then skip the display.
         /// </summary>
         private string SaveMessageFile(string messageFile)
@@ -176,7 +175,7 @@ namespace PdfCenter.ApplicationServices
             {
                 var now = DateTime.Now;
                 var path = Path.Combine(_settings.ToolTipToolDocumentPath,
-                    string.Format(@"msg_{0}_{1}_{2}.xml", now.Hour, now.Minute, now.Millisecond));
+                    string.Format(@"msg_{0}_{1}_{2}_{3}.xml", now.Hour, now.Minute, now.Second, now.Millisecond));
                 // WriteAllText writes UTF-8 without a byte order mark, which fits the declared
                 // encoding.
                 File.WriteAllText(path, messageFile);

@@ -55,6 +55,10 @@ public sealed class UserSettingsSingleton
             {
                 _instance = new UserSettingsSingleton(model);
             }
+            else if (_instance.CurrentSettings == null)
+            {
+                _instance.CurrentSettings = model;
+            }
         }
     }
 

@@ -89,7 +89,7 @@ namespace PdfCenter.Infrastructure.Database.DTO
                     sb.Append("    ID: ").AppendLine(note.Id.ToString());
                     // Only the length of each note is written, which keeps note text out of the
                     // dump.
-                    sb.Append("    Content size: ").AppendLine(note.Content.Length.ToString());
+                    sb.Append("    Content size: ").AppendLine((note.Content?.Length ?? 0).ToString());
                     sb.Append("    UpdatedAt: ").AppendLine(note.UpdatedAt.ToString("g"));
                 }
             }

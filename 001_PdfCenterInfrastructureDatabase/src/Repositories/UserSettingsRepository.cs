@@ -49,9 +49,8 @@ namespace PdfCenter.Infrastructure.Database.Repositories
         }
 
         /// <summary>
-        /// Any exception, including the one from Entry when no row exists yet, is logged and
-        /// swallowed. updatedSettings is returned either way, so the caller cannot tell whether it
-        /// was saved.
+        /// Adds the row when none exists yet. Any exception is logged and rethrown, so the caller
+        /// does not take a failed save for a saved one.
         /// </summary>
         public async Task<UserSettings> Update(UserSettings updatedSettings)
         {
@@ -62,13 +61,17 @@ namespace PdfCenter.Infrastructure.Database.Repositories
                 {
                     UserSettings? settingsFromContext = await context.UserSettings.FirstOrDefaultAsync();
 
-                    context.Entry(settingsFromContext!).CurrentValues.SetValues(updatedSettings);
+                    if (settingsFromContext == null)
+                        context.UserSettings.Add(updatedSettings);
+                    else
+                        context.Entry(settingsFromContext).CurrentValues.SetValues(updatedSettings);
                     await context.SaveChangesAsync();
                 }
             }
             catch (Exception e)
             {
                 Logger.Error(e);
+                throw;
             }
 
             return updatedSettings;

@@ -115,8 +115,8 @@ namespace PdfCenter.Infrastructure.Database.Tools
         {
             try
             {
-                _fileInstance.Delete(oldDataSource);
-                _fileInstance.Move(newDataSource, oldDataSource);
+                _fileInstance.Copy(newDataSource, oldDataSource, true);
+                _fileInstance.Delete(newDataSource);
             }
             catch (Exception e)
             {

@@ -168,7 +168,7 @@ namespace MigrateDatabaseTool.DB
                 Logger.Info($"Running sql query '{BifSelectNoteElements}'...");
                 using (var applicationDbContext = new ApplicationDbContext(databaseLocation))
                 {
-                    var notesElements = applicationDbContext.Database.SqlQuery<String>(BifSelectNoteElements).ToList();
+                    var notesElements = applicationDbContext.Database.SqlQuery<long>(BifSelectNoteElements).ToList();
 
                     Logger.Info($"...query returned {notesElements.Count} elements.");
                     // A successful query alone proves the table exists, so an empty Note table

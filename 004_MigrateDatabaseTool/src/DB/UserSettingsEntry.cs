@@ -131,10 +131,10 @@ public class UserSettingsEntry
     }
 
     /// <summary>
-    /// Async void: callers cannot await it or see its failures. Any exception is caught and logged
-    /// here, and the method never rethrows.
+    /// Saves the row before it returns. Any exception is caught and logged here, and the method
+    /// never rethrows.
     /// </summary>
-    private async void AddUserSettingsEntry(UserSettings updatedSettings)
+    private void AddUserSettingsEntry(UserSettings updatedSettings)
     {
         Logger.Trace("enter AddUserSettingsEntry");
         try
@@ -142,7 +142,7 @@ public class UserSettingsEntry
             using (var context = new ApplicationDbContext(Properties.Settings.Default.DatabaseLocation))
             {
                 context.UserSettings.Add(updatedSettings);
-                await context.SaveChangesAsync();
+                context.SaveChanges();
             }
 
             Logger.Info("Initial user settings entry added to database.");
@@ -268,9 +268,8 @@ public class UserSettingsEntry
 
             Logger.Info("Use values from backup file:");
             Logger.Info(migratedSettings);
-            // The add is fire-and-forget, so this call returns before the row is saved. A save
-            // failure is only logged inside AddUserSettingsEntry and does not reach the catch
-            // below, so no fallback runs for it.
+            // A save failure is only logged inside AddUserSettingsEntry and does not reach the
+            // catch below, so no fallback runs for it.
             AddUserSettingsEntry(migratedSettings);
             Logger.Info("...backup user settings imported");
         }

@@ -98,6 +98,9 @@ public class DiagnosisFilePropertyExtractor : IDiagnosisFilePropertyExtractor
         try
         {
             FileInfo info = new FileInfo(path);
+            // A missing file has no creation time (FileInfo gives 1601), so it takes the fallback.
+            if (!info.Exists)
+                throw new FileNotFoundException(null, path);
             return info.CreationTime;
         }
         catch (Exception ex)

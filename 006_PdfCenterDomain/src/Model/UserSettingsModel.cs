@@ -54,15 +54,16 @@ public class UserSettingsModel : IEquatable<UserSettingsModel>
     return this.Id.Equals(other.Id) &&
            this.LastModified.Equals(other.LastModified) &&
            this.SetDiagnosisPdfPrinterAsDefaultPrinter.Equals(other.SetDiagnosisPdfPrinterAsDefaultPrinter) &&
-           this.PdfOutputPath.Equals(other.PdfOutputPath) &&
+           string.Equals(this.PdfOutputPath, other.PdfOutputPath) &&
            this.PdfOutputPathSubLevelOne.Equals(other.PdfOutputPathSubLevelOne) &&
            this.PdfOutputPathSubLevelTwo.Equals(other.PdfOutputPathSubLevelTwo) &&
            this.PdfOutputPathSubLevelThree.Equals(other.PdfOutputPathSubLevelThree) &&
            this.PdfOutputFileNameStructure.Equals(other.PdfOutputFileNameStructure) &&
+           this.ReducePdfFileList.Equals(other.ReducePdfFileList) &&
            this.IsAutoSaveReceivedDocument.Equals(other.IsAutoSaveReceivedDocument) &&
            this.ShowTooltipOnAutoSaveReceivedDocument.Equals(other.ShowTooltipOnAutoSaveReceivedDocument) &&
            this.TooltipOnAutoSaveReceivedDocumentDuration.Equals(other.TooltipOnAutoSaveReceivedDocumentDuration) &&
-           this.DefaultPaperPrinter.Equals(other.DefaultPaperPrinter) &&
+           string.Equals(this.DefaultPaperPrinter, other.DefaultPaperPrinter) &&
            this.IsAutoPaperPrintReceivedDocument.Equals(other.IsAutoPaperPrintReceivedDocument) &&
            this.IsDuplexModeForVeryPdf.Equals(other.IsDuplexModeForVeryPdf) &&
            this.DuplexModeForVeryPdf.Equals(other.DuplexModeForVeryPdf) &&

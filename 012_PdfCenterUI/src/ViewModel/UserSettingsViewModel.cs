@@ -605,8 +605,17 @@ namespace PdfCenter.UI.ViewModel
       if (UserSettingsAreValid(out configErrorMessage))
       {
         // The method is async void, so the caller, including the prompt handler, goes on and sends
-        // its tab message before this save has finished.
-        await _applicationService.UpdateUserSettings(UserSettingsModel);
+        // its tab message before this save has finished. A failed save shows the save error.
+        try
+        {
+          await _applicationService.UpdateUserSettings(UserSettingsModel);
+        }
+        catch (Exception exception)
+        {
+          Logger.Error(exception);
+          new SimpleMessageBoxView { DataContext = new SimpleMessageBoxViewModel(Resources.MessageBox_SaveSettingsError, SimpleMessageBoxType.Info, Resources.Btn_Ok) }.ShowDialog();
+          return;
+        }
 
         var resultHelper = new ShowResultHelper();
         Logger.Info("ShowSuccessMessageBox with message (MessageBox_SettingsSavedSuccessfully) " + Resources.MessageBox_SettingsSavedSuccessfully);

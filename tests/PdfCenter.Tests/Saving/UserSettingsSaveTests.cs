@@ -3,6 +3,7 @@ using System.IO;
 using System.Threading.Tasks;
 using PdfCenter.ApplicationServices;
 using PdfCenter.Domain.Model.Enum;
+using PdfCenter.Infrastructure.Database;
 using PdfCenter.Tests.Documents;
 using Xunit;
 
@@ -46,6 +47,22 @@ namespace PdfCenter.Tests.Saving
                 Environment.SetEnvironmentVariable("PRINT_SPOOLER_DEFAULT_PRINTER_FILE", null);
                 Environment.SetEnvironmentVariable("PRINT_SPOOLER_PRINTERS", null);
             }
+        }
+
+        [SqliteFact]
+        public async Task SavingSettingsWhenTheTableIsEmptyWritesTheRow()
+        {
+            using var start = DocumentsStart.Saving();
+            var model = new UserSettingsRepositoryMapper().FromDto(await start.SettingsRepository.CurrentSettings());
+            using (var context = new ApplicationDbContext(Path.Combine(start.Dir, "DiagnosisFiles.sqlite")))
+            {
+                context.UserSettings.RemoveRange(context.UserSettings);
+                context.SaveChanges();
+            }
+
+            await start.App.UpdateUserSettings(model);
+
+            Assert.Equal(start.Output, (await start.SettingsRepository.CurrentSettings())?.PdfOutputPath);
         }
     }
 }

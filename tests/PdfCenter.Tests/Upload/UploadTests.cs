@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading.Tasks;
 using DocumentService;
 using EvlelixOpenIdConnect;
@@ -114,6 +115,41 @@ namespace PdfCenter.Tests.Upload
 
             var file = await _start.Row(row => row.UploadState == UploadState.Failed);
             Assert.Contains("BadRequest", Assert.Single(file.Incidents).FailureMessage);
+        }
+
+        [SqliteFact]
+        public async Task UploadGoesThroughTheConfiguredProxy()
+        {
+            var proxy = new TcpListener(IPAddress.Loopback, 0);
+            proxy.Start();
+            var requests = new List<string>();
+            _ = Task.Run(async () =>
+            {
+                while (true)
+                {
+                    using var connection = await proxy.AcceptTcpClientAsync();
+                    var reader = new StreamReader(connection.GetStream());
+                    var request = await reader.ReadLineAsync();
+                    lock (requests) requests.Add(request);
+                    while (!string.IsNullOrEmpty(await reader.ReadLineAsync())) { }
+                    var reply = Encoding.ASCII.GetBytes("HTTP/1.1 502 Bad Gateway\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                    await connection.GetStream().WriteAsync(reply, 0, reply.Length);
+                }
+            });
+            Environment.SetEnvironmentVariable("EVLELIX_PROXY", "127.0.0.1:" + ((IPEndPoint)proxy.LocalEndpoint).Port);
+            try
+            {
+                _start = new DocumentsStart(settings => settings.IsAutoUploadReceivedDocument = true, null, _received, "http://document-service.test", _signIn);
+                Receive("D-5000");
+                await Upload();
+
+                lock (requests) Assert.Contains("POST http://document-service.test/documents HTTP/1.1", requests);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("EVLELIX_PROXY", null);
+                proxy.Stop();
+            }
         }
 
         private class ReceivedDocuments : IFileRepository

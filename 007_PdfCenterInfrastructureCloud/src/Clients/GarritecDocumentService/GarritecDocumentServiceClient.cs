@@ -24,12 +24,14 @@ namespace PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService
         /// <param name="proxy">Web proxy used for the requests.</param>
         internal GarritecDocumentServiceClient(RestClient client, string basePath, IWebProxy proxy)
         {
-            // Changes the options of the RestClient passed in, so the proxy and base URL apply to
-            // that client for every later request.
+            // A RestClient reads the proxy from its options only when it is built, so the options of
+            // the client passed in get the proxy and base URL and a new client is built from them,
+            // with the passed client's authenticator and default parameters.
             client.Options.Proxy = proxy;
             // Throws UriFormatException if basePath is not an absolute URI.
             client.Options.BaseUrl = new Uri(basePath);
-            _client = client;
+            _client = new RestClient(client.Options) { Authenticator = client.Authenticator };
+            _client.DefaultParameters.AddParameters(client.DefaultParameters);
             _requestDataLogger = new TransferDocumentRequestDataLogger();
             _responseDataLogger = new TransferDocumentResponseDataLogger();
         }
@@ -62,8 +64,7 @@ namespace PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService
 
         public void Dispose()
         {
-            // Disposes the RestClient passed in by the caller, so that client cannot be used after
-            // this.
+            // Disposes the RestClient built in the constructor from the options of the one passed in.
             _client.Dispose();
             GC.SuppressFinalize(this);
         }

@@ -237,49 +237,41 @@ namespace PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.DataTra
             // Each property pair matches when both are null or the strings are equal by ordinal
             // comparison; UserId is not among the compared properties.
             return
-                base.Equals(input) &&
                 (
                     Vin == input.Vin ||
                     Vin != null &&
                     Vin.Equals(input.Vin)
                 ) &&
-                base.Equals(input) &&
                 (
                     DealerCode == input.DealerCode ||
                     DealerCode != null &&
                     DealerCode.Equals(input.DealerCode)
                 ) &&
-                base.Equals(input) &&
                 (
                     DocumentType == input.DocumentType ||
                     DocumentType != null &&
                     DocumentType.Equals(input.DocumentType)
                 ) &&
-                base.Equals(input) &&
                 (
                     DocumentName == input.DocumentName ||
                     DocumentName != null &&
                     DocumentName.Equals(input.DocumentName)
                 ) &&
-                base.Equals(input) &&
                 (
                     FileType == input.FileType ||
                     FileType != null &&
                     FileType.Equals(input.FileType)
                 ) &&
-                base.Equals(input) &&
                 (
                     EcuDiogenesName == input.EcuDiogenesName ||
                     EcuDiogenesName != null &&
                     EcuDiogenesName.Equals(input.EcuDiogenesName)
                 ) &&
-                base.Equals(input) &&
                 (
                     Odometer == input.Odometer ||
                     Odometer != null &&
                     Odometer.Equals(input.Odometer)
                 ) &&
-                base.Equals(input) &&
                 (
                     File == input.File ||
                     File != null &&

@@ -1,6 +1,7 @@
 namespace PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Mapper
 {
     using System;
+    using System.Text.RegularExpressions;
     using DataTransferObjects;
     using PdfCenter.Domain;
     using PdfCenter.Domain.Model;
@@ -38,8 +39,9 @@ namespace PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Mapper
         }
 
         /// <summary>
-        /// Null or whitespace names come back unchanged. A name without ".pdf" also comes back
-        /// unchanged, because Replace finds nothing. Every occurrence of ".pdf" gets the suffix.
+        /// Null or whitespace names come back unchanged. A name without ".pdf" in any case also
+        /// comes back unchanged, because Replace finds nothing. Every occurrence of ".pdf", in any
+        /// case, gets the suffix.
         /// </summary>
         private string GetUniqueFileName(string originalFileName)
         {
@@ -52,7 +54,7 @@ namespace PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Mapper
             // ff.pdf".
             var uniquePart = (DateTime.Now.Ticks - _offsetTicks).ToString("x");
             var replaceValue = " " + uniquePart + BifExtension;
-            return originalFileName.Replace(BifExtension, replaceValue);
+            return Regex.Replace(originalFileName, Regex.Escape(BifExtension), replaceValue, RegexOptions.IgnoreCase);
         }
     }
 }
