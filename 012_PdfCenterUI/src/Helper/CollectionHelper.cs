@@ -120,7 +120,14 @@ namespace PdfCenter.UI.Helper
         [SuppressMessage("Microsoft.Design", "CA1031:Do not catch general exception types", Justification = "exception is logged and fallback value is defined")]
         public OperationResultProxy<CollectionViewModel?> EditCollectionAttributes(CollectionViewModel collection)
         {
-            var oldCollectionInstance = collection;
+            // A copy of the stored name and attributes, for deleting the old files and for undoing
+            // the changes when a write fails.
+            var oldCollectionInstance = new CollectionViewModel(_collectionService)
+            {
+                FullQualifiedFileName = collection.FullQualifiedFileName,
+                FIN = collection.FIN,
+                OrderNumber = collection.OrderNumber,
+            };
             // The selected collection's own name is excluded, so keeping the same name does not
             // count as a duplicate. This requires a selected collection.
             var existingCollectionNames = _mainViewModelProxy.Collections.Where(col => !col.DisplayName.Equals(_mainViewModelProxy.SelectedCollection!.DisplayName)).Select(c => c.DisplayName).ToImmutableList();
@@ -141,21 +148,26 @@ namespace PdfCenter.UI.Helper
 
             try
             {
-                // The old repository is deleted before the new one is written. A failure after
-                // this point leaves the old files gone.
-                _collectionService.DeleteCollectionRepository(collection);
+                // The new repository is written before the old one is deleted, so a failed write
+                // leaves the old files in place. Under an unchanged name the write replaces them.
                 collection.FullQualifiedFileName = Path.Combine(Properties.Settings.Default.InternalStorageForCollections, fileNameConform + BifCollectionFileExtension);
                 collection.FIN = collectionInputModel.VehicleId;
                 collection.OrderNumber = collectionInputModel.OrderNumber;
                 _collectionService.UpdateCollectionRepository(collection.BaseFileViewModels, collection.FullQualifiedFileName);
                 _collectionService.UpdateCollectionAttributesRepository(collection);
+                if (!string.Equals(oldCollectionInstance.FullQualifiedFileName, collection.FullQualifiedFileName, StringComparison.OrdinalIgnoreCase))
+                {
+                    _collectionService.DeleteCollectionRepository(oldCollectionInstance);
+                }
+
                 return new OperationResultProxy<CollectionViewModel?>(collection, warning);
             }
             catch (Exception ex)
             {
-                // Both variables refer to the same object, so this does not undo the changed file
-                // name or attributes.
-                collection = oldCollectionInstance;
+                // The collection gets back the name and attributes that are still stored.
+                collection.FullQualifiedFileName = oldCollectionInstance.FullQualifiedFileName;
+                collection.FIN = oldCollectionInstance.FIN;
+                collection.OrderNumber = oldCollectionInstance.OrderNumber;
                 Logger.Error("Could not create documents for new collection (" + collection.FullQualifiedFileName + ").", ex);
                 return new OperationResultProxy<CollectionViewModel?>(
                     false,

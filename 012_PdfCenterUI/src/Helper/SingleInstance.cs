@@ -40,12 +40,14 @@ namespace PdfCenter.UI.Helper
         public void Dispose()
         {
             // Only the owning copy releases; ReleaseMutex must run on the thread that constructed
-            // this object, because a mutex belongs to the thread that acquired it.
+            // this object, because a mutex belongs to the thread that acquired it. Every copy
+            // closes its handle.
             if (_mutex != null && _ownsMutex)
             {
                 _mutex.ReleaseMutex();
-                _mutex.Dispose();
             }
+
+            _mutex?.Dispose();
         }
 
 
@@ -65,21 +67,30 @@ namespace PdfCenter.UI.Helper
                         pipeServerStream.WaitForConnection();
                         Logger.Debug("Server connection established...receiving arguments");
 
-                        List<string> result = new List<string>();
-                        while (pipeServerStream.IsConnected)
+                        // A failed read or a throwing handler loses this batch only; the pipe is
+                        // still disconnected and the next copy is waited for.
+                        try
                         {
-                            string line;
-                            // Reading ends when the sender disposes its writer and closes the
-                            // pipe, so one connection delivers exactly one batch of lines.
-                            while ((line = sr.ReadLine()) != null)
+                            List<string> result = new List<string>();
+                            while (pipeServerStream.IsConnected)
                             {
-                                result.Add(line);
+                                string line;
+                                // Reading ends when the sender disposes its writer and closes the
+                                // pipe, so one connection delivers exactly one batch of lines.
+                                while ((line = sr.ReadLine()) != null)
+                                {
+                                    result.Add(line);
+                                }
                             }
-                        }
 
-                        // Raised on the background task's thread, not the UI thread, so handlers
-                        // that touch WPF objects must dispatch to the UI thread.
-                        CallOnArgumentsReceived(result.ToArray());
+                            // Raised on the background task's thread, not the UI thread, so
+                            // handlers that touch WPF objects must dispatch to the UI thread.
+                            CallOnArgumentsReceived(result.ToArray());
+                        }
+                        catch (Exception ex)
+                        {
+                            Logger.Error("Could not receive arguments from a successive instance.", ex);
+                        }
 
                         pipeServerStream.Disconnect();
                     }

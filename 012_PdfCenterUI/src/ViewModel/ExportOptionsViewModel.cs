@@ -42,6 +42,9 @@ namespace PdfCenter.UI.ViewModel
         private object readDrivesLock = new object();
         private object updateDriveListLock = new object();
 
+        // Set by Cleanup when the dialog is done; ends the USB watch.
+        private readonly ManualResetEvent _usbWatchEnded = new ManualResetEvent(false);
+
         public ExportOptionsViewModel(IFolderOperations folderOperations, List<TransferDocumentViewModel> transferDocumentList)
         {
             _folderOperations = folderOperations;
@@ -81,10 +84,10 @@ namespace PdfCenter.UI.ViewModel
                         _drives = ReadDrives();
                     }
 
-                    if (_drives != null && _drives.Any())
+                    if (_drives != null && _drives.Any() && !_drives.Contains(SelectedDrive))
                     {
-                        // Every read of Drives resets the selection to the first drive, so a
-                        // refresh or a repeated binding read drops the user's earlier choice.
+                        // The selection falls back to the first drive only when the chosen drive
+                        // is not listed, so a refresh keeps the user's earlier choice.
                         SelectedDrive = _drives[0];
                         RaisePropertyChanged(() => SelectedDrive);
                     }
@@ -249,11 +252,14 @@ namespace PdfCenter.UI.ViewModel
 
         private void OnRefreshDrives()
         {
-            // Clears the list in place, so the next read of Drives finds it empty and calls
-            // ReadDrives again. This throws if Drives was never read, because _drives is still
-            // null until the first get. It also runs on the WMI event thread without taking
-            // updateDriveListLock.
-            _drives.Clear();
+            // Drops the list under updateDriveListLock, so the next read of Drives calls
+            // ReadDrives again. The list a view already holds is left unchanged, because this
+            // also runs on the WMI event thread.
+            lock (updateDriveListLock)
+            {
+                _drives = null;
+            }
+
             RaisePropertyChanged(() => Drives);
         }
 
@@ -327,6 +333,15 @@ namespace PdfCenter.UI.ViewModel
 
         #endregion
 
+        /// <summary>
+        ///     Stops the USB watch; called when the dialog has closed.
+        /// </summary>
+        public override void Cleanup()
+        {
+            _usbWatchEnded.Set();
+            base.Cleanup();
+        }
+
         #region Event Raising
 
         /// <summary>
@@ -360,8 +375,12 @@ namespace PdfCenter.UI.ViewModel
 
             Logger.Debug("...done");
 
-            // Keep the worker alive while waiting for events
-            Thread.Sleep(20000000);
+            // Keep the worker alive while waiting for events, until Cleanup ends the watch
+            _usbWatchEnded.WaitOne(20000000);
+            insertWatcher.Stop();
+            insertWatcher.Dispose();
+            removeWatcher.Stop();
+            removeWatcher.Dispose();
         }
 
         #endregion

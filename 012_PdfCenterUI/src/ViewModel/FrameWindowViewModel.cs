@@ -690,13 +690,15 @@ namespace PdfCenter.UI.ViewModel
 
         /// <summary>
         /// Clears the missing-authentication state before updating the header so queued uploads
-        /// waiting on login can proceed.
+        /// waiting on login can proceed; the login in progress has ended, so the login command is
+        /// enabled again.
         /// </summary>
         private void OnAuthenticated(OnAuthenticatedMessage message)
         {
             Logger.Info("Authenticated message received.");
 
             this._applicationService.MissingAuthenticationSolved();
+            this.UpdateAuthenticationInProgress(false);
             this.UpdateIamUserDate(message.AuthenticatedUser);
         }
 
@@ -802,7 +804,8 @@ namespace PdfCenter.UI.ViewModel
         }
 
         /// <summary>
-        /// A sign-in failure ends the session through a soft logout on the UI thread.
+        /// A sign-in failure ends the session through a soft logout on the UI thread; the login in
+        /// progress has ended and a login is needed again.
         /// </summary>
         private void OnSignInException(SignInExceptionMessage obj)
         {
@@ -810,6 +813,8 @@ namespace PdfCenter.UI.ViewModel
             Application.Current.Dispatcher.BeginInvoke(new Action(async () =>
             {
                 await this._logoutService.SoftLogout();
+                this.AuthenticationInProgress = false;
+                this.AuthenticationIsNeeded = true;
             }));
         }
 

@@ -795,6 +795,7 @@ namespace PdfCenter.UI.ViewModel
                     DataContext = viewModel
                 };
                 view.ShowDialog();
+                viewModel.Cleanup();
             }
             else
             {

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using PdfCenter.Infrastructure.FS;
+using PdfCenter.UI.DataObjects;
 using PdfCenter.UI.ViewModel;
 using Xunit;
 
@@ -16,6 +19,17 @@ namespace PdfCenter.Tests.UI
 
             Assert.Equal(string.Empty, vm.ProtocolContent);
             Assert.Equal(nameof(ProtocolViewModel.ProtocolContent), changed);
+        }
+
+        [Fact]
+        public void RefreshingTheDrivesBeforeTheyWereReadListsThem()
+        {
+            var vm = new ExportOptionsViewModel(new FolderOperations(), new List<TransferDocumentViewModel>());
+
+            vm.RefreshDrivesCommand.Execute(null);
+
+            Assert.NotNull(vm.Drives);
+            vm.Cleanup();
         }
     }
 }

@@ -31,18 +31,29 @@ namespace PdfCenter.UI.Helper.Behaviors
             }
 
             // Other elements store the property value but get no handler, so setting it on them
-            // has no effect.
+            // has no effect. The handler is removed before it is added, so a list box keeps one
+            // handler however often the command changes.
             if (uiElement is ListBox listBox)
             {
-                listBox.MouseDoubleClick += (sender, args) =>
-                {
-                    // The call binds to the private UIElement overload and reads the value at
-                    // click time, so a command changed later is the one executed.
-                    GetPreviewMouseDoubleClickCommand(uiElement).Execute(args);
-                    // Handled stops the double-click from routing further up the tree.
-                    args.Handled = true;
-                };
+                listBox.MouseDoubleClick -= ListBoxMouseDoubleClick;
+                listBox.MouseDoubleClick += ListBoxMouseDoubleClick;
             }
+        }
+
+        private static void ListBoxMouseDoubleClick(object sender, MouseButtonEventArgs args)
+        {
+            // The call binds to the private UIElement overload and reads the value at click time,
+            // so a command changed later is the one executed; with no command the click is left
+            // unhandled.
+            ICommand command = GetPreviewMouseDoubleClickCommand((UIElement)sender);
+            if (command == null)
+            {
+                return;
+            }
+
+            command.Execute(args);
+            // Handled stops the double-click from routing further up the tree.
+            args.Handled = true;
         }
 
         public static ICommand GetPreviewMouseDoubleClickCommand(DependencyObject target)
