@@ -1,9 +1,9 @@
 /*
- * Shows a modal pop-up with an error or success icon, colour and message, and can hide it
+ * Shows a modal pop-up with an error or success icon, colour and message, and can close it
  * automatically after a given number of seconds. Both public methods fill one shared view model
  * and fall back to a resource text when the message is empty. They then hand over to a common
  * routine that creates a new view, picks its owner, starts the timer and blocks in ShowDialog. The
- * timer's tick stops the timer and hides whichever view was shown last, so one instance serves one
+ * timer's tick stops the timer and closes whichever view was shown last, so one instance serves one
  * pop-up at a time.
  */
 using Common.Logging;
@@ -30,7 +30,7 @@ namespace PdfCenter.UI.Helper
         /// </summary>
         private readonly CustomMessageBoxViewModel _viewModel;
         /// <summary>
-        /// Replaced on every call; the timer tick hides only the most recent view.
+        /// Replaced on every call; the timer tick closes only the most recent view.
         /// </summary>
         private CustomMessageBoxView _view;
 
@@ -174,7 +174,7 @@ namespace PdfCenter.UI.Helper
             try
             {
                 _timer.Stop();
-                _view.Hide();
+                _view.Close();
             }
             catch (Exception exception)
             {

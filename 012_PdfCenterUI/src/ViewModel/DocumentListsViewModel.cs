@@ -38,10 +38,10 @@ namespace PdfCenter.UI.ViewModel
             _allFileViewModels = new ObservableCollection<BaseFileViewModel>(baseFileViewModels);
             _printAndSaveAndUploadView.Source = _allFileViewModels;
             _printAndSaveAndUploadView.Filter += PrintAndSaveAndUploadViewOnFilter;
-            // Live filtering re-evaluates items when SavedState or UploadState change;
-            // PrintedState is not listed, so a print change shows only after the next Refresh.
+            // Live filtering re-evaluates items when SavedState, PrintedState or UploadState change.
             _printAndSaveAndUploadView.IsLiveFilteringRequested = true;
             _printAndSaveAndUploadView.LiveFilteringProperties.Add(nameof(BaseFileViewModel.SavedState));
+            _printAndSaveAndUploadView.LiveFilteringProperties.Add(nameof(BaseFileViewModel.PrintedState));
             _printAndSaveAndUploadView.LiveFilteringProperties.Add(nameof(BaseFileViewModel.UploadState));
 
             var receivedDateDesc = new SortDescription(nameof(BaseFileViewModel.ReceivedDate), ListSortDirection.Descending);

@@ -93,12 +93,13 @@ namespace PdfCenter.UI.Helper.Services
 
             Logger.Info("Save document " + filename + " to " + targetPath);
 
+            var saveFilename = filename;
             try
             {
                 Logger.Debug("Getting target file name...");
                 // The name goes through GetValidFileName after any freestyle or order-number
                 // renaming.
-                var saveFilename = FileNameExtensions.GetValidFileName(GetTempDocumentName(filename, freestyleFilename, orderNumber));
+                saveFilename = FileNameExtensions.GetValidFileName(GetTempDocumentName(filename, freestyleFilename, orderNumber));
                 Logger.Debug("...'" + saveFilename + "'");
                 return FileOperations.CopyDocumentTo(workingPath, targetPath, saveFilename, overwrite);
             }
@@ -114,9 +115,8 @@ namespace PdfCenter.UI.Helper.Services
                 }
 
                 Logger.Warn("Could not copy document " + filename + "! It already exists and overwrite is set to false.");
-                // Reported as success, with the path built from the original file name and not the
-                // renamed one.
-                return new OperationResultProxy<bool>(true, "", Path.Combine(targetPath, filename));
+                // Reported as success, with the path of the existing file under the saved name.
+                return new OperationResultProxy<bool>(true, "", Path.Combine(targetPath, saveFilename));
             }
             catch (Exception ex)
             {

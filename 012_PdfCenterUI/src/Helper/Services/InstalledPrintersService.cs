@@ -116,14 +116,22 @@ namespace PdfCenter.UI.Helper.Services
 
             try
             {
-                var isLocked = true;
+                var isLocked = _fileOperations.IsFileLocked(Settings.Default.PrinterListPath);
+                var waited = TimeSpan.Zero;
 
-                // Waits, in one-second steps with no upper limit, until the file is no longer
-                // locked, blocking the calling thread meanwhile.
-                while (isLocked)
+                // Waits, in one-second steps, while the file is locked, blocking the calling thread
+                // for at most one timer interval; a file still locked gives no list, so the last
+                // known list stays and a later tick reads the file again.
+                while (isLocked && waited < ApplicationSingletons.CentralTimer.Interval)
                 {
                     Thread.Sleep(1000);
+                    waited += TimeSpan.FromSeconds(1);
                     isLocked = _fileOperations.IsFileLocked(Settings.Default.PrinterListPath);
+                }
+
+                if (isLocked)
+                {
+                    return null;
                 }
 
                 fs = new FileStream(Settings.Default.PrinterListPath, FileMode.Open, FileAccess.Read);
@@ -150,7 +158,9 @@ namespace PdfCenter.UI.Helper.Services
                 }
                 catch (Exception ex)
                 {
+                    // Without a complete copy there is no list to read.
                     Logger.Error(ex.ToString());
+                    return null;
                 }
                 finally
                 {
@@ -188,7 +198,9 @@ namespace PdfCenter.UI.Helper.Services
                 }
                 catch (Exception ex)
                 {
+                    // A failed read gives no list, not the part read so far.
                     Logger.Error(ex.ToString());
+                    installedPrinters = null;
                 }
                 finally
                 {
@@ -209,7 +221,7 @@ namespace PdfCenter.UI.Helper.Services
             catch (IOException ex)
             {
                 Logger.Error(ex.ToString());
-                // Only an IOException in this outer block sets the result to null; other errors
+                // An IOException in this outer block sets the result to null; other errors here
                 // return the list read so far.
                 installedPrinters = null;
             }
