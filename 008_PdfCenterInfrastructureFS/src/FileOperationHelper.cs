@@ -69,14 +69,14 @@ namespace PdfCenter.Infrastructure.FS {
                     operationResult = HelperOperationResults.SpecialCharsReplaced;
                 }
 
-                // The new path is made by replacing the old base name inside SourcePath, so every
-                // occurrence of that text in the path changes, including folder names that contain
-                // it.
-                if (File.Exists(document.SourcePath.Replace(GetFileNameWithoutExtension(document.Filename), validNewName))) {
+                // The new path is made by replacing the old base name inside the file name of
+                // SourcePath only, so folder names that contain it stay as they are.
+                var newPath = Path.Combine(Path.GetDirectoryName(document.SourcePath), Path.GetFileName(document.SourcePath).Replace(GetFileNameWithoutExtension(document.Filename), validNewName));
+                if (File.Exists(newPath)) {
                     return new OperationResultProxy<HelperOperationResults>(false, string.Format(_settings.Label_FileAlreadyExistsInfo, validNewName),
                         "", "");
                 } else {
-                    File.Move(document.SourcePath, document.SourcePath.Replace(GetFileNameWithoutExtension(document.Filename), validNewName));
+                    File.Move(document.SourcePath, newPath);
                 }
 
                 return new OperationResultProxy<HelperOperationResults>(operationResult);
@@ -194,8 +194,8 @@ namespace PdfCenter.Infrastructure.FS {
                                 result = true;
                             } else if (exitCode.Equals("x") && HandleBridgeStartup(jobPath)) {
                                 // The retry runs detached and the call already reports success;
-                                // its outcome is only logged, and files are cleaned up unless it
-                                // also ends with "x".
+                                // its outcome, or the exception it ends with, is only logged, and
+                                // files are cleaned up unless it also ends with "x".
                                 Task.Factory.StartNew(() => {
                                     Logger.Debug("Task: (2nd run) begins.");
                                     Thread.Sleep(4000);
@@ -207,7 +207,7 @@ namespace PdfCenter.Infrastructure.FS {
                                         File.Delete(documentDestFileName);
                                     }
                                     Logger.Debug("Task: (2nd run) ends.");
-                                });
+                                }).ContinueWith(t => Logger.Error(t.Exception.ToString()), TaskContinuationOptions.OnlyOnFaulted);
                                 result = true;
                             } else {
                                 result = false;
@@ -341,9 +341,10 @@ namespace PdfCenter.Infrastructure.FS {
 
         /// <summary>
         /// Reads the bridge result: job.done holds the exit code, job.failed a failure text, and
-        /// job.run marks a job in progress. Returns "x" when none of these yields a result.
+        /// job.run marks a job in progress. Returns "x" when none of these yields a result, or when
+        /// runChecks further looks (about two minutes) brought none.
         /// </summary>
-        private static string WaitForVeryPdf(string jobPath) {
+        private static string WaitForVeryPdf(string jobPath, int runChecks = 12) {
             Logger.Debug("Waiting 10 sec before fetching result.");
             // The bridge gets 10 s before the first look; every recursive call waits again.
             Thread.Sleep(10000);
@@ -366,7 +367,9 @@ namespace PdfCenter.Infrastructure.FS {
                     File.Delete(runFile);
                 } catch (FileNotFoundException) {
                     Logger.Debug($"Could not find {failFile}. Checking if job is still processed.");
-                    if (!File.Exists(runFile)) {
+                    if (runChecks == 0) {
+                        Logger.Error($"{jobPath} got no result file from the bridge in time.");
+                    } else if (!File.Exists(runFile)) {
                         Logger.Debug($" file is not processed.");
                         Logger.Warn($"{jobPath} is not recognized by Bridge FileSystemWatcher yet. Sometimes this will take up to 60 sec. Will check again in 15 sec.");
                         // Up to 5 checks 15 s apart, about 75 s, for the bridge to show the job as
@@ -376,9 +379,9 @@ namespace PdfCenter.Infrastructure.FS {
                             Thread.Sleep(15000);
                             if (File.Exists(runFile)) {
                                 Logger.Info($"{runFile} file is still processed. Wait and try again.");
-                                // Recursion has no depth limit, so a job whose run file never goes
-                                // away keeps this thread waiting.
-                                return WaitForVeryPdf(jobPath);
+                                // Each recursive call uses up one of runChecks, so a job whose run
+                                // file never goes away ends with "x" instead of waiting forever.
+                                return WaitForVeryPdf(jobPath, runChecks - 1);
                             }
 
                             Logger.Warn($"{jobPath} is not recognized by Bridge FileSystemWatcher yet. Will check again in 15 sec.");
@@ -387,7 +390,7 @@ namespace PdfCenter.Infrastructure.FS {
                         Logger.Error($"{jobPath} was not recognized by Bridge FileSystemWatcher");
                     } else {
                         Logger.Info($"{runFile} file is still processed. Wait and try again.");
-                        return WaitForVeryPdf(jobPath);
+                        return WaitForVeryPdf(jobPath, runChecks - 1);
                     }
                 }
             } catch (Exception ex) {

@@ -47,8 +47,9 @@ namespace PdfCenter.Infrastructure.FS
         }
 
         /// <summary>
-        /// Any file already at the target is deleted first, so a move overwrites it. Note that the
-        /// parameter order is target then source, which is the reverse of MoveZeroByteFile.
+        /// Any file already at the target is deleted first, so a move overwrites it; if that delete
+        /// fails, nothing is moved. Note that the parameter order is target then source, which is
+        /// the reverse of MoveZeroByteFile.
         /// </summary>
         public static void TryMoveFile(string targetFolderPath, string fileSourcePath) {
             try {
@@ -61,6 +62,8 @@ namespace PdfCenter.Infrastructure.FS
                     } catch (Exception e) {
                         Logger.Error($"Could not delete file {fileTargetPath} before moving operation!");
                         Logger.Error(e.Message);
+                        // The move cannot replace the file still there, so the source is kept.
+                        return;
                     }
 
                     try {
@@ -69,8 +72,8 @@ namespace PdfCenter.Infrastructure.FS
                     } catch (Exception e) {
                         Logger.Error($"Could not move 0 byte file {fileSourcePath} to {targetFolderPath}!");
                         Logger.Error(e.Message);
-                        // If the move failed but the target exists, the source is deleted so one
-                        // copy remains.
+                        // The target was cleared above, so if it exists now the move got that far
+                        // and the source is deleted so one copy remains.
                         HandleFileMoveFailure(fileSourcePath, fileTargetPath);
                     }
                 }
@@ -169,8 +172,8 @@ namespace PdfCenter.Infrastructure.FS
         private static void HandleFileMoveFailure(string fileSourcePath, string fileTargetPath) {
             Logger.Trace("enter HandleFileMoveFailure");
             try {
-                // The source is deleted only when the target exists, so a failed move never loses
-                // the only copy.
+                // The source is deleted only when the target exists; TryMoveFile calls this only
+                // after clearing the target, so an existing target is the moved copy.
                 if (File.Exists(fileTargetPath)) {
                     File.Delete(fileSourcePath);
                     Logger.Trace($"Deleted file {fileSourcePath} because it was already moved to {fileTargetPath}.");

@@ -29,6 +29,7 @@ namespace PdfCenter.Infrastructure.FS
         private readonly FileWatcherQueue _fileWatcherQueue;
         private readonly IFileWatcherSettings _fileWatcherSettings;
         private readonly IFolderOperations _folderOperations;
+        private FileWatcherList _fileWatcherList;
 
         /// <summary>
         /// The queue's events are forwarded before watching starts, so a file detected during
@@ -76,6 +77,8 @@ namespace PdfCenter.Infrastructure.FS
         {
             Logger.Trace("enter SetupFileWatcher");
             var fileWatcherList = new FileWatcherList(paths, filter);
+            // Kept in a field, so the watchers live as long as this repository.
+            _fileWatcherList = fileWatcherList;
             var watchingResult = fileWatcherList.StartWatching();
             if (!watchingResult.Success)
             {
@@ -83,13 +86,20 @@ namespace PdfCenter.Infrastructure.FS
             }
 
             // Async lambda on an event: the event source does not await it, so an exception thrown
-            // while queueing is not seen by the watcher.
+            // while queueing is caught and logged here instead of ending the process.
             fileWatcherList.NewDocumentDetectedEvent += async (sender, args) =>
             {
                 SpecificUploadLogger.Info("-----------------------------------------------------------------------");
                 SpecificUploadLogger.Info($"New diagnosis file detected: {args.Name}");
                 SpecificUploadLogger.Info("-----------------------------------------------------------------------");
-                await _fileWatcherQueue.AddNewCreatedFileToQueueAsync(args.FullPath);
+                try
+                {
+                    await _fileWatcherQueue.AddNewCreatedFileToQueueAsync(args.FullPath);
+                }
+                catch (Exception e)
+                {
+                    Logger.Error($"Could not queue new file {args.FullPath}.", e);
+                }
             };
         }
 

@@ -17,6 +17,7 @@ namespace PdfCenter.Infrastructure.FS
 
         private readonly string _filter;
         private readonly string _path;
+        private FileSystemWatcher _watcher;
 
         public FileWatcher(string path, string filter)
         {
@@ -39,7 +40,7 @@ namespace PdfCenter.Infrastructure.FS
             try
             {
                 Logger.Info("Setting up file watcher");
-                // The watcher is referenced only by its event subscription; no field keeps it.
+                // Kept in a field once it runs, so it is not collected while this instance is in use.
                 var watcher = new FileSystemWatcher
                 {
                     Path = _path,
@@ -49,6 +50,7 @@ namespace PdfCenter.Infrastructure.FS
                 watcher.Created += OnNewFileDetected;
                 // No events are raised until this is set, so the handler is attached first.
                 watcher.EnableRaisingEvents = true;
+                _watcher = watcher;
 
                 return new OperationResultProxy<string>("File watcher set up successfully", true);
             }

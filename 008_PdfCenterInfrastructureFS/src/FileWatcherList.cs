@@ -14,6 +14,7 @@ namespace PdfCenter.Infrastructure.FS
     {
         private readonly string _filter;
         private readonly List<string> _paths;
+        private readonly List<FileWatcher> _fileWatchers = new List<FileWatcher>();
 
         public FileWatcherList(List<string> paths, string filter)
         {
@@ -38,6 +39,7 @@ namespace PdfCenter.Infrastructure.FS
             {
                 var fileWatcher = new FileWatcher(path, _filter);
                 fileWatcher.NewDocumentDetectedEvent += FileWatcherOnNewDocumentDetectedEvent;
+                _fileWatchers.Add(fileWatcher);
                 resultList.Add(fileWatcher.SetupFileWatcher());
             }
 

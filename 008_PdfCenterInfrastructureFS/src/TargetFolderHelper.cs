@@ -140,7 +140,7 @@ namespace PdfCenter.Infrastructure.FS
         /// Assemble the final target path using the base path and a subfolder.
         /// </para>
         /// <para>
-        /// This will also look for an existing subfolder and return that path if found. If searching for subfolders caused an exception or no matching folder was found, the assembled path will be returned.
+        /// This will also look for an existing subfolder and return that path if found. If the subfolder is blank, searching for subfolders caused an exception or no matching folder was found, the assembled path will be returned.
         /// </para>
         /// </summary>
         /// <param name="baseTargetPath">The base path to use when assembling the target path.</param>
@@ -149,6 +149,12 @@ namespace PdfCenter.Infrastructure.FS
         private string AssembleTargetPath(string baseTargetPath, string subFolder)
         {
             var defaultFolder = Path.Combine(baseTargetPath, subFolder);
+            // A blank value would match every subfolder, so no search is made for it.
+            if (string.IsNullOrWhiteSpace(subFolder))
+            {
+                return defaultFolder;
+            }
+
             try
             {
                 var matches = _folderOperations.GetDirectories(baseTargetPath, $"*{subFolder}*", SearchOption.TopDirectoryOnly).ToArray();

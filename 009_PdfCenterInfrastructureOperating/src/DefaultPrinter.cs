@@ -47,8 +47,9 @@ namespace PdfCenter.Infrastructure.OperatingSystem
         public bool IsAPossiblePaperPrinterName(string printerName)
         {
             // Prefix match, ignoring case, so any printer whose name starts with the own printer
-            // name counts as virtual and is never treated as paper.
-            if (printerName.ToLowerInvariant().StartsWith(OwnPrinter.ToLowerInvariant()))
+            // name counts as virtual and is never treated as paper. No name (no default printer,
+            // see SystemWide) is no paper printer either.
+            if (printerName == null || printerName.ToLowerInvariant().StartsWith(OwnPrinter.ToLowerInvariant()))
                 return false;
             // An empty collection leaves only the own printer excluded. A null collection would
             // throw here.

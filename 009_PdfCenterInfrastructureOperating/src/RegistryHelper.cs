@@ -9,8 +9,8 @@ namespace PdfCenter.Infrastructure.OperatingSystem
     {
         private static readonly ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
         /// <summary>
-        /// Returns null when the value is missing or reading throws. Convert.ToString turns a null
-        /// registry result into null.
+        /// Returns null when the value is missing or reading throws; a null registry result stays
+        /// null rather than becoming an empty string.
         /// </summary>
         public static string ReadRegistryValue(string registryKeyName, string registryValueName) {
             string result = null;
@@ -19,7 +19,7 @@ namespace PdfCenter.Infrastructure.OperatingSystem
             {
                 // Registry.GetValue takes a full key path that starts with a root name such as
                 // HKEY_CURRENT_USER.
-                result = Convert.ToString(Registry.GetValue(registryKeyName, registryValueName, null));
+                result = Registry.GetValue(registryKeyName, registryValueName, null)?.ToString();
             }
             catch (Exception ex)
             {
@@ -41,10 +41,11 @@ namespace PdfCenter.Infrastructure.OperatingSystem
                 else if (regKey.Equals(Registry.CurrentUser))
                     checkKey = Registry.CurrentUser.OpenSubKey(registryKeyName);
 
-                // The opened subkey is not disposed here.
+                // The opened subkey is only checked, then disposed.
                 if (checkKey == null)
                     return false;
 
+                checkKey.Dispose();
                 return true;
             }
             catch (ArgumentNullException e)

@@ -43,15 +43,15 @@ namespace PdfCenter.Infrastructure.ElveLin
                                 // Without AutoFlush the request would sit in the writer buffer and
                                 // the server would never answer.
                                 writer.AutoFlush = true;
-                                // ReadTimeout applies to synchronous reads; the async read below
-                                // may not honour it.
+                                // ReadTimeout applies to synchronous reads only, so the read
+                                // below is synchronous and a silent server ends in the fallback.
                                 netstream.ReadTimeout = Timeout;
                                 Logger.Trace($"Send message {Message} over TCP connection.");
                                 await writer.WriteLineAsync(Message);
                                 Logger.Trace("Awaiting response...");
                                 // Reads until the server closes the connection, so the reply must
                                 // end with the socket closing.
-                                var response = await reader.ReadToEndAsync();
+                                var response = reader.ReadToEnd();
 
                                 // Success replies carry "RETURN:0:" followed by JSON; anything
                                 // else keeps the empty result.

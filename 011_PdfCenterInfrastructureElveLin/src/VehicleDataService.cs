@@ -44,13 +44,15 @@ namespace PdfCenter.Infrastructure.ElveLin
                                 // Flush each write so the request actually reaches the server
                                 // before reading.
                                 writer.AutoFlush = true;
+                                // ReadTimeout applies to synchronous reads only, so the read
+                                // below is synchronous and a silent server ends in the fallback.
                                 netstream.ReadTimeout = Timeout;
                                 Logger.Trace($"Send message {Message} over TCP connection.");
                                 await writer.WriteLineAsync(Message);
                                 Logger.Trace("Awaiting response...");
-                                // Blocks until the server closes its side; the whole reply is
-                                // taken as one string.
-                                var response = await reader.ReadToEndAsync();
+                                // Blocks until the server closes its side, or throws once no
+                                // data came for ReadTimeout; the whole reply is taken as one string.
+                                var response = reader.ReadToEnd();
                                 // Logs the raw reply, including error replies, before any parsing.
                                 Logger.Info("... Server response: " + response);
 

@@ -102,6 +102,13 @@ namespace PdfCenter.Tests.Deployment
         }
 
         [SqliteFact]
+        public void PadWithoutDefaultPrinterSwitchesToThePdfPrinter()
+        {
+            var printerFile = RunToolOnAPad("");
+            Assert.Equal("Diagnosis PDF Printer", File.ReadAllText(printerFile).Trim());
+        }
+
+        [SqliteFact]
         public void PadWithPdfPrinterAlreadyDefaultChangesNothing()
         {
             RunToolOnAPad("Diagnosis PDF Printer");

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using PdfCenter.Domain.Model;
 using PdfCenter.Domain.Model.Enum;
@@ -48,6 +50,28 @@ namespace PdfCenter.Tests.Documents
             Assert.Null(row.DealerCode);
             Assert.Null(row.OrderNumber);
             Assert.Equal(UploadState.New, row.UploadState);
+        }
+
+        [SqliteFact]
+        public async Task DroppedPdfWithServiceSilentGetsRowWithoutContext()
+        {
+            using var start = new DocumentsStart();
+            // Connections to it are taken into the backlog, and no reply ever comes.
+            var silent = new TcpListener(IPAddress.Loopback, 9204);
+            silent.Start();
+            try
+            {
+                var created = start.Created();
+
+                start.Pdf("report.pdf");
+                await start.Dequeue(created);
+
+                Assert.Null((await start.Row()).OrderNumber);
+            }
+            finally
+            {
+                silent.Stop();
+            }
         }
 
         [SqliteFact]

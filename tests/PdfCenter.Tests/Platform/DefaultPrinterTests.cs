@@ -41,6 +41,12 @@ namespace PdfCenter.Tests.Platform
         }
 
         [Fact]
+        public void MissingRegistryValueReadsAsNull()
+        {
+            Assert.Null(RegistryHelper.ReadRegistryValue(@"HKEY_CURRENT_USER\Printers\Defaults", "Missing" + Guid.NewGuid().ToString("N")));
+        }
+
+        [Fact]
         public async Task PrinterCheckFindsDefaultChangedBehindItsBack()
         {
             var printer = new DefaultPrinter("Diagnosis PDF Printer", new StringCollection());

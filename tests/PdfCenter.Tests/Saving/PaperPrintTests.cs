@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using PdfCenter.Domain.Model;
 using PdfCenter.Domain.Model.Enum;
@@ -53,6 +54,29 @@ namespace PdfCenter.Tests.Saving
             Assert.True(success);
             Assert.Equal(PrintState.Printed, row.PrintedState);
             Assert.Equal("%PDF-1.4\n%paper\n", File.ReadAllText(Path.Combine(start.Dir, "printed", "report.pdf")));
+        }
+
+        [Fact]
+        public async Task BridgeStoppingAfterTakingTheJob_EndsFailedInTime()
+        {
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "print_" + Guid.NewGuid().ToString("N"))).FullName;
+            var jobs = Directory.CreateDirectory(Path.Combine(dir, "jobs")).FullName;
+            File.WriteAllText(Path.Combine(dir, "report.pdf"), "%PDF-1.4\n%paper\n");
+            // The bridge marks the job as running and then stops, so no result file comes.
+            _ = Task.Run(async () =>
+            {
+                string job;
+                while ((job = Directory.GetFiles(jobs, "*.job").FirstOrDefault()) == null)
+                    await Task.Delay(100);
+                File.WriteAllText(job + ".run", "");
+            });
+            var helper = new FileOperationHelper(new FolderOperations(), new FileOperationHelperSettings(Path.Combine(dir, "no-bridge.exe"), "", "", "", "", "", "", "", "", "", "", "", "", "x", "", "{0}", jobs, 5000));
+
+            var print = Task.Run(() => helper.PrintDocument(Path.Combine(dir, "report.pdf"), "Paper Printer", DuplexMode.None));
+
+            Assert.Same(print, await Task.WhenAny(print, Task.Delay(TimeSpan.FromMinutes(4))));
+            Assert.Equal((false, "x"), (print.Result.Success, print.Result.ErrorMessage));
+            Directory.Delete(dir, true);
         }
 
         [SqliteFact]

@@ -32,6 +32,18 @@ namespace PdfCenter.Tests.Saving
         }
 
         [SqliteFact]
+        public async Task BlankOrderNumberAsPartLevel_AddsNoFolder()
+        {
+            using var start = DocumentsStart.Saving(s => s.PdfOutputPathSubLevelOne = FolderLevelOptions.OrderNumberAsPart);
+            Directory.CreateDirectory(Path.Combine(start.Output, "0815 other order"));
+            await start.Receive("%PDF-1.4\n%blank\n", orderNumber: "");
+
+            await start.Save(file => file.SavedState == SaveState.Saved);
+
+            Assert.Equal("%PDF-1.4\n%blank\n", File.ReadAllText(Path.Combine(start.Output, "report.pdf")));
+        }
+
+        [SqliteFact]
         public async Task DocumentWithNote_IsSavedWithNotePages()
         {
             using var start = DocumentsStart.Saving();
