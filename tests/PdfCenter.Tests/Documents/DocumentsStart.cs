@@ -71,7 +71,7 @@ namespace PdfCenter.Tests.Documents
             Environment.SetEnvironmentVariable("QT_QPA_PLATFORM", "offscreen");
             beforeStart?.Invoke(this);
             var db = Path.Combine(Dir, "DiagnosisFiles.sqlite");
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../004_MigrateDatabaseTool/Assets/DiagnosisFiles-LastEFCore-Empty.sqlite"), db);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../MigrateDatabaseTool/Assets/DiagnosisFiles-LastEFCore-Empty.sqlite"), db);
             new PdfCenter.Infrastructure.Database.Migrations.MigrationHelper(db).UpdateDatabase();
             using (var context = new ApplicationDbContext(db))
             {
