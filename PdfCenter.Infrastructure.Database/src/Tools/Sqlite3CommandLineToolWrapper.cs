@@ -13,11 +13,11 @@ namespace PdfCenter.Infrastructure.Database.Tools
     [ExcludeFromCodeCoverage]
     public class Sqlite3CommandLineToolWrapper : IDatabaseCommandLineToolWrapper
     {
-        private const string BifNameOfImportCommandsFile = "import.commands";
+        private const string NameOfImportCommandsFile = "import.commands";
 
-        private const string BifNameOfRecoverCommandsFile = "recover.commands";
+        private const string NameOfRecoverCommandsFile = "recover.commands";
 
-        private const string BifProcessToExecute = "cmd.exe";
+        private const string ProcessToExecute = "cmd.exe";
 
         private readonly IDateTime _dateTimeInstance;
 
@@ -70,7 +70,7 @@ namespace PdfCenter.Infrastructure.Database.Tools
  
                 var workingDirectory = _settings.ToolsPath;
 
-                var processInformation = new ProcessInformation(BifProcessToExecute, fullArguments, workingDirectory);
+                var processInformation = new ProcessInformation(ProcessToExecute, fullArguments, workingDirectory);
                 _processService.Run(processInformation);
 
                 return true;
@@ -103,12 +103,12 @@ namespace PdfCenter.Infrastructure.Database.Tools
 
         private bool TryToCreateRecoveryData()
         {
-            return RunSqlLiteCommand(_settings.DataSource, BifNameOfRecoverCommandsFile);
+            return RunSqlLiteCommand(_settings.DataSource, NameOfRecoverCommandsFile);
         }
 
         private bool TryToImportRecoveredData(string newDataSource)
         {
-            return RunSqlLiteCommand(newDataSource, BifNameOfImportCommandsFile);
+            return RunSqlLiteCommand(newDataSource, NameOfImportCommandsFile);
         }
 
         private bool TryToReplaceOldDatabaseFile(string oldDataSource, string newDataSource)
