@@ -58,7 +58,7 @@ namespace PdfCenter.Infrastructure.Database.Tools
             return false;
         }
 
-        private bool RunSqlLiteCommand(string dataSource, string commandFileName)
+        private bool RunSqliteCommand(string dataSource, string commandFileName)
         {
             try
             {
@@ -103,12 +103,12 @@ namespace PdfCenter.Infrastructure.Database.Tools
 
         private bool TryToCreateRecoveryData()
         {
-            return RunSqlLiteCommand(_settings.DataSource, NameOfRecoverCommandsFile);
+            return RunSqliteCommand(_settings.DataSource, NameOfRecoverCommandsFile);
         }
 
         private bool TryToImportRecoveredData(string newDataSource)
         {
-            return RunSqlLiteCommand(newDataSource, NameOfImportCommandsFile);
+            return RunSqliteCommand(newDataSource, NameOfImportCommandsFile);
         }
 
         private bool TryToReplaceOldDatabaseFile(string oldDataSource, string newDataSource)
