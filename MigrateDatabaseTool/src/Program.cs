@@ -31,7 +31,7 @@ namespace MigrateDatabaseTool
         /// This exit code is used only when copying the empty template fails. No other step in Main
         /// sets an exit code.
         /// </summary>
-        private const int BifExitCodeDatabaseCreationFailed = 1;
+        private const int ExitCodeDatabaseCreationFailed = 1;
         /// <summary>
         /// In a static field initializer the current method is the type initializer, so
         /// DeclaringType is Program and the logger is named after it.
@@ -88,9 +88,9 @@ namespace MigrateDatabaseTool
                 catch (Exception exception)
                 {
                     Logger.Error(exception);
-                    Logger.Info($"An unexpected exception occurred. The program will exit with code '{BifExitCodeDatabaseCreationFailed}' - Database Creation Failed.");
+                    Logger.Info($"An unexpected exception occurred. The program will exit with code '{ExitCodeDatabaseCreationFailed}' - Database Creation Failed.");
                     // No database, no migration. :c
-                    Environment.Exit(BifExitCodeDatabaseCreationFailed);
+                    Environment.Exit(ExitCodeDatabaseCreationFailed);
                 }
             }
 

@@ -20,7 +20,7 @@ namespace MigrateDatabaseTool.DB
         /// This value is passed to AddMonths, so the negative number moves the threshold one
         /// calendar month back from construction time.
         /// </summary>
-        private const int BifAmountOfMonthsToKeepData = -1;
+        private const int AmountOfMonthsToKeepData = -1;
         private readonly DateTime _threshold;
         private static readonly ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
 
@@ -29,13 +29,13 @@ namespace MigrateDatabaseTool.DB
             // AddMonths clamps to the length of the target month. For example, an instance built
             // at noon on the 31st of a month that follows a 30-day month gets noon on the 30th of
             // that earlier month.
-            _threshold = DateTime.UtcNow.AddMonths(BifAmountOfMonthsToKeepData);
+            _threshold = DateTime.UtcNow.AddMonths(AmountOfMonthsToKeepData);
         }
 
         public void DeleteOldData()
         {
-            Logger.Info($"DeleteOldData on ApplicationDbContext: Removing incidents which hit the threshold 'BifAmountOfMonthsToKeepData'" +
-                        $" of '{BifAmountOfMonthsToKeepData}'.");
+            Logger.Info($"DeleteOldData on ApplicationDbContext: Removing incidents which hit the threshold 'AmountOfMonthsToKeepData'" +
+                        $" of '{AmountOfMonthsToKeepData}'.");
 
             try
             {

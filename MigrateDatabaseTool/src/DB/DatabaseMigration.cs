@@ -24,20 +24,20 @@ namespace MigrateDatabaseTool.DB
         /// This declares Note with an ON DELETE CASCADE foreign key to DiagnosisFiles. It has no IF
         /// NOT EXISTS clause, so SQLite rejects it when the table already exists.
         /// </summary>
-        private const string BifCreateTableNotes =  "CREATE TABLE Note (Id INTEGER NOT NULL CONSTRAINT PK_Note PRIMARY KEY AUTOINCREMENT,Content TEXT NULL, DiagnosisFileId INTEGER NOT NULL, UpdatedAt TEXT NOT NULL,CONSTRAINT FK_Note_DiagnosisFiles_DiagnosisFileId FOREIGN KEY (DiagnosisFileId) REFERENCES DiagnosisFiles (Id) ON DELETE CASCADE)";
+        private const string CreateTableNotes =  "CREATE TABLE Note (Id INTEGER NOT NULL CONSTRAINT PK_Note PRIMARY KEY AUTOINCREMENT,Content TEXT NULL, DiagnosisFileId INTEGER NOT NULL, UpdatedAt TEXT NOT NULL,CONSTRAINT FK_Note_DiagnosisFiles_DiagnosisFileId FOREIGN KEY (DiagnosisFileId) REFERENCES DiagnosisFiles (Id) ON DELETE CASCADE)";
         /// <summary>
         /// This is a relative path, resolved against the current working directory at copy time.
         /// </summary>
-        private const string BifInitialDatabaseName = "Assets/DiagnosisFiles-LastEFCore-Empty.sqlite";
-        private const string BifLatestEfCoreMigrationId = "20230222133125_NewTableNotes";
-        private const string BifRemoveUserData = "UPDATE DiagnosisFiles SET RetailerId = NULL, OutletId = NULL";
-        private const string BifSelectMigrationIdStatement = "SELECT MigrationId FROM __EFMigrationsHistory";
-        private const string BifSelectNoteElements = "SELECT Id FROM Note";
+        private const string InitialDatabaseName = "Assets/DiagnosisFiles-LastEFCore-Empty.sqlite";
+        private const string LatestEfCoreMigrationId = "20230222133125_NewTableNotes";
+        private const string RemoveUserDataStatement = "UPDATE DiagnosisFiles SET RetailerId = NULL, OutletId = NULL";
+        private const string SelectMigrationIdStatement = "SELECT MigrationId FROM __EFMigrationsHistory";
+        private const string SelectNoteElements = "SELECT Id FROM Note";
         /// <summary>
-        /// This inserts the same migration id as BifLatestEfCoreMigrationId, so the history check
+        /// This inserts the same migration id as LatestEfCoreMigrationId, so the history check
         /// on a later run finds it and skips the manual step.
         /// </summary>
-        private const string BifUpdateTableEfMigrationsHistory = "INSERT INTO __EFMigrationsHistory (MigrationId, ProductVersion) VALUES ('20230222133125_NewTableNotes', '2.2.6-servicing-10079')";
+        private const string UpdateTableEfMigrationsHistory = "INSERT INTO __EFMigrationsHistory (MigrationId, ProductVersion) VALUES ('20230222133125_NewTableNotes', '2.2.6-servicing-10079')";
         private readonly IFile _fileInstance;
         private static readonly ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
 
@@ -67,7 +67,7 @@ namespace MigrateDatabaseTool.DB
             Logger.Info("Create database tables (structure only)...");
             // Overwrite is true, so an existing file at the target is replaced. Exceptions are not
             // caught here; Main catches them and exits with code 1.
-            _fileInstance.Copy(BifInitialDatabaseName, databaseLocation, true);
+            _fileInstance.Copy(InitialDatabaseName, databaseLocation, true);
             Logger.Info("...done.");
         }
 
@@ -77,10 +77,10 @@ namespace MigrateDatabaseTool.DB
             {
                 try
                 {
-                    Logger.Info($"Executing sql command '{BifRemoveUserData}'...");
+                    Logger.Info($"Executing sql command '{RemoveUserDataStatement}'...");
                     // The returned count is the number of rows updated, which is every row in
                     // DiagnosisFiles; for a table of 250 rows the log shows 250.
-                    var result = applicationDbContext.Database.ExecuteSqlCommand(BifRemoveUserData);
+                    var result = applicationDbContext.Database.ExecuteSqlCommand(RemoveUserDataStatement);
                     Logger.Info($"... with result '{result}'.");
                 }
                 catch (Exception exception)
@@ -115,8 +115,8 @@ namespace MigrateDatabaseTool.DB
                 // inserted when creating the table fails.
                 try
                 {
-                    Logger.Info($"Executing sql command '{BifCreateTableNotes}'...");
-                    var createTableNotesResult = applicationDbContext.Database.ExecuteSqlCommand(BifCreateTableNotes);
+                    Logger.Info($"Executing sql command '{CreateTableNotes}'...");
+                    var createTableNotesResult = applicationDbContext.Database.ExecuteSqlCommand(CreateTableNotes);
                     Logger.Info($"... with result '{createTableNotesResult}'.");
                 }
                 catch (Exception exception)
@@ -126,8 +126,8 @@ namespace MigrateDatabaseTool.DB
 
                 try
                 {
-                    Logger.Info($"Executing sql command '{BifUpdateTableEfMigrationsHistory}'...");
-                    var updateMigrationHistory = applicationDbContext.Database.ExecuteSqlCommand(BifUpdateTableEfMigrationsHistory);
+                    Logger.Info($"Executing sql command '{UpdateTableEfMigrationsHistory}'...");
+                    var updateMigrationHistory = applicationDbContext.Database.ExecuteSqlCommand(UpdateTableEfMigrationsHistory);
                     Logger.Info($"... with result '{updateMigrationHistory}'.");
                 }
                 catch (Exception exception)
@@ -142,12 +142,12 @@ namespace MigrateDatabaseTool.DB
             var migrations = new List<string>();
             try
             {
-                Logger.Info($"Running sql query '{BifSelectMigrationIdStatement}'...");
+                Logger.Info($"Running sql query '{SelectMigrationIdStatement}'...");
                 using (var applicationDbContext = new ApplicationDbContext(databaseLocation))
                 {
                     // When __EFMigrationsHistory is missing, the query throws, the list stays
                     // empty and the method returns false.
-                    migrations = applicationDbContext.Database.SqlQuery<string>(BifSelectMigrationIdStatement).ToList();
+                    migrations = applicationDbContext.Database.SqlQuery<string>(SelectMigrationIdStatement).ToList();
                     Logger.Info($"...query returned {migrations.Count} elements.");
                 }
             }
@@ -156,19 +156,19 @@ namespace MigrateDatabaseTool.DB
                 Logger.Warn($"...query failed. Seems the database is not based on EF Core anymore. {Environment.NewLine} {exception.Message}");
             }
 
-            Logger.Info($"Will return 'true' and quit routine if '{BifLatestEfCoreMigrationId}' is amongst the returned elements.");
+            Logger.Info($"Will return 'true' and quit routine if '{LatestEfCoreMigrationId}' is amongst the returned elements.");
             // The comparison ignores case; an empty list gives false.
-            return migrations.Any(s => s.Equals(BifLatestEfCoreMigrationId, StringComparison.InvariantCultureIgnoreCase));
+            return migrations.Any(s => s.Equals(LatestEfCoreMigrationId, StringComparison.InvariantCultureIgnoreCase));
         }
 
         private bool RepositoryHasTableNotes(string databaseLocation)
         {
             try
             {
-                Logger.Info($"Running sql query '{BifSelectNoteElements}'...");
+                Logger.Info($"Running sql query '{SelectNoteElements}'...");
                 using (var applicationDbContext = new ApplicationDbContext(databaseLocation))
                 {
-                    var notesElements = applicationDbContext.Database.SqlQuery<long>(BifSelectNoteElements).ToList();
+                    var notesElements = applicationDbContext.Database.SqlQuery<long>(SelectNoteElements).ToList();
 
                     Logger.Info($"...query returned {notesElements.Count} elements.");
                     // A successful query alone proves the table exists, so an empty Note table
