@@ -64,8 +64,7 @@ public class UserSettingsEntry
         {
             using var dbContext = new ApplicationDbContext(Settings.Default.DatabaseLocation);
             var userSettingsList = dbContext.UserSettings.ToList();
-            var userSettings = userSettingsList.First();
-            return userSettings.SetDiagnosisPdfPrinterAsDefaultPrinter;
+            return userSettingsList.First().SetDiagnosisPdfPrinterAsDefaultPrinter;
         }
         catch (Exception ex)
         {
@@ -162,8 +161,7 @@ public class UserSettingsEntry
     {
         try
         {
-            var deviceIsAPad = _platformInformationService.DeviceIsAPad;
-            return deviceIsAPad;
+            return _platformInformationService.DeviceIsAPad;
         }
         catch (Exception ex)
         {
