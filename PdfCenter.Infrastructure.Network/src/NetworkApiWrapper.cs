@@ -28,11 +28,11 @@ namespace PdfCenter.Infrastructure.Network
             try
             {
                 _networkApi = new Evlelix.DiagnosisPlatform.Network();
-                Logger.Info((object)"Initialized Network API successfully.");
+                Logger.Info("Initialized Network API successfully.");
             }
             catch (NetworkSettingsException ex)
             {
-                Logger.Fatal((object)"Failed initializing Network API.", ex);
+                Logger.Fatal("Failed initializing Network API.", ex);
                 throw new NetworkApiException("Could not initialize NetworkApiWrapper class due to an internal error.", ex);
             }
         }
@@ -45,12 +45,12 @@ namespace PdfCenter.Infrastructure.Network
                 try
                 {
                     var flag = _networkApi.GetNetworkConnectivityStatusIndicator();
-                    Logger.Debug((object)string.Format("Network API '{0}' returned '{1}'", (object)"GetNetworkConnectivityStatusIndicator", (object)flag));
+                    Logger.Debug(string.Format("Network API '{0}' returned '{1}'", "GetNetworkConnectivityStatusIndicator", flag));
                     return flag;
                 }
                 catch (Exception ex)
                 {
-                    LogDetailedExceptionMessage(ex, "GetNetworkConnectivityStatusIndicator", (string)null);
+                    LogDetailedExceptionMessage(ex, "GetNetworkConnectivityStatusIndicator", null);
                     return false;
                 }
             }
@@ -65,7 +65,7 @@ namespace PdfCenter.Infrastructure.Network
             try
             {
                 Proxy proxy = _networkApi.GetProxy(url);
-                Logger.Debug((object)string.Format("Network API '{0}' returned '{1}'", (object)"GetProxy", (object)proxy));
+                Logger.Debug(string.Format("Network API '{0}' returned '{1}'", "GetProxy", proxy));
                 // The copy keeps callers independent of the platform's Proxy instance.
                 var result = (proxy == null) ? new Proxy() : new Proxy
                 {
@@ -134,7 +134,7 @@ namespace PdfCenter.Infrastructure.Network
             {
                 case NullReferenceException ex:
                     Logger.Error("In Network API '" + callerName + "' " + parameterMessage + " an error occurred, because the instance is not set.");
-                    Logger.Trace("StackTrace:" + Environment.NewLine + ((Exception)ex).StackTrace);
+                    Logger.Trace("StackTrace:" + Environment.NewLine + ex.StackTrace);
                     break;
                 case NetworkConnectivityException connectivityException:
                     Logger.Error("In Network API '" + callerName + "' " + parameterMessage + " an error occurred, because a network connectivity issue exists.");

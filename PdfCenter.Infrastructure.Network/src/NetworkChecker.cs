@@ -33,7 +33,7 @@ namespace PdfCenter.Infrastructure.Network
             var taskInternetOnlineCheck = Task.Run(() =>
             {
                 var ret = _networkApiWrapper.IsSystemOnline;
-                Logger.Info((object)("The internet connection test via DP API resulted: The system is " + (ret ? "online" : "offline") + "."));
+                Logger.Info("The internet connection test via DP API resulted: The system is " + (ret ? "online" : "offline") + ".");
                 return ret;
             }, cancellationTokenSource.Token);
             var taskTimeoutCheck = Task.Run(async () => { await Task.Delay(TimeoutInternetMilliseconds).ConfigureAwait(false); return false; }, cancellationTokenSource.Token);
@@ -42,7 +42,7 @@ namespace PdfCenter.Infrastructure.Network
             // Cancelling only stops tasks that have not started yet. A check that is already
             // running keeps going in the background and its result is discarded.
             cancellationTokenSource.Cancel();
-            Logger.Info((object)string.Format("Checked internet connection. Result: {0}", result.Result));
+            Logger.Info(string.Format("Checked internet connection. Result: {0}", result.Result));
             return result.Result;
         }
 
