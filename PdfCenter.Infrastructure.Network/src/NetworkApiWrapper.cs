@@ -44,9 +44,9 @@ namespace PdfCenter.Infrastructure.Network
                 // Any failure counts as offline, so this getter never throws.
                 try
                 {
-                    var flag = _networkApi.GetNetworkConnectivityStatusIndicator();
-                    Logger.Debug(string.Format("Network API '{0}' returned '{1}'", "GetNetworkConnectivityStatusIndicator", flag));
-                    return flag;
+                    var isOnline = _networkApi.GetNetworkConnectivityStatusIndicator();
+                    Logger.Debug(string.Format("Network API '{0}' returned '{1}'", "GetNetworkConnectivityStatusIndicator", isOnline));
+                    return isOnline;
                 }
                 catch (Exception ex)
                 {

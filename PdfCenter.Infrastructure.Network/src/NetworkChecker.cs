@@ -32,18 +32,18 @@ namespace PdfCenter.Infrastructure.Network
             var cancellationTokenSource = new CancellationTokenSource();
             var taskInternetOnlineCheck = Task.Run(() =>
             {
-                var ret = _networkApiWrapper.IsSystemOnline;
-                Logger.Info("The internet connection test via DP API resulted: The system is " + (ret ? "online" : "offline") + ".");
-                return ret;
+                var isOnline = _networkApiWrapper.IsSystemOnline;
+                Logger.Info("The internet connection test via DP API resulted: The system is " + (isOnline ? "online" : "offline") + ".");
+                return isOnline;
             }, cancellationTokenSource.Token);
             var taskTimeoutCheck = Task.Run(async () => { await Task.Delay(TimeoutInternetMilliseconds).ConfigureAwait(false); return false; }, cancellationTokenSource.Token);
             // WhenAny returns the task that finished, so reading Result below does not block.
-            var result = await Task.WhenAny(taskInternetOnlineCheck, taskTimeoutCheck);
+            var finishedTask = await Task.WhenAny(taskInternetOnlineCheck, taskTimeoutCheck);
             // Cancelling only stops tasks that have not started yet. A check that is already
             // running keeps going in the background and its result is discarded.
             cancellationTokenSource.Cancel();
-            Logger.Info(string.Format("Checked internet connection. Result: {0}", result.Result));
-            return result.Result;
+            Logger.Info(string.Format("Checked internet connection. Result: {0}", finishedTask.Result));
+            return finishedTask.Result;
         }
 
         /// <summary>
