@@ -16,7 +16,7 @@ namespace PdfCenter.Infrastructure.OperatingSystem
     /// </summary>
     public class ProcessService : IProcessService
     {
-        private const int BifWaitHandleTimeoutInSeconds = 1;
+        private const int WaitHandleTimeoutInSeconds = 1;
         private readonly TimeSpan _additionalWaitHandleTimeout = TimeSpan.FromSeconds(2);
         private static readonly ILog Logger = LogManager.GetLogger<ProcessService>();
 
@@ -76,7 +76,7 @@ namespace PdfCenter.Infrastructure.OperatingSystem
                 throw new ProcessServiceException($"Process '{processName}' did not end within {processInformation.Timeout} ms.");
             }
 
-            var waitHandleTimeout = TimeSpan.FromSeconds(BifWaitHandleTimeoutInSeconds) + _additionalWaitHandleTimeout;
+            var waitHandleTimeout = TimeSpan.FromSeconds(WaitHandleTimeoutInSeconds) + _additionalWaitHandleTimeout;
             outputClosed.WaitOne(waitHandleTimeout);
             errorClosed.WaitOne(waitHandleTimeout);
             LogRedirectedOutput(output, message => Logger.Debug(message), processName, "Output");

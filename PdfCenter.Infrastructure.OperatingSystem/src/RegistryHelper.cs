@@ -64,8 +64,8 @@ namespace PdfCenter.Infrastructure.OperatingSystem
             return false;
         }
 
-        public static bool WriteRegistryValue(string registryKeyName, string registryValueName, string registyValue, RegistryValueKind regValueKind) {
-            var regWriteSucessfully = false;
+        public static bool WriteRegistryValue(string registryKeyName, string registryValueName, string registryValue, RegistryValueKind regValueKind) {
+            var regWriteSuccessfully = false;
 
             try {
                 // A missing value is only logged. SetValue below creates the key and the value
@@ -75,10 +75,10 @@ namespace PdfCenter.Infrastructure.OperatingSystem
 
                 // The string is converted to the given kind, so "1" with DWord is stored as the
                 // number 1.
-                Registry.SetValue(registryKeyName, registryValueName, registyValue, regValueKind);
-                regWriteSucessfully = true;
+                Registry.SetValue(registryKeyName, registryValueName, registryValue, regValueKind);
+                regWriteSuccessfully = true;
 
-                Logger.Info($"Registry-Entry {registryKeyName}\\{registryValueName} updated with {registyValue}");
+                Logger.Info($"Registry-Entry {registryKeyName}\\{registryValueName} updated with {registryValue}");
             }
             catch (Exception e)
             {
@@ -86,7 +86,7 @@ namespace PdfCenter.Infrastructure.OperatingSystem
                 Logger.Error($"{e.Message}{Environment.NewLine}{e.StackTrace}");
             }
 
-            return regWriteSucessfully;
+            return regWriteSuccessfully;
         }
     }
 }
