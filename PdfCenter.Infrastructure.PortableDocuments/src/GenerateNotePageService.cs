@@ -27,20 +27,20 @@ namespace PdfCenter.Infrastructure.PortableDocuments
         /// The logger is keyed by the declaring type, so log output is grouped under this class.
         /// </summary>
         private static readonly ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
-        private const string BifErrorCode = "PC5101E";
+        private const string ErrorCode = "PC5101E";
         /// <summary>
         /// The converter replaces [page] and [topage] with the current page number and the page
         /// count, for example "2/5".
         /// </summary>
-        private const string BifFooterArgument = "--footer-center \"[page]/[topage]\"";
+        private const string FooterArgument = "--footer-center \"[page]/[topage]\"";
         /// <summary>
         /// The placeholders take the note Id and the current tick count, so note 7 becomes
         /// something like note_7_638…html. The ticks keep repeated runs for the same note from
         /// reusing a file name.
         /// </summary>
-        private const string BifHtmlNoteFileName = "note_{0}_{1}.html";
-        private const string BifPdfNoteFileNameExtension = ".pdf";
-        private const string BifProcessToExecute = "wkhtmltopdf.exe";
+        private const string HtmlNoteFileName = "note_{0}_{1}.html";
+        private const string PdfNoteFileNameExtension = ".pdf";
+        private const string ProcessToExecute = "wkhtmltopdf.exe";
         private readonly IGenerateNotePageServiceSettings _settings;
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace PdfCenter.Infrastructure.PortableDocuments
                     if (!string.IsNullOrWhiteSpace(note.Content))
                     {
                         string path = Path.Combine(_settings.DocumentTargetFolder,
-                                                   string.Format(BifHtmlNoteFileName, note.Id, DateTime.Now.Ticks));
+                                                   string.Format(HtmlNoteFileName, note.Id, DateTime.Now.Ticks));
                         Logger.Trace($"Try to create html file and save it at '{path}'...");
                         var display = GetDisplayValue(note.UpdatedAt);
                         var resultingHtml = HtmlNoteTemplate.CreateHtmlNote(note.Content, display);
@@ -106,7 +106,7 @@ namespace PdfCenter.Infrastructure.PortableDocuments
                 return new OperationResultProxy<List<string>>(success: false,
                                                               errorMessage: ex.Message,
                                                               successMessage: string.Empty,
-                                                              errorCode: BifErrorCode);
+                                                              errorCode: ErrorCode);
             }
 
             try
@@ -116,7 +116,7 @@ namespace PdfCenter.Infrastructure.PortableDocuments
                     // The PDF name is the full HTML file name with .pdf appended, for example
                     // note_7_123.html.pdf, so each PDF sits beside its source page.
                     string pdfPath = Path.Combine(_settings.DocumentTargetFolder,
-                                                  htmlNote + BifPdfNoteFileNameExtension);
+                                                  htmlNote + PdfNoteFileNameExtension);
                     Logger.Trace($"Try to delete and re-create pdf file and save it at '{pdfPath}'...");
                     // File.Delete does nothing when the file is missing. Here it removes any
                     // earlier output at this path before conversion.
@@ -124,9 +124,9 @@ namespace PdfCenter.Infrastructure.PortableDocuments
 
                     // The paths are quoted so that spaces in folder names survive as single
                     // arguments. The tools folder also serves as the process's working directory.
-                    string arguments = $"{BifFooterArgument} \"{htmlNote}\" \"{pdfPath}\"";
+                    string arguments = $"{FooterArgument} \"{htmlNote}\" \"{pdfPath}\"";
                     string toolsDirectory = _settings.ToolsPath;
-                    var processInfos = new ProcessInformation(Path.Combine(toolsDirectory, BifProcessToExecute),
+                    var processInfos = new ProcessInformation(Path.Combine(toolsDirectory, ProcessToExecute),
                                                               arguments,
                                                               toolsDirectory);
                     var processService = new ProcessService();
@@ -149,7 +149,7 @@ namespace PdfCenter.Infrastructure.PortableDocuments
                 return new OperationResultProxy<List<string>>(success: false,
                                                               errorMessage: ex.Message,
                                                               successMessage: string.Empty,
-                                                              errorCode: BifErrorCode);
+                                                              errorCode: ErrorCode);
             }
         }
 
