@@ -61,8 +61,7 @@ namespace PdfCenter.Infrastructure.PortableDocuments
         {
             // Wrapping the single note lets both entry points share one code path and one result
             // shape.
-            List<NoteModel> notes = new List<NoteModel> { note };
-            return GenerateNoteDocuments(notes);
+            return GenerateNoteDocuments(new List<NoteModel> { note });
         }
 
         /// <summary>
