@@ -14,7 +14,7 @@ namespace PdfCenter.Infrastructure.ElveLin
     /// </summary>
     public class OutputInstructionOverwritesExtractor : IOutputInstructionOverwritesExtractor
     {
-        private string BifFilePattern = "*.meta";
+        private string FilePattern = "*.meta";
         private readonly IFileScanner _fileScanner;
         private readonly IFile _fileInstance;
         private readonly IOutputInstructionOverwritesExtractorSettings _settings;
@@ -39,7 +39,7 @@ namespace PdfCenter.Infrastructure.ElveLin
         {
             Logger.Info("Searching for output instructions at \'" + _settings.OutputInstructionsInputPath + "\' for file \'" + fileName + "\'.");
 
-            var fileList = await _fileScanner.GetAllFilesFromWatchingFolders(new List<string>() { _settings.OutputInstructionsInputPath }, BifFilePattern);
+            var fileList = await _fileScanner.GetAllFilesFromWatchingFolders(new List<string>() { _settings.OutputInstructionsInputPath }, FilePattern);
 
             foreach (var file in fileList)
             {

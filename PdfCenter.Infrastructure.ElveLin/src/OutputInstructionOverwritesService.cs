@@ -27,8 +27,8 @@ namespace PdfCenter.Infrastructure.ElveLin
             // Default used when no metadata matches, so callers never receive null.
             var outputInstructions = new OutputInstructions(null, null);
             // Matching uses the bare name: "C:\out\Report.pdf" is looked up as "Report".
-            var s = _pathWrapper.GetFileNameWithoutExtension(documentFilePath);
-            DocumentHandlingSettings dto = await _extractor.GetDocumentHandlingSettings(s);
+            var fileNameWithoutExtension = _pathWrapper.GetFileNameWithoutExtension(documentFilePath);
+            DocumentHandlingSettings dto = await _extractor.GetDocumentHandlingSettings(fileNameWithoutExtension);
 
             if (dto != null)
             {

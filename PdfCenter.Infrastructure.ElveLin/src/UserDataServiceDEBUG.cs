@@ -14,9 +14,9 @@ namespace PdfCenter.Infrastructure.ElveLin
         {
             Logger.Warn($"Enter GetCurrentUserData in DEBUG MODE. A fix data set will be returned!");
             // Task.Run only keeps the method asynchronous; the data is built synchronously.
-            DiagnosisUserDto returnObj = await Task.Run(CreateDebugUserData);
-            Logger.Warn($"Result: {returnObj}");
-            return returnObj;
+            DiagnosisUserDto userData = await Task.Run(CreateDebugUserData);
+            Logger.Warn($"Result: {userData}");
+            return userData;
         }
 
         /// <summary>

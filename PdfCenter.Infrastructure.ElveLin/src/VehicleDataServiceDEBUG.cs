@@ -14,9 +14,9 @@ namespace PdfCenter.Infrastructure.ElveLin
         {
             Logger.Warn($"Enter GetCurrentVehicleData in DEBUG MODE. A fix data set will be returned!");
             // Task.Run only wraps the synchronous builder to fit the async interface.
-            VehicleDto returnObj = await Task.Run(CreateDebugVehicleData);
-            Logger.Warn($"Result: {returnObj}");
-            return returnObj;
+            VehicleDto vehicleData = await Task.Run(CreateDebugVehicleData);
+            Logger.Warn($"Result: {vehicleData}");
+            return vehicleData;
         }
 
         /// <summary>
