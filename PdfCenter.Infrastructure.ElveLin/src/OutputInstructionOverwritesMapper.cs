@@ -14,8 +14,7 @@ namespace PdfCenter.Infrastructure.ElveLin
         /// </summary>
         public OutputInstructions FromDto(DocumentHandlingSettings dto)
         {
-            OutputInstructions entity = new OutputInstructions(dto.Print, dto.GeneratePdf);
-            return entity;
+            return new OutputInstructions(dto.Print, dto.GeneratePdf);
         }
     }
 }
