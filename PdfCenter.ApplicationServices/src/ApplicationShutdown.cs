@@ -18,7 +18,7 @@ namespace PdfCenter.ApplicationServices
         private readonly IApplicationShutdownSettings _settings;
         private readonly IProcessService _processService;
 
-        private const string BifMessageParameter = "-m";
+        private const string MessageParameter = "-m";
 
         public ApplicationShutdown(IApplicationShutdownSettings settings, IProcessService processService)
         {
@@ -63,7 +63,7 @@ namespace PdfCenter.ApplicationServices
                 // The message is wrapped in double quotes with no escaping, so a quote inside
                 // errorMessage ends the argument early. Example: "disk full" becomes -m="disk
                 // full".
-                var args = BifMessageParameter + "=\"" + errorMessage + "\"";
+                var args = MessageParameter + "=\"" + errorMessage + "\"";
                 // GetDirectoryName throws on an invalid path and returns null for a root or null
                 // path; either case lands in the catch below.
                 var workingDirectory = Path.GetDirectoryName(executable);

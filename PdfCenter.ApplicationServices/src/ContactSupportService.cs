@@ -16,8 +16,8 @@ namespace PdfCenter.ApplicationServices
         private static readonly ILog Logger =
             LogManager.GetLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
 
-        private const string BifComponentIdParameterName = "--cid=";
-        private const string BifErrorCodeParameterName = "--ec=";
+        private const string ComponentIdParameterName = "--cid=";
+        private const string ErrorCodeParameterName = "--ec=";
 
         private readonly string _componentId;
         private readonly string _errorCode;
@@ -50,12 +50,12 @@ namespace PdfCenter.ApplicationServices
 
         public ProcessStartInfo AssembleProcessStartInfo()
         {
-            var arguments = BifComponentIdParameterName + _componentId;
+            var arguments = ComponentIdParameterName + _componentId;
             // The error-code argument is added only when there is a code. Example: "--cid=X
             // --ec=Y", or "--cid=X" alone.
             if (!string.IsNullOrWhiteSpace(_errorCode))
             {
-                arguments = arguments + " " + BifErrorCodeParameterName + _errorCode;
+                arguments = arguments + " " + ErrorCodeParameterName + _errorCode;
             }
             var workingDirectory = Path.GetDirectoryName(_contactSupportAppPath);
 
