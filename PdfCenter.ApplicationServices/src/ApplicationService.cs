@@ -38,7 +38,7 @@ namespace PdfCenter.ApplicationServices
 		/// is never switched under a running job. It is a plain list, and an id added twice is
 		/// removed only once per call.
 		/// </summary>
-		private List<int> _documentsSendToPrinter = new List<int>();
+		private List<int> _documentsSentToPrinter = new List<int>();
 
 		public ApplicationService(IFileRepository fileRepository, IDiagnosisFileRepository diagnosisFileRepository,
 			INetworkChecker networkChecker, IFileRepositoryMapper fileRepositoryMapper,
@@ -362,7 +362,7 @@ namespace PdfCenter.ApplicationServices
 			BaseFileModel documentEntryModel = _fileRepositoryMapper.FromDto(file);
 			// Removal comes after the database update. If the update or the reload throws, the id
 			// stays and printer syncing stays blocked.
-			_documentsSendToPrinter.Remove(id);
+			_documentsSentToPrinter.Remove(id);
 			DocumentEntryUpdatedInDatabase?.Invoke(this, new BaseFileEventArgs(documentEntryModel));
 		}
 
@@ -381,7 +381,7 @@ namespace PdfCenter.ApplicationServices
 
 			file = await _diagnosisFileRepository.GetFileById(id);
 			BaseFileModel documentEntryModel = _fileRepositoryMapper.FromDto(file);
-			_documentsSendToPrinter.Remove(id);
+			_documentsSentToPrinter.Remove(id);
 			DocumentEntryUpdatedInDatabase?.Invoke(this, new BaseFileEventArgs(documentEntryModel));
 		}
 
@@ -400,7 +400,7 @@ namespace PdfCenter.ApplicationServices
 
 			file = await _diagnosisFileRepository.GetFileById(id);
 			BaseFileModel documentEntryModel = _fileRepositoryMapper.FromDto(file);
-			_documentsSendToPrinter.Add(id);
+			_documentsSentToPrinter.Add(id);
 			DocumentEntryUpdatedInDatabase?.Invoke(this, new BaseFileEventArgs(documentEntryModel));
 		}
 
@@ -540,7 +540,7 @@ namespace PdfCenter.ApplicationServices
 			Logger.Trace("enter SynchronizePrinterSettings");
 			// A nonempty list means a print job is still open. Changing the system default printer
 			// now could send that job elsewhere, so the sync waits for a later call.
-			if (_documentsSendToPrinter.Any())
+			if (_documentsSentToPrinter.Any())
 			{
 				Logger.Trace("Documents have been sent to the paper printer: SynchronizePrinterSettings therefore skipped.");
 				return;

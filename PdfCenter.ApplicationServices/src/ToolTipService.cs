@@ -196,7 +196,7 @@ namespace PdfCenter.ApplicationServices
         {
             try
             {
-                var iT3 = _settings.ToolTipToolPath;
+                var i3T = _settings.ToolTipToolPath;
                 var i3TArg = string.Empty;
 
                 if (!string.IsNullOrWhiteSpace(messageFile))
@@ -211,13 +211,13 @@ namespace PdfCenter.ApplicationServices
 
                 Logger.Debug("Arguments for GARRITEC ToolTip: '" + i3TArg + "'");
 
-                if (File.Exists(iT3))
+                if (File.Exists(i3T))
                 {
                     // UseShellExecute is false, so FileName must be the executable itself and is
                     // not resolved through file associations.
                     Process.Start(new ProcessStartInfo
                     {
-                        FileName = iT3,
+                        FileName = i3T,
                         Arguments = i3TArg,
                         ErrorDialog = false,
                         UseShellExecute = false
@@ -225,7 +225,7 @@ namespace PdfCenter.ApplicationServices
                 }
                 else
                 {
-                    Logger.Warn("Could not find " + iT3);
+                    Logger.Warn("Could not find " + i3T);
                 }
             }
             catch (Exception ex)
