@@ -258,8 +258,7 @@ namespace PdfCenter.ApplicationServices
 			if (e.WithNotesException)
 			{
 				file.UploadState = UploadState.UserActionRequired;
-				var uploadEntityIncidents = _fileRepositoryMapper.FromDomain(e.Incidents, e.Id);
-				file.Incidents = uploadEntityIncidents;
+				file.Incidents = _fileRepositoryMapper.FromDomain(e.Incidents, e.Id);
 			}
 			else
 			{
@@ -320,9 +319,7 @@ namespace PdfCenter.ApplicationServices
 			Logger.Trace("enter AllFiles");
 
 			List<DiagnosisFile> diagnosisFiles = (await _diagnosisFileRepository.AllFiles()).ToList();
-			List<BaseFileModel> baseFileModels = diagnosisFiles.Select(_fileRepositoryMapper.FromDto).ToList();
-
-			return baseFileModels;
+			return diagnosisFiles.Select(_fileRepositoryMapper.FromDto).ToList();
 		}
 
 		public async Task<bool> CheckServerReachability()
