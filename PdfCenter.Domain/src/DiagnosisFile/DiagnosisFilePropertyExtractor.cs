@@ -11,19 +11,19 @@ using PdfCenter.Domain.Model.Enum;
 
 public class DiagnosisFilePropertyExtractor : IDiagnosisFilePropertyExtractor
 {
-    private const string BifProtocolMarker                     = "prot";
-    private const string BifEntirePageMarker                   = "scco";
-    private const string BifScreenshotMarker                   = "scsh";
-    private const string BifInitialQuickTestMarker             = "stpi";
-    private const string BifInitialQuickTestWithFaultDataMarker = "stpie";
-    private const string BifFinalQuickTestMarker               = "stpo";
-    private const string BifFinalQuickTestWithFaultDataMarker  = "stpoe";
-    private const string BifPictureMarker                      = "pict";
-    private const string BifSessionProtocolMarker              = "trac";
-    private const string BifAfterSalesTraceMarker              = "astf";
-    private const string BifContextForSupportMarker            = "ctxt";
-    private const string BifSourceApplicationMarkerForGarritec    = "xd";
-    private const string BifSourceApplicationMarkerForDas       = "das";
+    private const string ProtocolMarker                     = "prot";
+    private const string EntirePageMarker                   = "scco";
+    private const string ScreenshotMarker                   = "scsh";
+    private const string InitialQuickTestMarker             = "stpi";
+    private const string InitialQuickTestWithFaultDataMarker = "stpie";
+    private const string FinalQuickTestMarker               = "stpo";
+    private const string FinalQuickTestWithFaultDataMarker  = "stpoe";
+    private const string PictureMarker                      = "pict";
+    private const string SessionProtocolMarker              = "trac";
+    private const string AfterSalesTraceMarker              = "astf";
+    private const string ContextForSupportMarker            = "ctxt";
+    private const string SourceApplicationMarkerForGarritec    = "xd";
+    private const string SourceApplicationMarkerForDas       = "das";
 
     private static readonly ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
 
@@ -34,57 +34,57 @@ public class DiagnosisFilePropertyExtractor : IDiagnosisFilePropertyExtractor
     /// <returns>The determined DiagnosisFileType.</returns>
     public DiagnosisFileType GetDiagnosisFileTypeFromFileName(string fileName)
     {
-        if (this.IsBifProtocol(fileName))
+        if (this.IsProtocol(fileName))
         {
             return DiagnosisFileType.Protocol;
         }
 
-        if (this.IsBifEntirePage(fileName))
+        if (this.IsEntirePage(fileName))
         {
             return DiagnosisFileType.EntirePage;
         }
 
-        if (this.IsBifScreenshot(fileName))
+        if (this.IsScreenshot(fileName))
         {
             return DiagnosisFileType.Screenshot;
         }
 
-        if (this.IsBifInitialQuickTestWithFaultData(fileName))
+        if (this.IsInitialQuickTestWithFaultData(fileName))
         {
             return DiagnosisFileType.InitialQuickTestWithFaultData;
         }
 
-        if (this.IsBifInitialQuickTest(fileName))
+        if (this.IsInitialQuickTest(fileName))
         {
             return DiagnosisFileType.InitialQuickTest;
         }
 
-        if (this.IsBifFinalQuickTestWithFaultData(fileName))
+        if (this.IsFinalQuickTestWithFaultData(fileName))
         {
             return DiagnosisFileType.FinalQuickTestWithFaultData;
         }
 
-        if (this.IsBifFinalQuickTest(fileName))
+        if (this.IsFinalQuickTest(fileName))
         {
             return DiagnosisFileType.FinalQuickTest;
         }
 
-        if (this.IsBifPicture(fileName))
+        if (this.IsPicture(fileName))
         {
             return DiagnosisFileType.Picture;
         }
 
-        if (this.IsBifSessionProtocol(fileName))
+        if (this.IsSessionProtocol(fileName))
         {
             return DiagnosisFileType.SessionProtocol;
         }
 
-        if (this.IsBifAfterSalesTrace(fileName))
+        if (this.IsAfterSalesTrace(fileName))
         {
             return DiagnosisFileType.AfterSalesTrace;
         }
 
-        if (this.IsBifContextForSupport(fileName))
+        if (this.IsContextForSupport(fileName))
         {
             return DiagnosisFileType.ContextForSupport;
         }
@@ -214,68 +214,68 @@ public class DiagnosisFilePropertyExtractor : IDiagnosisFilePropertyExtractor
         }
     }
 
-    private bool IsBifProtocol(string fileName)
+    private bool IsProtocol(string fileName)
     {
-        return fileName.ToLowerInvariant().Contains(BifProtocolMarker);
+        return fileName.ToLowerInvariant().Contains(ProtocolMarker);
     }
 
-    private bool IsBifEntirePage(string fileName)
+    private bool IsEntirePage(string fileName)
     {
-        return fileName.ToLowerInvariant().Contains(BifEntirePageMarker);
+        return fileName.ToLowerInvariant().Contains(EntirePageMarker);
     }
 
-    private bool IsBifScreenshot(string fileName)
+    private bool IsScreenshot(string fileName)
     {
-        return fileName.ToLowerInvariant().Contains(BifScreenshotMarker);
+        return fileName.ToLowerInvariant().Contains(ScreenshotMarker);
     }
 
-    private bool IsBifInitialQuickTest(string fileName)
+    private bool IsInitialQuickTest(string fileName)
     {
-        return fileName.ToLowerInvariant().Contains(BifInitialQuickTestMarker);
+        return fileName.ToLowerInvariant().Contains(InitialQuickTestMarker);
     }
 
-    private bool IsBifInitialQuickTestWithFaultData(string fileName)
+    private bool IsInitialQuickTestWithFaultData(string fileName)
     {
-        return fileName.ToLowerInvariant().Contains(BifInitialQuickTestWithFaultDataMarker);
+        return fileName.ToLowerInvariant().Contains(InitialQuickTestWithFaultDataMarker);
     }
 
-    private bool IsBifFinalQuickTest(string fileName)
+    private bool IsFinalQuickTest(string fileName)
     {
-        return fileName.ToLowerInvariant().Contains(BifFinalQuickTestMarker);
+        return fileName.ToLowerInvariant().Contains(FinalQuickTestMarker);
     }
 
-    private bool IsBifFinalQuickTestWithFaultData(string fileName)
+    private bool IsFinalQuickTestWithFaultData(string fileName)
     {
-        return fileName.ToLowerInvariant().Contains(BifFinalQuickTestWithFaultDataMarker);
+        return fileName.ToLowerInvariant().Contains(FinalQuickTestWithFaultDataMarker);
     }
 
-    private bool IsBifPicture(string fileName)
+    private bool IsPicture(string fileName)
     {
-        return fileName.ToLowerInvariant().Contains(BifPictureMarker);
+        return fileName.ToLowerInvariant().Contains(PictureMarker);
     }
 
-    private bool IsBifSessionProtocol(string fileName)
+    private bool IsSessionProtocol(string fileName)
     {
-        return fileName.ToLowerInvariant().Contains(BifSessionProtocolMarker);
+        return fileName.ToLowerInvariant().Contains(SessionProtocolMarker);
     }
 
-    private bool IsBifAfterSalesTrace(string fileName)
+    private bool IsAfterSalesTrace(string fileName)
     {
-        return fileName.ToLowerInvariant().Contains(BifAfterSalesTraceMarker);
+        return fileName.ToLowerInvariant().Contains(AfterSalesTraceMarker);
     }
 
-    private bool IsBifContextForSupport(string fileName)
+    private bool IsContextForSupport(string fileName)
     {
-        return fileName.ToLowerInvariant().Contains(BifContextForSupportMarker);
+        return fileName.ToLowerInvariant().Contains(ContextForSupportMarker);
     }
 
     private bool IsGarritecFile(string fileName)
     {
-        return fileName.ToLowerInvariant().StartsWith(BifSourceApplicationMarkerForGarritec);
+        return fileName.ToLowerInvariant().StartsWith(SourceApplicationMarkerForGarritec);
     }
 
     private bool IsDasFile(string fileName)
     {
-        return fileName.ToLowerInvariant().StartsWith(BifSourceApplicationMarkerForDas);
+        return fileName.ToLowerInvariant().StartsWith(SourceApplicationMarkerForDas);
     }
 }
