@@ -142,13 +142,13 @@ public class DiagnosisFilePropertyExtractor : IDiagnosisFilePropertyExtractor
     public string GetUserInputFromFileName(string filename)
     {
         string userInput      = string.Empty;
-        string fileNameSuffix = Path.GetFileNameWithoutExtension(filename);
+        string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(filename);
 
         try
         {
-            if (fileNameSuffix?.Count(c => c == '_') >= 6)
+            if (fileNameWithoutExtension?.Count(c => c == '_') >= 6)
             {
-                string[] parts = fileNameSuffix.Split('_');
+                string[] parts = fileNameWithoutExtension.Split('_');
 
                 if (!string.IsNullOrEmpty(parts[6].Trim()))
                 {
@@ -158,7 +158,7 @@ public class DiagnosisFilePropertyExtractor : IDiagnosisFilePropertyExtractor
         }
         catch (Exception e)
         {
-            Logger.Error($"Could not get user input from file name {fileNameSuffix}{Environment.NewLine}{e.Message}");
+            Logger.Error($"Could not get user input from file name {fileNameWithoutExtension}{Environment.NewLine}{e.Message}");
         }
 
         return userInput;

@@ -44,8 +44,8 @@ public class DiagnosisUserDto
   /// <summary>
   /// Null and empty both count as "not set"; a whitespace-only value counts as set.
   /// </summary>
-  private string GenerateStatusString(string propertyName)
+  private string GenerateStatusString(string value)
   {
-    return string.IsNullOrEmpty(propertyName) ? "not set" : "set, but not displayed";
+    return string.IsNullOrEmpty(value) ? "not set" : "set, but not displayed";
   }
 }

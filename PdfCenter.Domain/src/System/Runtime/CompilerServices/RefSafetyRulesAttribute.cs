@@ -8,9 +8,9 @@ namespace System.Runtime.CompilerServices
     {
         public readonly int Version;
 
-        public RefSafetyRulesAttribute(int c)
+        public RefSafetyRulesAttribute(int version)
         {
-            this.Version = c;
+            this.Version = version;
         }
     }
 }
