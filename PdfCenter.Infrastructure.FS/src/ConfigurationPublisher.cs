@@ -16,7 +16,7 @@ namespace PdfCenter.Infrastructure.FS
         /// <summary>
         /// Only the presence of this file and this text are published; nothing is parsed back.
         /// </summary>
-        private const string BifUploadEnabledFileContent = "Enabled";
+        private const string UploadEnabledFileContent = "Enabled";
 
         private static readonly ILog Logger =
             LogManager.GetLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
@@ -104,7 +104,7 @@ namespace PdfCenter.Infrastructure.FS
                     || _userSettings.CurrentSettings.FolderStructureContainsOrderNumber
                     || _userSettings.CurrentSettings.FileNameStructureContainsOrderNumber)
                 {
-                    _fileWrapper.WriteAllText(_configurationPublisherSettings.PublishSettingFileUploadEnabledPath, BifUploadEnabledFileContent);
+                    _fileWrapper.WriteAllText(_configurationPublisherSettings.PublishSettingFileUploadEnabledPath, UploadEnabledFileContent);
                     Logger.Info("Published setting 'order number required' successfully. File " +
                         _configurationPublisherSettings.PublishSettingFileUploadEnabledPath + " created.");
                 }

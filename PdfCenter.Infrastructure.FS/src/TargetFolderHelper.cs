@@ -13,7 +13,7 @@ namespace PdfCenter.Infrastructure.FS
     /// </summary>
     public class TargetFolderHelper
     {
-        private const string BifInvariantDateTimeFormatInfo = "yyyy-MM-dd";
+        private const string InvariantDateTimeFormatInfo = "yyyy-MM-dd";
 
         private static readonly ILog Logger =
             LogManager.GetLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
@@ -49,7 +49,7 @@ namespace PdfCenter.Infrastructure.FS
             {
                 // The fixed yyyy-MM-dd pattern keeps folder names the same regardless of culture
                 // and sorts them by date.
-                receivedDateString = receivedDate.Value.ToString(BifInvariantDateTimeFormatInfo);
+                receivedDateString = receivedDate.Value.ToString(InvariantDateTimeFormatInfo);
             }
 
             vehicleId ??= string.Empty;
