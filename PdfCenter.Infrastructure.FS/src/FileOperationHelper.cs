@@ -305,11 +305,11 @@ namespace PdfCenter.Infrastructure.FS {
                     // it up before the retry writes it again.
                     File.Delete(jobPath);
 
-                    var processs = new System.Diagnostics.ProcessStartInfo {
+                    var processStartInfo = new System.Diagnostics.ProcessStartInfo {
                         WorkingDirectory = Path.GetDirectoryName(_settings.DiagnosisPdfPrinterBridgePath),
                         FileName = _settings.DiagnosisPdfPrinterBridgePath
                     };
-                    System.Diagnostics.Process.Start(processs);
+                    System.Diagnostics.Process.Start(processStartInfo);
                     return true; // TRY AGAIN
                 } catch (Exception ex) {
                     Logger.Warn("Could not start DiagnosisPdfPrinter Bridge.");

@@ -29,13 +29,13 @@ namespace PdfCenter.Infrastructure.FS
         /// </summary>
         private List<string> ConvertFromStringCollection(StringCollection folderListToScan)
         {
-            var temp = new List<string>();
-            foreach (string i in folderListToScan)
+            var folderList = new List<string>();
+            foreach (string folder in folderListToScan)
             {
-                temp.Add(i);
+                folderList.Add(folder);
             }
 
-            return temp;
+            return folderList;
         }
     }
 }

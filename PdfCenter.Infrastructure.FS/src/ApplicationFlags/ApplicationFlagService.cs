@@ -74,12 +74,12 @@ namespace PdfCenter.Infrastructure.FS.ApplicationFlags
             {
                 try
                 {
-                    var direcetoryName = Path.GetDirectoryName(_settings.ApplicationFlagsBackupFilePath);
+                    var directoryName = Path.GetDirectoryName(_settings.ApplicationFlagsBackupFilePath);
 
-                    Logger.Info("Directory " + direcetoryName + " does not exist. Try to create...");
+                    Logger.Info("Directory " + directoryName + " does not exist. Try to create...");
                     var operationResultProxyCreateDirectory =
                         _folderOperations.CreateNonExistingDirectory(
-                            @"[USERDATAFOLDER]config\GarritecPdfPrinter", direcetoryName,
+                            @"[USERDATAFOLDER]config\GarritecPdfPrinter", directoryName,
                             _settings.TimeoutDirectoryExistsCheck);
                     if (operationResultProxyCreateDirectory.Success)
                     {

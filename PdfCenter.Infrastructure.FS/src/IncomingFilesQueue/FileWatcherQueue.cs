@@ -195,8 +195,8 @@ namespace PdfCenter.Infrastructure.FS.IncomingFilesQueue
             }
 
             // Reached after the full 120-second wait. Only a still-empty file is rejected.
-            var fileInfo2 = new FileInfo(sourcePathOfCurrentElement);
-            if (fileInfo2.Length == 0)
+            var fileInfo = new FileInfo(sourcePathOfCurrentElement);
+            if (fileInfo.Length == 0)
             {
                 return false;
             }
