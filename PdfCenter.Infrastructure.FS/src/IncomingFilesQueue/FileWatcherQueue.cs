@@ -21,7 +21,7 @@ namespace PdfCenter.Infrastructure.FS.IncomingFilesQueue
         private static readonly ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
         private readonly ConcurrentQueue<IncomingDocumentModel> _currentFileWatcherQueue;
         private readonly IDiagnosisFilePropertyExtractor _diagnosisFilePropertyExtractor;
-        private readonly IOutputInstructionOverwritesService _extractorService;
+        private readonly IOutputInstructionOverwritesService _instructionOverwritesService;
         private readonly IUserDataService _userDataService;
         private readonly IVehicleDataService _vehicleDataService;
         private readonly string _workingDirectoryPath;
@@ -29,14 +29,14 @@ namespace PdfCenter.Infrastructure.FS.IncomingFilesQueue
 
         public FileWatcherQueue(string workingDirectoryPath, IUserDataService userDataService,
             IVehicleDataService vehicleDataService,
-            IOutputInstructionOverwritesService extractorService,
+            IOutputInstructionOverwritesService instructionOverwritesService,
             IDiagnosisFilePropertyExtractor diagnosisFilePropertyExtractor)
         {
             Logger.Trace("Configure FileWatcherQueue");
             _workingDirectoryPath = workingDirectoryPath;
             _userDataService = userDataService;
             _vehicleDataService = vehicleDataService;
-            _extractorService = extractorService;
+            _instructionOverwritesService = instructionOverwritesService;
             _diagnosisFilePropertyExtractor = diagnosisFilePropertyExtractor;
             _currentFileWatcherQueue = new ConcurrentQueue<IncomingDocumentModel>();
         }
@@ -52,7 +52,7 @@ namespace PdfCenter.Infrastructure.FS.IncomingFilesQueue
         public async Task AddDetectedFileToQueue(string detectedFilePath)
         {
             Logger.Trace("enter AddDetectedFileToQueue");
-            var overwriteData = await _extractorService.GetOutputInstructionOverwriteData(detectedFilePath);
+            var overwriteData = await _instructionOverwritesService.GetOutputInstructionOverwriteData(detectedFilePath);
             var builder = new IncomingDocumentBuilder(_diagnosisFilePropertyExtractor);
             var incomingModel = builder.BuildIncomingDocumentModelWithBaseMetadata(detectedFilePath, overwriteData);
             _currentFileWatcherQueue.Enqueue(incomingModel);
@@ -69,7 +69,7 @@ namespace PdfCenter.Infrastructure.FS.IncomingFilesQueue
 
             var vehicleData = await _vehicleDataService.GetCurrentVehicleData();
             var userData = await _userDataService.GetCurrentUserData();
-            var overwriteData = await _extractorService.GetOutputInstructionOverwriteData(detectedFilePath);
+            var overwriteData = await _instructionOverwritesService.GetOutputInstructionOverwriteData(detectedFilePath);
             var builder = new IncomingDocumentBuilder(_diagnosisFilePropertyExtractor);
             var incomingDocumentModel = builder.BuildIncomingDocumentModelWithExtendedMetadata(detectedFilePath, vehicleData, userData, overwriteData);
 
