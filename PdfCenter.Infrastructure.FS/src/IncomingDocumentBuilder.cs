@@ -23,7 +23,7 @@ namespace PdfCenter.Infrastructure.FS
             OutputInstructions outputInstructions)
         {
             var filename = Path.GetFileName(path);
-            var incomingDocumentModel = new IncomingDocumentModel
+            return new IncomingDocumentModel
             {
                 Filename = filename,
                 FileExtension = Path.GetExtension(path),
@@ -36,8 +36,6 @@ namespace PdfCenter.Infrastructure.FS
                 OverwritePrintSetting = outputInstructions.PrintOverwrite,
                 OverwriteSaveSetting = outputInstructions.SaveOverwrite
             };
-            
-            return incomingDocumentModel;
         }
 
         /// <summary>
