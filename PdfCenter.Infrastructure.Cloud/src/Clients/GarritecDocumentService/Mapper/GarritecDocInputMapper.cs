@@ -12,7 +12,7 @@ namespace PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Mapper
         /// <summary>
         /// Marker searched for in the file name; the unique suffix is placed right before it.
         /// </summary>
-        private const string BifExtension = ".pdf";
+        private const string PdfExtension = ".pdf";
         private readonly long _offsetTicks;
         private readonly IPdfConverter _pdfConverter;
 
@@ -53,8 +53,8 @@ namespace PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Mapper
             // Example: a tick difference of 255 gives "ff", so "report.pdf" becomes "report
             // ff.pdf".
             var uniquePart = (DateTime.Now.Ticks - _offsetTicks).ToString("x");
-            var replaceValue = " " + uniquePart + BifExtension;
-            return Regex.Replace(originalFileName, Regex.Escape(BifExtension), replaceValue, RegexOptions.IgnoreCase);
+            var replaceValue = " " + uniquePart + PdfExtension;
+            return Regex.Replace(originalFileName, Regex.Escape(PdfExtension), replaceValue, RegexOptions.IgnoreCase);
         }
     }
 }
