@@ -44,17 +44,17 @@ namespace PdfCenter.Infrastructure.Cloud.UploadQueue
         /// <summary>
         /// Initialize new instance of UploadQueue class
         /// </summary>
-        /// <param name="uploadRepositorySettings">Different settings for upload queue</param>
+        /// <param name="uploadQueueSettings">Different settings for upload queue</param>
         /// <param name="garritecDocumentUploadService">Garritec document upload service</param>
         /// <param name="logoutService">Service for SSO logout</param>
         /// <param name="documentCombineService">Service that creates new pdf document from diagnosis report and optional note pdf document</param>
-        public UploadQueue(IUploadQueueSettings uploadRepositorySettings,
+        public UploadQueue(IUploadQueueSettings uploadQueueSettings,
                             IGarritecDocumentUploadService garritecDocumentUploadService,
                             ILogoutService logoutService,
                             IDocumentCombineService documentCombineService)
         {
             Logger.Trace("Configure UploadQueue");
-            _uploadQueueSettings = uploadRepositorySettings;
+            _uploadQueueSettings = uploadQueueSettings;
             _currentQueue = new ConcurrentQueue<BaseFileModel>();
             _garritecDocumentUploadService = garritecDocumentUploadService;
             _logoutService = logoutService;
@@ -217,14 +217,14 @@ namespace PdfCenter.Infrastructure.Cloud.UploadQueue
                 SpecificUploadLogger.Error($"Upload failed: {currentElement.Filename}");
                 var failureMessage = currentUploadResult.ToFailureMessage();
                 SpecificUploadLogger.Error(failureMessage);
-                var currentElementIncidentsX = AddNewIncident(failureMessage, currentElement);
+                var uploadFailureIncidents = AddNewIncident(failureMessage, currentElement);
 
                 // Status 0 means no HTTP response was received, for example a connection failure,
                 // and is reported as RequestTimeout.
                 if (currentUploadResult.ResponseStatusCode == 0)
                 {
                     SpecificUploadLogger.Info("Invoke event 'FileUploadFailure' to inform application about this incident.");
-                    RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, currentElementIncidentsX, UploadErrorType.RequestTimeout);
+                    RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, uploadFailureIncidents, UploadErrorType.RequestTimeout);
                     return;
                 }
 
@@ -238,7 +238,7 @@ namespace PdfCenter.Infrastructure.Cloud.UploadQueue
                     // authenticate again.
                     await _logoutService.SoftLogout();
                     SpecificUploadLogger.Info("Invoke event 'FileUploadFailure' to inform application about this incident.");
-                    RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, currentElementIncidentsX, UploadErrorType.InsufficientAccessNeedLogout);
+                    RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, uploadFailureIncidents, UploadErrorType.InsufficientAccessNeedLogout);
                     return;
                     
                 }
@@ -247,7 +247,7 @@ namespace PdfCenter.Infrastructure.Cloud.UploadQueue
                 SpecificUploadLogger.Info("Invoke event 'FileUploadFailure' to inform application about this incident.");
                 // Only this path passes the status code on, so listeners can react to the specific
                 // HTTP error.
-                RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, currentElementIncidentsX, UploadErrorType.ApiExceptionDocumentRejected, currentUploadResult.ResponseStatusCode);
+                RaiseDiagnosisFileUploadFailedEvent(currentElement.Id, uploadFailureIncidents, UploadErrorType.ApiExceptionDocumentRejected, currentUploadResult.ResponseStatusCode);
             }
             catch (TokenRefreshException)
             {

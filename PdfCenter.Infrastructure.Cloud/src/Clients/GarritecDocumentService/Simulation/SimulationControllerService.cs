@@ -8,11 +8,11 @@ namespace PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Simulat
     [ExcludeFromCodeCoverage]
     public class SimulationControllerService
     {
-        private readonly ApiFakeController _ticketApiFakeController;
+        private readonly ApiFakeController _apiFakeController;
 
         public SimulationControllerService(ApiFakeController apiFakeController)
         {
-            this._ticketApiFakeController = apiFakeController;
+            this._apiFakeController = apiFakeController;
         }
 
         /// <summary>
@@ -21,7 +21,7 @@ namespace PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Simulat
         /// </summary>
         public void SetHttpResultState(ApiFakeResults state)
         {
-            _ticketApiFakeController.ApiFakeResult = state;
+            _apiFakeController.ApiFakeResult = state;
         }
     }
 }
