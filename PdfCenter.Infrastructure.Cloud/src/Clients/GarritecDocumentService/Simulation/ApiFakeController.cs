@@ -32,14 +32,12 @@ namespace PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Simulat
             {
                 StatusDto rb = new StatusDto("400", "Backend versteht Aufruf nicht");
 
-                RestResponse<StatusDto> response = new RestResponse<StatusDto>
+                return new RestResponse<StatusDto>
                 {
                     StatusCode = HttpStatusCode.BadRequest,
                     ResponseStatus = ResponseStatus.Error,
                     Data = rb,
                 };
-
-                return response;
             }
         }
 
@@ -49,14 +47,12 @@ namespace PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Simulat
             {
                 StatusDto rb = new StatusDto("403", "Fehlende Authentifizerung/Autorisierung");
 
-                RestResponse<StatusDto> response = new RestResponse<StatusDto>
+                return new RestResponse<StatusDto>
                 {
                     StatusCode = HttpStatusCode.Forbidden,
                     ResponseStatus = ResponseStatus.Error,
                     Data = rb,
                 };
-
-                return response;
             }
         }
 
@@ -66,14 +62,12 @@ namespace PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Simulat
             {
                 StatusDto rb = new StatusDto("500", "Interner Serverfehler");
 
-                RestResponse<StatusDto> response = new RestResponse<StatusDto>
+                return new RestResponse<StatusDto>
                 {
                     StatusCode = HttpStatusCode.InternalServerError,
                     ResponseStatus = ResponseStatus.Error,
                     Data = rb,
                 };
-
-                return response;
             }
         }
 
@@ -86,14 +80,12 @@ namespace PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Simulat
             {
                 StatusDto rb = new StatusDto("404", "API Endpoint (URL) nicht gefunden");
 
-                RestResponse<StatusDto> response = new RestResponse<StatusDto>
+                return new RestResponse<StatusDto>
                 {
                     StatusCode = HttpStatusCode.NotFound,
                     ResponseStatus = ResponseStatus.Completed,
                     Data = rb,
                 };
-
-                return response;
             }
         }
 
@@ -103,15 +95,13 @@ namespace PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Simulat
             {
                 StatusDto rb = new StatusDto("0", "Your request is successfully processed.");
 
-                RestResponse<StatusDto> response = new RestResponse<StatusDto>
+                return new RestResponse<StatusDto>
                 {
                     StatusCode = HttpStatusCode.OK,
                     ResponseStatus = ResponseStatus.Completed,
                     IsSuccessStatusCode = true,
                     Data = rb,
                 };
-
-                return response;
             }
         }
 
@@ -125,13 +115,11 @@ namespace PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Simulat
             {
                 StatusDto rb = new StatusDto("401", "Fehlende Authentifizerung/Autorisierung");
 
-                RestResponse<StatusDto> response = new RestResponse<StatusDto>
+                return new RestResponse<StatusDto>
                 {
                     StatusCode = HttpStatusCode.Unauthorized,
                     Data = rb,
                 };
-
-                return response;
             }
         }
 
@@ -143,15 +131,13 @@ namespace PdfCenter.Infrastructure.Cloud.Clients.GarritecDocumentService.Simulat
         {
             get
             {
-                RestResponse<StatusDto> response = new RestResponse<StatusDto>
+                return new RestResponse<StatusDto>
                 {
                     ErrorException = new Exception("Fehler beim Sender der Anforderung.", new Exception("Der Remotename konnte nicht aufgelöst werden: 'docs-backend.example'")),
                     ErrorMessage = "Timeout - Backend nicht erreichbar",
                     StatusCode = 0,
                     Data = null,
                 };
-
-                return response;
             }
         }
 
