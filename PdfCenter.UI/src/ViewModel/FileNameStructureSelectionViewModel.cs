@@ -19,9 +19,9 @@ namespace PdfCenter.UI.ViewModel
     /// </summary>
     public class FileNameStructureSelectionViewModel : ViewModelBase
     {
-        private const string BifFileExtension = ".pdf";
+        private const string FileExtension = ".pdf";
 
-        private const string BifFixedExampleForOriginalFileName = "XD_PROT_20210621_1112_car246203_WDD2462031N183947_BR246";
+        private const string FixedExampleForOriginalFileName = "XD_PROT_20210621_1112_car246203_WDD2462031N183947_BR246";
 
         private static readonly ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
 
@@ -79,12 +79,12 @@ namespace PdfCenter.UI.ViewModel
                 return this.SelectedFileNameStructure switch
                 {
                     FileNameStructure.OrderNumberAsPrefix =>
-                            $"{Resources.Label_ExampleForOrderNumber}{_separator}XD_PROT_20210621_1112_car246203_WDD2462031N183947_BR246{BifFileExtension}",
+                            $"{Resources.Label_ExampleForOrderNumber}{_separator}XD_PROT_20210621_1112_car246203_WDD2462031N183947_BR246{FileExtension}",
                     FileNameStructure.OrderNumberAsPostfix =>
-                            $"{BifFixedExampleForOriginalFileName}{_separator}{Resources.Label_ExampleForOrderNumber}{BifFileExtension}",
+                            $"{FixedExampleForOriginalFileName}{_separator}{Resources.Label_ExampleForOrderNumber}{FileExtension}",
                     FileNameStructure.Freestyle => $"{Resources.Label_FileNameStructureFreestyleExample}",
                     _ =>
-                            $"XD_PROT_20210621_1112_car246203_WDD2462031N183947_BR246{BifFileExtension}"
+                            $"XD_PROT_20210621_1112_car246203_WDD2462031N183947_BR246{FileExtension}"
                 };
             }
         }

@@ -27,13 +27,13 @@ namespace PdfCenter.UI.ViewModel
         /// The tildes around these samples mark the value as only part of the folder name, in
         /// contrast to the plain exclusive sample.
         /// </summary>
-        private const string BifFixedExampleForOrderNumberAsPart = "~123456~";
+        private const string FixedExampleForOrderNumberAsPart = "~123456~";
 
-        private const string BifFixedExampleForVehicleId = "WDD2054141F770221";
+        private const string FixedExampleForVehicleId = "WDD2054141F770221";
 
-        private const string BifFixedExampleForVehicleIdAsPart = "~WDD2054141F770221~";
+        private const string FixedExampleForVehicleIdAsPart = "~WDD2054141F770221~";
 
-        private const string BifInvariantDateTimeFormatInfo = "yyyy-MM-dd";
+        private const string InvariantDateTimeFormatInfo = "yyyy-MM-dd";
 
         private static readonly ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
 
@@ -152,13 +152,13 @@ namespace PdfCenter.UI.ViewModel
                         examplePath = $"{examplePath}\\{Resources.Label_ExampleForOrderNumber}";
                         break;
                     case FolderLevelOptions.OrderNumberAsPart:
-                        examplePath += $"\\{BifFixedExampleForOrderNumberAsPart}";
+                        examplePath += $"\\{FixedExampleForOrderNumberAsPart}";
                         break;
                     case FolderLevelOptions.VehicleId:
-                        examplePath += $"\\{BifFixedExampleForVehicleId}";
+                        examplePath += $"\\{FixedExampleForVehicleId}";
                         break;
                     case FolderLevelOptions.VehicleIdAsPart:
-                        examplePath += $"\\{BifFixedExampleForVehicleIdAsPart}";
+                        examplePath += $"\\{FixedExampleForVehicleIdAsPart}";
                         break;
                 }
 
@@ -171,13 +171,13 @@ namespace PdfCenter.UI.ViewModel
                         examplePath = $"{examplePath}\\{Resources.Label_ExampleForOrderNumber}";
                         break;
                     case FolderLevelOptions.OrderNumberAsPart:
-                        examplePath += $"\\{BifFixedExampleForOrderNumberAsPart}";
+                        examplePath += $"\\{FixedExampleForOrderNumberAsPart}";
                         break;
                     case FolderLevelOptions.VehicleId:
-                        examplePath += $"\\{BifFixedExampleForVehicleId}";
+                        examplePath += $"\\{FixedExampleForVehicleId}";
                         break;
                     case FolderLevelOptions.VehicleIdAsPart:
-                        examplePath += $"\\{BifFixedExampleForVehicleIdAsPart}";
+                        examplePath += $"\\{FixedExampleForVehicleIdAsPart}";
                         break;
                 }
 
@@ -190,13 +190,13 @@ namespace PdfCenter.UI.ViewModel
                         examplePath = $"{examplePath}\\{Resources.Label_ExampleForOrderNumber}";
                         break;
                     case FolderLevelOptions.OrderNumberAsPart:
-                        examplePath += $"\\{BifFixedExampleForOrderNumberAsPart}";
+                        examplePath += $"\\{FixedExampleForOrderNumberAsPart}";
                         break;
                     case FolderLevelOptions.VehicleId:
-                        examplePath += $"\\{BifFixedExampleForVehicleId}";
+                        examplePath += $"\\{FixedExampleForVehicleId}";
                         break;
                     case FolderLevelOptions.VehicleIdAsPart:
-                        examplePath += $"\\{BifFixedExampleForVehicleIdAsPart}";
+                        examplePath += $"\\{FixedExampleForVehicleIdAsPart}";
                         break;
                 }
 
@@ -222,7 +222,7 @@ namespace PdfCenter.UI.ViewModel
         private string GetExampleDate()
         {
             // The sample uses today's date in yyyy-MM-dd form, so it changes from day to day.
-            return DateTime.Now.ToString(BifInvariantDateTimeFormatInfo);
+            return DateTime.Now.ToString(InvariantDateTimeFormatInfo);
         }
         
         private void OnCancel()

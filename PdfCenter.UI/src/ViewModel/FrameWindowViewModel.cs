@@ -39,9 +39,9 @@ namespace PdfCenter.UI.ViewModel
 
     public class FrameWindowViewModel : ViewModelBase
     {
-        private const string BifInsufficientAccessTooltipHideId = "PDF-700007W";
+        private const string InsufficientAccessTooltipHideId = "PDF-700007W";
 
-        private const string BifLoginNeededTooltipHideId = "PDF-900009W";
+        private const string LoginNeededTooltipHideId = "PDF-900009W";
 
         private static readonly ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
 
@@ -564,12 +564,12 @@ namespace PdfCenter.UI.ViewModel
 
             var arguments = $"\"{AssemblyService.GetAssemblyPath()}\"";
 
-            this._toolTipService.HideBalloonTip(BifLoginNeededTooltipHideId);
+            this._toolTipService.HideBalloonTip(LoginNeededTooltipHideId);
             this._toolTipService.ShowBalloonTipWithActionButton(
                 Properties.Resources.Title_LoginRequired,
                 Properties.Resources.MessageBox_DocumentUploadError_UserLoginRequired,
                 "warning",
-                BifLoginNeededTooltipHideId,
+                LoginNeededTooltipHideId,
                 false,
                 Properties.Resources.Btn_Login,
                 arguments);
@@ -579,14 +579,14 @@ namespace PdfCenter.UI.ViewModel
         {
             Logger.Info("Showing tooltip with message (MessageBox_DocumentUploadError_InsufficientAccessNeedLogout)");
 
-            this._toolTipService.HideBalloonTip(BifInsufficientAccessTooltipHideId);
+            this._toolTipService.HideBalloonTip(InsufficientAccessTooltipHideId);
             var arguments = $"\"{AssemblyService.GetAssemblyPath()}\"";
 
             this._toolTipService.ShowBalloonTipWithActionButton(
                 Properties.Resources.Title_InsufficientClaims,
                 Properties.Resources.MessageBox_DocumentUploadError_InsufficientAccessNeedLogout,
                 "error",
-                BifInsufficientAccessTooltipHideId,
+                InsufficientAccessTooltipHideId,
                 false,
                 Properties.Resources.Btn_ExecutePdfCenter,
                 arguments);
@@ -744,7 +744,7 @@ namespace PdfCenter.UI.ViewModel
         /// </summary>
         private void OnLoginWithBrowser()
         {
-            this._toolTipService.HideBalloonTip(BifLoginNeededTooltipHideId);
+            this._toolTipService.HideBalloonTip(LoginNeededTooltipHideId);
 
             try
             {

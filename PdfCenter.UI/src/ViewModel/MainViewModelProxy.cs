@@ -40,7 +40,7 @@ namespace PdfCenter.UI.ViewModel
     /// </summary>
     public class MainViewModelProxy : Notifier, IMainViewModelProxy
     {
-        private const string BifErrorCodeForNotesException = "ErrorCode: PC5101E";
+        private const string ErrorCodeForNotesException = "ErrorCode: PC5101E";
 
         private static readonly ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
 
@@ -485,7 +485,7 @@ namespace PdfCenter.UI.ViewModel
                         var contactSupportService =
                             new ContactSupportService(Properties.Settings.Default.ContactSupportAppPath,
                                 Properties.Settings.Default.ContactSupportComponentId,
-                                BifErrorCodeForNotesException);
+                                ErrorCodeForNotesException);
 
                         Logger.Info("Showing tooltip with message (MessageBox_DocumentSavedWithNotesException) for ErrorCode: PC5101E.");
                         _toolTipService.HideBalloonTip($"PDF-{id}E");
@@ -543,7 +543,7 @@ namespace PdfCenter.UI.ViewModel
                         var contactSupportService =
                             new ContactSupportService(Properties.Settings.Default.ContactSupportAppPath,
                                 Properties.Settings.Default.ContactSupportComponentId,
-                                BifErrorCodeForNotesException);
+                                ErrorCodeForNotesException);
 
                         Logger.Info("Showing tooltip with message (MessageBox_DocumentSavedWithNotesException) for ErrorCode: PC5101E.");
                         _toolTipService.HideBalloonTip($"PDF-{id}E");

@@ -28,7 +28,7 @@ namespace PdfCenter.UI.ViewModel
 {
   public class UserSettingsViewModel : ViewModelBase
   {
-    private const string BifFileExtension = ".pdf";
+    private const string FileExtension = ".pdf";
 
     private static readonly ILog Logger = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod()?.DeclaringType);
 
@@ -310,10 +310,10 @@ namespace PdfCenter.UI.ViewModel
       switch (PdfOutputFileNameStructure)
       {
         case FileNameStructure.OrderNumberAsPrefix:
-          return Resources.Label_OrderNumber + _separator + Resources.Label_OriginalFileName + BifFileExtension;
+          return Resources.Label_OrderNumber + _separator + Resources.Label_OriginalFileName + FileExtension;
 
         case FileNameStructure.OrderNumberAsPostfix:
-          return Resources.Label_OriginalFileName + _separator + Resources.Label_OrderNumber + BifFileExtension;
+          return Resources.Label_OriginalFileName + _separator + Resources.Label_OrderNumber + FileExtension;
 
         case FileNameStructure.Freestyle:
           // The free style label is returned without extension, and an empty string when the
@@ -322,7 +322,7 @@ namespace PdfCenter.UI.ViewModel
 
         case FileNameStructure.OriginalNameOnly:
         default:
-          return Resources.Label_OriginalFileName + BifFileExtension;
+          return Resources.Label_OriginalFileName + FileExtension;
       }
     }
 
