@@ -79,12 +79,12 @@ namespace PdfCenter.UI.ViewModel
                 return this.SelectedFileNameStructure switch
                 {
                     FileNameStructure.OrderNumberAsPrefix =>
-                            $"{Resources.Label_ExampleForOrderNumber}{_separator}XD_PROT_20210621_1112_car246203_WDD2462031N183947_BR246{FileExtension}",
+                            $"{Resources.Label_ExampleForOrderNumber}{_separator}{FixedExampleForOriginalFileName}{FileExtension}",
                     FileNameStructure.OrderNumberAsPostfix =>
                             $"{FixedExampleForOriginalFileName}{_separator}{Resources.Label_ExampleForOrderNumber}{FileExtension}",
                     FileNameStructure.Freestyle => $"{Resources.Label_FileNameStructureFreestyleExample}",
                     _ =>
-                            $"XD_PROT_20210621_1112_car246203_WDD2462031N183947_BR246{FileExtension}"
+                            $"{FixedExampleForOriginalFileName}{FileExtension}"
                 };
             }
         }
