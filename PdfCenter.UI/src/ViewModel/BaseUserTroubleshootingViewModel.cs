@@ -63,7 +63,7 @@ public class BaseUserTroubleshootingViewModel : ViewModelBase
 
     #region methods
 
-    private void HandleReinstallationStatusMessage(ReinstallationStatusMessage obj)
+    private void HandleReinstallationStatusMessage(ReinstallationStatusMessage message)
     {
         IsWorking = false;
     }

@@ -702,7 +702,7 @@ namespace PdfCenter.UI.ViewModel
             this.UpdateIamUserDate(message.AuthenticatedUser);
         }
 
-        private void OnAuthenticationInProgress(AuthenticationInProgressMessage obj)
+        private void OnAuthenticationInProgress(AuthenticationInProgressMessage message)
         {
             Logger.Info("Authentication in progress message received.");
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -807,7 +807,7 @@ namespace PdfCenter.UI.ViewModel
         /// A sign-in failure ends the session through a soft logout on the UI thread; the login in
         /// progress has ended and a login is needed again.
         /// </summary>
-        private void OnSignInException(SignInExceptionMessage obj)
+        private void OnSignInException(SignInExceptionMessage message)
         {
             Logger.Info("Sign in exception message received.");
             Application.Current.Dispatcher.BeginInvoke(new Action(async () =>

@@ -113,10 +113,10 @@ namespace PdfCenter.UI.ViewModel
             Messenger.Default.Register<OnAuthenticatedMessage>(this, OnAuthenticated);
         }
 
-        private void OnAuthenticated(OnAuthenticatedMessage obj)
+        private void OnAuthenticated(OnAuthenticatedMessage message)
         {
             Logger.Info("Authenticated message received.");
-            _loggedInUserId = obj.AuthenticatedUser.UserId;
+            _loggedInUserId = message.AuthenticatedUser.UserId;
         }
 
         public ObservableCollection<CollectionViewModel> Collections { get; private set; }
