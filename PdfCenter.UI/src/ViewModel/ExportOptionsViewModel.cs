@@ -195,10 +195,10 @@ namespace PdfCenter.UI.ViewModel
             // here and resets the progress flag.
             if (SelectedDrive == null)
             {
-                var messageBoxResult = new ShowResultHelper();
+                var showResultHelper = new ShowResultHelper();
 
                 Logger.Info($"ShowErrorMessageBox with message (MessageBox_PleaseSelectDrive) {Resources.MessageBox_PleaseSelectDrive}");
-                messageBoxResult.ShowErrorMessageBox(Resources.MessageBox_PleaseSelectDrive, null, true, 4d);
+                showResultHelper.ShowErrorMessageBox(Resources.MessageBox_PleaseSelectDrive, null, true, 4d);
                 _exportDocumentsInProgress = false;
                 return;
             }
@@ -216,7 +216,7 @@ namespace PdfCenter.UI.ViewModel
                 var directoryResult = _folderOperations.CreateNonExistingDirectory("combinedOutputDocumentPath", targetDirectory, Settings.Default.TimeoutDirectoryExistsCheck);
                 if (!directoryResult.Success)
                 {
-                    var messageBoxResult = new ShowResultHelper();
+                    var showResultHelper = new ShowResultHelper();
                     var message = $"{Resources.MessageBox_CouldNotCreateDirectory}{Environment.NewLine}{targetDirectory}";
                     if (!string.IsNullOrEmpty(directoryResult.ErrorMessage))
                     {
@@ -224,7 +224,7 @@ namespace PdfCenter.UI.ViewModel
                     }
 
                     Logger.Info($"ShowErrorMessageBox with message (MessageBox_CouldNotCreateDirectory) {message}");
-                    messageBoxResult.ShowErrorMessageBox(message, null, true, 4d);
+                    showResultHelper.ShowErrorMessageBox(message, null, true, 4d);
                     _protocolContent += Resources.Label_Error + "! " + message + Environment.NewLine;
                     continue;
                 }

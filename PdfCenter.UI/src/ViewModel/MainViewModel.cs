@@ -64,7 +64,7 @@ namespace PdfCenter.UI.ViewModel
         private RelayCommand _saveDocumentCommand;
         private RelayCommand _selectAndImportDocumentsFromAlternativeFolderCommand;
         private RelayCommand _selectCollectionTabCommand;
-        private RelayCommand _selectedUploadTabCommand;
+        private RelayCommand _selectUploadTabCommand;
         private int _selectedTab;
         private RelayCommand _selectSingleDocumentTabCommand;
         private RelayCommand _selectTransferDocumentsTabCommand;
@@ -75,7 +75,7 @@ namespace PdfCenter.UI.ViewModel
 
         public MainViewModel(IToolTipService toolTipService,
             IInstalledPrintersService installedPrintersService,
-            IMainViewModelProxy mainMainViewModelProxy,
+            IMainViewModelProxy mainViewModelProxy,
             UserSettingsSingleton userSettingsSingleton,
             IPDFOutputPathStatusService pdfOutputPathStatusService,
             ICloudServiceStatusService cloudServiceStatusService,
@@ -88,7 +88,7 @@ namespace PdfCenter.UI.ViewModel
         {
             _toolTipService = toolTipService;
             _installedPrintersService = installedPrintersService;
-            MainViewModelProxy = mainMainViewModelProxy;
+            MainViewModelProxy = mainViewModelProxy;
             _userSettings = userSettingsSingleton;
             _folderOperations = folderOperations;
             _fileOperations = fileOperations;
@@ -440,12 +440,12 @@ namespace PdfCenter.UI.ViewModel
         {
             get
             {
-                if (_selectedUploadTabCommand == null)
+                if (_selectUploadTabCommand == null)
                 {
-                    _selectedUploadTabCommand = new RelayCommand(OnSelectUploadTab);
+                    _selectUploadTabCommand = new RelayCommand(OnSelectUploadTab);
                 }
 
-                return _selectedUploadTabCommand;
+                return _selectUploadTabCommand;
             }
         }
 
@@ -493,11 +493,11 @@ namespace PdfCenter.UI.ViewModel
             Logger.Info($"Show SimpleMessageBoxView with message (MessageBox_NoErrorSolvingNeeded) {Resources.MessageBox_NoErrorSolvingNeeded}");
             var messageBoxVm = new SimpleMessageBoxViewModel(Resources.MessageBox_NoErrorSolvingNeeded,
                 SimpleMessageBoxType.Info, Resources.Btn_Ok);
-            var incidentsWindow = new SimpleMessageBoxView
+            var simpleMessageBoxView = new SimpleMessageBoxView
             {
                 DataContext = messageBoxVm
             };
-            incidentsWindow.ShowDialog();
+            simpleMessageBoxView.ShowDialog();
         }
 
         /// <summary>

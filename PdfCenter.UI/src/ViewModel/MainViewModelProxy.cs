@@ -575,9 +575,9 @@ namespace PdfCenter.UI.ViewModel
         /// </summary>
         private async Task<string> AssembleFileUploadedTooltip(BaseFileEventArgs e)
         {
-            var message2 = e.BaseFileModel.Filename;
-            message2 += Environment.NewLine + Environment.NewLine + Properties.Resources.Label_VehicleId + ": " + e.BaseFileModel.VehicleId;
-            message2 += Environment.NewLine + Environment.NewLine + Properties.Resources.Label_Dealer + ": " + e.BaseFileModel.DealerCode;
+            var message = e.BaseFileModel.Filename;
+            message += Environment.NewLine + Environment.NewLine + Properties.Resources.Label_VehicleId + ": " + e.BaseFileModel.VehicleId;
+            message += Environment.NewLine + Environment.NewLine + Properties.Resources.Label_Dealer + ": " + e.BaseFileModel.DealerCode;
 
             if (string.IsNullOrWhiteSpace(_loggedInUserId))
             {
@@ -588,7 +588,7 @@ namespace PdfCenter.UI.ViewModel
                     // again.
                     _loggedInUserId = authenticatedUser.UserId;
 
-                    message2 += Environment.NewLine + Environment.NewLine + Properties.Resources.Label_CurrentlyLoggedInUser + ": " + _loggedInUserId;
+                    message += Environment.NewLine + Environment.NewLine + Properties.Resources.Label_CurrentlyLoggedInUser + ": " + _loggedInUserId;
                 }
                 catch (Exception exception)
                 {
@@ -597,10 +597,10 @@ namespace PdfCenter.UI.ViewModel
             }
             else
             {
-                message2 += Environment.NewLine + Environment.NewLine + Properties.Resources.Label_CurrentlyLoggedInUser + ": " + _loggedInUserId;
+                message += Environment.NewLine + Environment.NewLine + Properties.Resources.Label_CurrentlyLoggedInUser + ": " + _loggedInUserId;
             }
 
-            return message2;
+            return message;
         }
 
         /// <summary>
@@ -624,9 +624,9 @@ namespace PdfCenter.UI.ViewModel
 
             InitializeCollections(viewModels);
 
-            foreach (var she in viewModels)
+            foreach (var viewModel in viewModels)
             {
-                Logger.Debug($"Add file to MainProxy allFilesInDatabase: {she.Filename}");
+                Logger.Debug($"Add file to MainProxy allFilesInDatabase: {viewModel.Filename}");
             }
 
             return viewModels;
