@@ -699,7 +699,7 @@ namespace PdfCenter.UI.ViewModel
 
             this._applicationService.MissingAuthenticationSolved();
             this.UpdateAuthenticationInProgress(false);
-            this.UpdateIamUserDate(message.AuthenticatedUser);
+            this.UpdateIamUserData(message.AuthenticatedUser);
         }
 
         private void OnAuthenticationInProgress(AuthenticationInProgressMessage message)
@@ -872,7 +872,7 @@ namespace PdfCenter.UI.ViewModel
                 var authenticatedUser = await this._authenticatedUserInfoClient.GetAuthenticatedUser();
                 this.AuthenticationIsNeeded = false;
 
-                this.UpdateIamUserDate(authenticatedUser);
+                this.UpdateIamUserData(authenticatedUser);
             }
             catch (Exception ex)
             {
@@ -897,7 +897,7 @@ namespace PdfCenter.UI.ViewModel
             }));
         }
 
-        private void UpdateIamUserDate(AuthenticatedUser authenticatedUser)
+        private void UpdateIamUserData(AuthenticatedUser authenticatedUser)
         {
             Logger.Info("IAM user session exists. Will update IAM user data properties.");
             this.IamUserName = authenticatedUser.UserId;

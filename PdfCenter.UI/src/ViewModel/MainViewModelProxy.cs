@@ -243,7 +243,7 @@ namespace PdfCenter.UI.ViewModel
         /// </summary>
         private async Task CheckAndSendToPrinter(BaseFileViewModel newFileViewModel, bool? printOverwriteSetting)
         {
-            var sendToPrinterCheck = SentToPrinterCheck(newFileViewModel, printOverwriteSetting);
+            var sendToPrinterCheck = SendToPrinterCheck(newFileViewModel, printOverwriteSetting);
             switch (sendToPrinterCheck)
             {
                 case CheckResult.NoPaperPrinterSet:
@@ -665,7 +665,7 @@ namespace PdfCenter.UI.ViewModel
         /// documents still in the New state qualify. A missing paper printer is reported before the
         /// date test is attempted.
         /// </summary>
-        private CheckResult SentToPrinterCheck(BaseFileViewModel newFileViewModel, bool? printOverwriteSetting)
+        private CheckResult SendToPrinterCheck(BaseFileViewModel newFileViewModel, bool? printOverwriteSetting)
         {
             if (newFileViewModel.PrintedState == PrintState.New && OptionsSetToPrint(UserSettingsSingleton.CurrentSettings.IsAutoPaperPrintReceivedDocument, printOverwriteSetting))
             {
