@@ -636,7 +636,7 @@ namespace PdfCenter.UI.ViewModel
                     this._applicationFlagService.SaveApplicationFlags(this._applicationFlags);
 
                     // Index 1 is the UserSettingsViewModel in MainNavigationViewModels.
-                    this.SelectedTabIndex = 1;
+                    this.SelectedTabIndex = (int)Enums.WindowTab.SettingsTab;
                     break;
             }
         }
