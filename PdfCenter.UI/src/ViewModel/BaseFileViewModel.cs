@@ -204,8 +204,7 @@ public class BaseFileViewModel : Notifier
 
     public DateTime GetSourceFileLastWriteTime()
     {
-        var fileInfo = new FileInfo(_baseFileModel.SourcePath);
-        return fileInfo.LastWriteTime;
+        return new FileInfo(_baseFileModel.SourcePath).LastWriteTime;
     }
 
     /// <summary>

@@ -442,8 +442,7 @@ namespace PdfCenter.UI.ViewModel
                     return;
                 }
 
-                var showMsg = new ShowWindowMessage();
-                Messenger.Default.Send(showMsg);
+                Messenger.Default.Send(new ShowWindowMessage());
 
                 // The new-user hint is shown only until the settings tab has been opened once;
                 // SettingsNoticed is persisted in the application flags, so this holds across
@@ -793,13 +792,11 @@ namespace PdfCenter.UI.ViewModel
             {
                 this.SettingsNoticed = true;
 
-                var msg = new InstalledPrinterListUpdateMessage();
-                Messenger.Default.Send(msg);
+                Messenger.Default.Send(new InstalledPrinterListUpdateMessage());
             }
             else
             {
-                var msg = new UserSettingsStateDirtyMessage(false, (Enums.WindowTab)this.SelectedTabIndex);
-                Messenger.Default.Send(msg);
+                Messenger.Default.Send(new UserSettingsStateDirtyMessage(false, (Enums.WindowTab)this.SelectedTabIndex));
             }
         }
 

@@ -582,8 +582,7 @@ namespace PdfCenter.UI.ViewModel
         return;
       }
 
-      var minimizeMsg = new MinimizeWindowMessage();
-      Messenger.Default.Send(minimizeMsg);
+      Messenger.Default.Send(new MinimizeWindowMessage());
     }
 
     #region Base Command Callbacks
