@@ -39,9 +39,9 @@ namespace PdfCenter.UI.ViewModel
 
     public class FrameWindowViewModel : ViewModelBase
     {
-        private const string BifInsufficientAccessTooltipHideId = "PDF-700007W";
+        private const string InsufficientAccessTooltipHideId = "PDF-700007W";
 
-        private const string BifLoginNeededTooltipHideId = "PDF-900009W";
+        private const string LoginNeededTooltipHideId = "PDF-900009W";
 
         private static readonly ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
 
@@ -442,8 +442,7 @@ namespace PdfCenter.UI.ViewModel
                     return;
                 }
 
-                var showMsg = new ShowWindowMessage();
-                Messenger.Default.Send(showMsg);
+                Messenger.Default.Send(new ShowWindowMessage());
 
                 // The new-user hint is shown only until the settings tab has been opened once;
                 // SettingsNoticed is persisted in the application flags, so this holds across
@@ -564,12 +563,12 @@ namespace PdfCenter.UI.ViewModel
 
             var arguments = $"\"{AssemblyService.GetAssemblyPath()}\"";
 
-            this._toolTipService.HideBalloonTip(BifLoginNeededTooltipHideId);
+            this._toolTipService.HideBalloonTip(LoginNeededTooltipHideId);
             this._toolTipService.ShowBalloonTipWithActionButton(
                 Properties.Resources.Title_LoginRequired,
                 Properties.Resources.MessageBox_DocumentUploadError_UserLoginRequired,
                 "warning",
-                BifLoginNeededTooltipHideId,
+                LoginNeededTooltipHideId,
                 false,
                 Properties.Resources.Btn_Login,
                 arguments);
@@ -579,14 +578,14 @@ namespace PdfCenter.UI.ViewModel
         {
             Logger.Info("Showing tooltip with message (MessageBox_DocumentUploadError_InsufficientAccessNeedLogout)");
 
-            this._toolTipService.HideBalloonTip(BifInsufficientAccessTooltipHideId);
+            this._toolTipService.HideBalloonTip(InsufficientAccessTooltipHideId);
             var arguments = $"\"{AssemblyService.GetAssemblyPath()}\"";
 
             this._toolTipService.ShowBalloonTipWithActionButton(
                 Properties.Resources.Title_InsufficientClaims,
                 Properties.Resources.MessageBox_DocumentUploadError_InsufficientAccessNeedLogout,
                 "error",
-                BifInsufficientAccessTooltipHideId,
+                InsufficientAccessTooltipHideId,
                 false,
                 Properties.Resources.Btn_ExecutePdfCenter,
                 arguments);
@@ -636,7 +635,7 @@ namespace PdfCenter.UI.ViewModel
                     this._applicationFlagService.SaveApplicationFlags(this._applicationFlags);
 
                     // Index 1 is the UserSettingsViewModel in MainNavigationViewModels.
-                    this.SelectedTabIndex = 1;
+                    this.SelectedTabIndex = (int)Enums.WindowTab.SettingsTab;
                     break;
             }
         }
@@ -699,10 +698,10 @@ namespace PdfCenter.UI.ViewModel
 
             this._applicationService.MissingAuthenticationSolved();
             this.UpdateAuthenticationInProgress(false);
-            this.UpdateIamUserDate(message.AuthenticatedUser);
+            this.UpdateIamUserData(message.AuthenticatedUser);
         }
 
-        private void OnAuthenticationInProgress(AuthenticationInProgressMessage obj)
+        private void OnAuthenticationInProgress(AuthenticationInProgressMessage message)
         {
             Logger.Info("Authentication in progress message received.");
             Application.Current.Dispatcher.BeginInvoke(new Action(() =>
@@ -744,7 +743,7 @@ namespace PdfCenter.UI.ViewModel
         /// </summary>
         private void OnLoginWithBrowser()
         {
-            this._toolTipService.HideBalloonTip(BifLoginNeededTooltipHideId);
+            this._toolTipService.HideBalloonTip(LoginNeededTooltipHideId);
 
             try
             {
@@ -793,13 +792,11 @@ namespace PdfCenter.UI.ViewModel
             {
                 this.SettingsNoticed = true;
 
-                var msg = new InstalledPrinterListUpdateMessage();
-                Messenger.Default.Send(msg);
+                Messenger.Default.Send(new InstalledPrinterListUpdateMessage());
             }
             else
             {
-                var msg = new UserSettingsStateDirtyMessage(false, (Enums.WindowTab)this.SelectedTabIndex);
-                Messenger.Default.Send(msg);
+                Messenger.Default.Send(new UserSettingsStateDirtyMessage(false, (Enums.WindowTab)this.SelectedTabIndex));
             }
         }
 
@@ -807,7 +804,7 @@ namespace PdfCenter.UI.ViewModel
         /// A sign-in failure ends the session through a soft logout on the UI thread; the login in
         /// progress has ended and a login is needed again.
         /// </summary>
-        private void OnSignInException(SignInExceptionMessage obj)
+        private void OnSignInException(SignInExceptionMessage message)
         {
             Logger.Info("Sign in exception message received.");
             Application.Current.Dispatcher.BeginInvoke(new Action(async () =>
@@ -872,7 +869,7 @@ namespace PdfCenter.UI.ViewModel
                 var authenticatedUser = await this._authenticatedUserInfoClient.GetAuthenticatedUser();
                 this.AuthenticationIsNeeded = false;
 
-                this.UpdateIamUserDate(authenticatedUser);
+                this.UpdateIamUserData(authenticatedUser);
             }
             catch (Exception ex)
             {
@@ -897,7 +894,7 @@ namespace PdfCenter.UI.ViewModel
             }));
         }
 
-        private void UpdateIamUserDate(AuthenticatedUser authenticatedUser)
+        private void UpdateIamUserData(AuthenticatedUser authenticatedUser)
         {
             Logger.Info("IAM user session exists. Will update IAM user data properties.");
             this.IamUserName = authenticatedUser.UserId;

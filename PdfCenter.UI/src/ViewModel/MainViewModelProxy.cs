@@ -40,7 +40,7 @@ namespace PdfCenter.UI.ViewModel
     /// </summary>
     public class MainViewModelProxy : Notifier, IMainViewModelProxy
     {
-        private const string BifErrorCodeForNotesException = "ErrorCode: PC5101E";
+        private const string ErrorCodeForNotesException = "ErrorCode: PC5101E";
 
         private static readonly ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
 
@@ -113,10 +113,10 @@ namespace PdfCenter.UI.ViewModel
             Messenger.Default.Register<OnAuthenticatedMessage>(this, OnAuthenticated);
         }
 
-        private void OnAuthenticated(OnAuthenticatedMessage obj)
+        private void OnAuthenticated(OnAuthenticatedMessage message)
         {
             Logger.Info("Authenticated message received.");
-            _loggedInUserId = obj.AuthenticatedUser.UserId;
+            _loggedInUserId = message.AuthenticatedUser.UserId;
         }
 
         public ObservableCollection<CollectionViewModel> Collections { get; private set; }
@@ -243,7 +243,7 @@ namespace PdfCenter.UI.ViewModel
         /// </summary>
         private async Task CheckAndSendToPrinter(BaseFileViewModel newFileViewModel, bool? printOverwriteSetting)
         {
-            var sendToPrinterCheck = SentToPrinterCheck(newFileViewModel, printOverwriteSetting);
+            var sendToPrinterCheck = SendToPrinterCheck(newFileViewModel, printOverwriteSetting);
             switch (sendToPrinterCheck)
             {
                 case CheckResult.NoPaperPrinterSet:
@@ -485,7 +485,7 @@ namespace PdfCenter.UI.ViewModel
                         var contactSupportService =
                             new ContactSupportService(Properties.Settings.Default.ContactSupportAppPath,
                                 Properties.Settings.Default.ContactSupportComponentId,
-                                BifErrorCodeForNotesException);
+                                ErrorCodeForNotesException);
 
                         Logger.Info("Showing tooltip with message (MessageBox_DocumentSavedWithNotesException) for ErrorCode: PC5101E.");
                         _toolTipService.HideBalloonTip($"PDF-{id}E");
@@ -543,7 +543,7 @@ namespace PdfCenter.UI.ViewModel
                         var contactSupportService =
                             new ContactSupportService(Properties.Settings.Default.ContactSupportAppPath,
                                 Properties.Settings.Default.ContactSupportComponentId,
-                                BifErrorCodeForNotesException);
+                                ErrorCodeForNotesException);
 
                         Logger.Info("Showing tooltip with message (MessageBox_DocumentSavedWithNotesException) for ErrorCode: PC5101E.");
                         _toolTipService.HideBalloonTip($"PDF-{id}E");
@@ -575,9 +575,9 @@ namespace PdfCenter.UI.ViewModel
         /// </summary>
         private async Task<string> AssembleFileUploadedTooltip(BaseFileEventArgs e)
         {
-            var message2 = e.BaseFileModel.Filename;
-            message2 += Environment.NewLine + Environment.NewLine + Properties.Resources.Label_VehicleId + ": " + e.BaseFileModel.VehicleId;
-            message2 += Environment.NewLine + Environment.NewLine + Properties.Resources.Label_Dealer + ": " + e.BaseFileModel.DealerCode;
+            var message = e.BaseFileModel.Filename;
+            message += Environment.NewLine + Environment.NewLine + Properties.Resources.Label_VehicleId + ": " + e.BaseFileModel.VehicleId;
+            message += Environment.NewLine + Environment.NewLine + Properties.Resources.Label_Dealer + ": " + e.BaseFileModel.DealerCode;
 
             if (string.IsNullOrWhiteSpace(_loggedInUserId))
             {
@@ -588,7 +588,7 @@ namespace PdfCenter.UI.ViewModel
                     // again.
                     _loggedInUserId = authenticatedUser.UserId;
 
-                    message2 += Environment.NewLine + Environment.NewLine + Properties.Resources.Label_CurrentlyLoggedInUser + ": " + _loggedInUserId;
+                    message += Environment.NewLine + Environment.NewLine + Properties.Resources.Label_CurrentlyLoggedInUser + ": " + _loggedInUserId;
                 }
                 catch (Exception exception)
                 {
@@ -597,10 +597,10 @@ namespace PdfCenter.UI.ViewModel
             }
             else
             {
-                message2 += Environment.NewLine + Environment.NewLine + Properties.Resources.Label_CurrentlyLoggedInUser + ": " + _loggedInUserId;
+                message += Environment.NewLine + Environment.NewLine + Properties.Resources.Label_CurrentlyLoggedInUser + ": " + _loggedInUserId;
             }
 
-            return message2;
+            return message;
         }
 
         /// <summary>
@@ -624,9 +624,9 @@ namespace PdfCenter.UI.ViewModel
 
             InitializeCollections(viewModels);
 
-            foreach (var she in viewModels)
+            foreach (var viewModel in viewModels)
             {
-                Logger.Debug($"Add file to MainProxy allFilesInDatabase: {she.Filename}");
+                Logger.Debug($"Add file to MainProxy allFilesInDatabase: {viewModel.Filename}");
             }
 
             return viewModels;
@@ -665,7 +665,7 @@ namespace PdfCenter.UI.ViewModel
         /// documents still in the New state qualify. A missing paper printer is reported before the
         /// date test is attempted.
         /// </summary>
-        private CheckResult SentToPrinterCheck(BaseFileViewModel newFileViewModel, bool? printOverwriteSetting)
+        private CheckResult SendToPrinterCheck(BaseFileViewModel newFileViewModel, bool? printOverwriteSetting)
         {
             if (newFileViewModel.PrintedState == PrintState.New && OptionsSetToPrint(UserSettingsSingleton.CurrentSettings.IsAutoPaperPrintReceivedDocument, printOverwriteSetting))
             {
