@@ -25,9 +25,9 @@ namespace PdfCenter.UI.Helper
     public class CollectionHelper
     {
         /// <summary>
-        /// The file extension for BIF collection files.
+        /// The file extension for collection files.
         /// </summary>
-        private const string BifCollectionFileExtension = ".col";
+        private const string CollectionFileExtension = ".col";
 
         private static readonly ILog Logger =
             LogManager.GetLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
@@ -89,7 +89,7 @@ namespace PdfCenter.UI.Helper
 
             var myCollection = new CollectionViewModel(_collectionService)
             {
-                FullQualifiedFileName = Path.Combine(Properties.Settings.Default.InternalStorageForCollections, fileNameConform + BifCollectionFileExtension),
+                FullQualifiedFileName = Path.Combine(Properties.Settings.Default.InternalStorageForCollections, fileNameConform + CollectionFileExtension),
                 FIN = collectionInputModel.VehicleId,
                 OrderNumber = collectionInputModel.OrderNumber,
             };
@@ -150,7 +150,7 @@ namespace PdfCenter.UI.Helper
             {
                 // The new repository is written before the old one is deleted, so a failed write
                 // leaves the old files in place. Under an unchanged name the write replaces them.
-                collection.FullQualifiedFileName = Path.Combine(Properties.Settings.Default.InternalStorageForCollections, fileNameConform + BifCollectionFileExtension);
+                collection.FullQualifiedFileName = Path.Combine(Properties.Settings.Default.InternalStorageForCollections, fileNameConform + CollectionFileExtension);
                 collection.FIN = collectionInputModel.VehicleId;
                 collection.OrderNumber = collectionInputModel.OrderNumber;
                 _collectionService.UpdateCollectionRepository(collection.BaseFileViewModels, collection.FullQualifiedFileName);

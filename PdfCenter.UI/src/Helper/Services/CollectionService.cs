@@ -21,8 +21,8 @@ namespace PdfCenter.UI.Helper.Services
     /// </summary>
     public class CollectionService : ICollectionService
     {
-        private const string BifFileExtensionForOrderNumber = ".order";
-        private const string BifFileExtensionForVehicleId = ".fin";
+        private const string FileExtensionForOrderNumber = ".order";
+        private const string FileExtensionForVehicleId = ".fin";
 
         private readonly IDocumentCombineService _documentCombineService;
         private readonly ILog Logger = LogManager.GetLogger(MethodBase.GetCurrentMethod()?.DeclaringType);
@@ -52,8 +52,8 @@ namespace PdfCenter.UI.Helper.Services
                 // and the side files left behind end up in different folders; the error is only
                 // logged.
                 File.Move(collection.FullQualifiedFileName, targetPath);
-                File.Move(collection.FullQualifiedFileName + BifFileExtensionForVehicleId, targetPath + BifFileExtensionForVehicleId);
-                File.Move(collection.FullQualifiedFileName + BifFileExtensionForOrderNumber, targetPath + BifFileExtensionForOrderNumber);
+                File.Move(collection.FullQualifiedFileName + FileExtensionForVehicleId, targetPath + FileExtensionForVehicleId);
+                File.Move(collection.FullQualifiedFileName + FileExtensionForOrderNumber, targetPath + FileExtensionForOrderNumber);
             }
             catch (Exception exception)
             {
@@ -77,8 +77,8 @@ namespace PdfCenter.UI.Helper.Services
                 // The three deletes share one try block, so a failure on one file skips the
                 // deletes after it, and the rest of the files stay on disk.
                 File.Delete(collection.FullQualifiedFileName);
-                File.Delete(collection.FullQualifiedFileName + BifFileExtensionForVehicleId);
-                File.Delete(collection.FullQualifiedFileName + BifFileExtensionForOrderNumber);
+                File.Delete(collection.FullQualifiedFileName + FileExtensionForVehicleId);
+                File.Delete(collection.FullQualifiedFileName + FileExtensionForOrderNumber);
                 Logger.Info("...done");
             }
             catch (Exception ex)
@@ -146,10 +146,10 @@ namespace PdfCenter.UI.Helper.Services
 
         public void UpdateCollectionAttributesRepository(CollectionViewModel collection)
         {
-            File.WriteAllText(collection.FullQualifiedFileName + BifFileExtensionForVehicleId, collection.FIN);
-            File.WriteAllText(collection.FullQualifiedFileName + BifFileExtensionForOrderNumber, collection.OrderNumber);
+            File.WriteAllText(collection.FullQualifiedFileName + FileExtensionForVehicleId, collection.FIN);
+            File.WriteAllText(collection.FullQualifiedFileName + FileExtensionForOrderNumber, collection.OrderNumber);
 
-            Logger.Info($"Documents for new collection saved: {collection.FullQualifiedFileName}, {collection.FullQualifiedFileName + BifFileExtensionForVehicleId} with FIN: {collection.FIN},, {collection.FullQualifiedFileName + BifFileExtensionForOrderNumber} with OrderNumber: {collection.OrderNumber}");
+            Logger.Info($"Documents for new collection saved: {collection.FullQualifiedFileName}, {collection.FullQualifiedFileName + FileExtensionForVehicleId} with FIN: {collection.FIN},, {collection.FullQualifiedFileName + FileExtensionForOrderNumber} with OrderNumber: {collection.OrderNumber}");
         }
 
         /// <summary>
@@ -195,8 +195,8 @@ namespace PdfCenter.UI.Helper.Services
             }
             // The side files are read after the list, keyed by the full ".col" path plus the
             // extension.
-            collection.FIN = MetaFileHelper.GetValueFromMetaFile(collection.FullQualifiedFileName + BifFileExtensionForVehicleId);
-            collection.OrderNumber = MetaFileHelper.GetValueFromMetaFile(collection.FullQualifiedFileName + BifFileExtensionForOrderNumber);
+            collection.FIN = MetaFileHelper.GetValueFromMetaFile(collection.FullQualifiedFileName + FileExtensionForVehicleId);
+            collection.OrderNumber = MetaFileHelper.GetValueFromMetaFile(collection.FullQualifiedFileName + FileExtensionForOrderNumber);
             return collection;
         }
 
