@@ -21,7 +21,7 @@ public partial class FileNameStructureSelectionView
         DataContextChanged += OnDataContextChanged;
     }
 
-    private void OnDataContextChanged(object sender1, DependencyPropertyChangedEventArgs e)
+    private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
     {
         // Every new DataContext of the matching type adds a close handler; other types get none.
         if (e.NewValue is FileNameStructureSelectionViewModel vm)

@@ -21,7 +21,7 @@ public partial class FolderStructureSelectionView
         DataContextChanged += OnDataContextChanged;
     }
 
-    private void OnDataContextChanged(object sender1, DependencyPropertyChangedEventArgs e)
+    private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
     {
         // The subscription only happens when the new DataContext has the matching view model type.
         if (e.NewValue is FolderStructureSelectionViewModel vm)

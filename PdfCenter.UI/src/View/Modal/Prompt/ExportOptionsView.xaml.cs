@@ -30,7 +30,7 @@ public partial class ExportOptionsView
         this.Close();
     }
 
-    private void OnDataContextChanged(object sender1, DependencyPropertyChangedEventArgs e)
+    private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
     {
         if (e.NewValue is ExportOptionsViewModel vm)
         {
