@@ -36,12 +36,12 @@ namespace PdfCenter.UI.Helper.NetShares
         /// </summary>
         public void StartBackgroundCheck()
         {
-            BackgroundWorker bgwTest = new BackgroundWorker();
-            bgwTest.DoWork +=
+            BackgroundWorker backgroundWorker = new BackgroundWorker();
+            backgroundWorker.DoWork +=
                 BackgroundWorkerEstablishConnectionOnDoWork;
-            bgwTest.RunWorkerCompleted +=
+            backgroundWorker.RunWorkerCompleted +=
                 BackgroundWorkerEstablishConnectionOnRunWorkerCompleted;
-            bgwTest.RunWorkerAsync();
+            backgroundWorker.RunWorkerAsync();
         }
 
         /// <summary>
