@@ -77,8 +77,7 @@ namespace PdfCenter.UI.Helper
         /// </summary>
         private void ForwardMessageFromInstallationService()
         {
-            ReinstallationStatusMessage reinstallationStatusMessage = new ReinstallationStatusMessage();
-            Messenger.Default.Send(reinstallationStatusMessage);
+            Messenger.Default.Send(new ReinstallationStatusMessage());
             Logger.Debug("Send ReinstallationStatusMessage to ViewModels.");
         }
 

@@ -94,8 +94,7 @@ namespace PdfCenter.UI.Helper.Services
             // Runs before the message is sent, so receivers see the updated list.
             HandleInstalledPrinterUpdateInterval();
 
-            var message = new InstalledPrinterListUpdateMessage();
-            Messenger.Default.Send(message);
+            Messenger.Default.Send(new InstalledPrinterListUpdateMessage());
         }
 
         private List<string> ExtractInstalledPrintersFromFile()
