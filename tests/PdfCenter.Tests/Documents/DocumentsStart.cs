@@ -36,7 +36,7 @@ namespace PdfCenter.Tests.Documents
     [CollectionDefinition(nameof(DocumentsStart), DisableParallelization = true)]
     public class DocumentsCollection { }
 
-    // What the program's start (012 App) does: the DB as 004 leaves it, the settings singleton from
+    // What the program's start (PdfCenter.UI App) does: the DB as MigrateDatabaseTool leaves it, the settings singleton from
     // UserSettingsRepository.CurrentSettingsSync() through the mapper, and the libraries joined into ApplicationService.
     internal sealed class DocumentsStart : IDisposable
     {
